@@ -15,6 +15,9 @@ namespace VellaTia
         public string BIOSVersion = "";
         public string BIOSURLFtp = "";
         public string BIOSURLHttp = "";
+        /// <summary>The servers that hold the BIOS files; a setting, so that a test can point them at loopback.</summary>
+        public static string FtpHost = "ftp://ftp.vendor.example";
+        public static string HttpHost = "https://www.vendor.example";
 
         public MyWebRequest()
         {
@@ -71,8 +74,8 @@ namespace VellaTia
                                 int end = readstr.IndexOf("\"", start);
                                 int end1 = readstr.IndexOf(">", end);
                                 int end2 = readstr.IndexOf(".zip", end, StringComparison.CurrentCultureIgnoreCase);
-                                BIOSURLFtp = "ftp://ftp.vendor.example/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
-                                BIOSURLHttp = "https://www.vendor.example/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
+                                BIOSURLFtp = FtpHost + "/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
+                                BIOSURLHttp = HttpHost + "/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
                                 FileName = readstr.Substring(end1 + 1, end2 - end1 + 3);
                                 if (FileName.Substring(0, 4) == "BIOS" && IsPlainFileName(FileName))
                                 {
@@ -139,8 +142,8 @@ namespace VellaTia
                     int end = readstr.IndexOf("\"", start);
                     int end1 = readstr.IndexOf(">", end);
                     int end2 = readstr.IndexOf(".zip", end, StringComparison.CurrentCultureIgnoreCase);
-                    BIOSURLFtp = "ftp://ftp.vendor.example/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
-                    BIOSURLHttp = "https://www.vendor.example/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
+                    BIOSURLFtp = FtpHost + "/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
+                    BIOSURLHttp = HttpHost + "/Bios/softfiles/" + readstr.Substring(start + 3, end - start - 3) + "/" + readstr.Substring(end1 + 1, end2 - end1 + 3);
                     FileName = readstr.Substring(end1 + 1, end2 - end1 + 3);
                     if (FileName.Substring(0, 4) == "BIOS" && IsPlainFileName(FileName))
                     {
