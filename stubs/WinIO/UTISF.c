@@ -9,6 +9,10 @@
  *     monitor's base+5/base+6): the data port reaches register [index] of the bank that the
  *     pair's select register names (the logical device at 0x07, a bank at 0x4E); registers
  *     below global_below are not banked.
+ *     an SMBus host controller at a base that tests set (status, control, command, slave
+ *     address, data 0/1 and block data at base+0..7): byte, byte-data, word-data and block
+ *     transactions, block bytes handed over through bit 7 of the status; SPD pages selected by
+ *     writes to 0x36/0x37. A device is present once a test gives it a register.
  *   - MSRs, physical memory dwords and CPUID leaves: sparse tables, 0 where unset.
  */
 #include <stdint.h>
@@ -76,6 +80,136 @@ static uint64_t bank_key(pair_t *p, uint8_t index)
     return id | get(banks, id | 0xFF0000 | p->select) << 8 | index;
 }
 
+
+/* SMBus host controller */
+typedef struct { uint8_t addr, cmd, len, data[32]; } block_t;
+static uint16_t smb_base;
+static uint8_t smb_sts, smb_cmd, smb_slva, smb_d0, smb_d1, smb_blk, spd_page;
+static slot_t smb_regs[SLOTS];
+static block_t blocks_out[64], blocks_in[64];
+static int nblocks_out, nblocks_in;
+static block_t transfer;
+static int transfer_pos, transfer_dir; /* 1 write, 2 read */
+
+static uint64_t smb_key(uint8_t addr, uint32_t reg)
+{
+    uint32_t page = addr >= 0x50 && addr <= 0x57 ? spd_page : 0;
+    return (uint64_t)addr << 40 | (uint64_t)page << 32 | reg;
+}
+
+static int smb_present(uint8_t addr) { return find(smb_regs, (uint64_t)addr << 40 | 0xFFFFFFFFu, 0) != 0; }
+
+static block_t *block_of(block_t *table, int *n, uint8_t addr, uint8_t cmd, int create)
+{
+    for (int i = 0; i < *n; i++)
+        if (table[i].addr == addr && table[i].cmd == cmd)
+            return &table[i];
+    if (!create || *n == 64)
+        return 0;
+    table[*n] = (block_t){ addr, cmd, 0, { 0 } };
+    return &table[(*n)++];
+}
+
+static void smb_start(uint8_t control)
+{
+    uint8_t addr = smb_slva >> 1, protocol = control & 0x1C;
+    int read = smb_slva & 1;
+    if (!read && (addr == 0x36 || addr == 0x37)) {
+        spd_page = addr - 0x36;
+        smb_sts = 0x02;
+        return;
+    }
+    if (!smb_present(addr)) {
+        smb_sts = 0x04;
+        return;
+    }
+    if (protocol == 0x14) {
+        transfer = (block_t){ addr, smb_cmd, smb_d0, { 0 } };
+        transfer_pos = 0;
+        if (read) {
+            block_t *b = block_of(blocks_in, &nblocks_in, addr, smb_cmd, 0);
+            transfer.len = b ? b->len : 0;
+            memcpy(transfer.data, b ? b->data : transfer.data, transfer.len);
+            smb_d0 = transfer.len;
+            smb_blk = transfer.data[0];
+            transfer_dir = 2;
+        } else {
+            transfer.data[0] = smb_blk;
+            transfer_dir = 1;
+        }
+        smb_sts = 0x80;
+        return;
+    }
+    if (protocol == 0x08) {
+        if (read)
+            smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, smb_cmd));
+        else
+            put(smb_regs, smb_key(addr, smb_cmd), smb_d0);
+    } else if (protocol == 0x0C) {
+        uint64_t key = smb_key(addr, 0x10000u | smb_cmd);
+        if (read) {
+            uint32_t w = (uint32_t)get(smb_regs, key);
+            smb_d0 = (uint8_t)w;
+            smb_d1 = (uint8_t)(w >> 8);
+        } else
+            put(smb_regs, key, smb_d0 | smb_d1 << 8);
+    } else if (read)
+        smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, 0x20000u));
+    else
+        put(smb_regs, smb_key(addr, 0x20000u), smb_cmd);
+    smb_sts = 0x02;
+}
+
+static void smb_status_write(uint8_t value)
+{
+    smb_sts &= ~value;
+    if (!(value & 0x80) || !transfer_dir)
+        return;
+    if (transfer_dir == 1) {
+        if (value & 0x40 || ++transfer_pos >= 32 || transfer_pos >= transfer.len) {
+            block_t *b = block_of(blocks_out, &nblocks_out, transfer.addr, transfer.cmd, 1);
+            if (b)
+                *b = transfer;
+            transfer_dir = 0;
+            smb_sts |= 0x02;
+            return;
+        }
+        transfer.data[transfer_pos] = smb_blk;
+    } else if (++transfer_pos < transfer.len) {
+        smb_blk = transfer.data[transfer_pos];
+    } else {
+        transfer_dir = 0;
+        smb_sts |= 0x02;
+        return;
+    }
+    smb_sts |= 0x80;
+}
+
+static int smb_read(uint16_t port, uint32_t *value)
+{
+    if (!smb_base || port < smb_base || port > smb_base + 7)
+        return 0;
+    uint8_t r[8] = { smb_sts, 0, 0, smb_cmd, smb_slva, smb_d0, smb_d1, smb_blk };
+    *value = r[port - smb_base];
+    return 1;
+}
+
+static int smb_write(uint16_t port, uint8_t value)
+{
+    if (!smb_base || port < smb_base || port > smb_base + 7)
+        return 0;
+    switch (port - smb_base) {
+    case 0: smb_status_write(value); break;
+    case 2: if (value & 0x40) smb_start(value); break;
+    case 3: smb_cmd = value; break;
+    case 4: smb_slva = value; break;
+    case 5: smb_d0 = value; break;
+    case 6: smb_d1 = value; break;
+    case 7: smb_blk = value; break;
+    }
+    return 1;
+}
+
 static uint32_t port_read(uint16_t port, uint16_t size)
 {
     if (port >= 0xCFC && port < 0xD00 && (pci_address & 0x80000000u)) {
@@ -90,6 +224,8 @@ static uint32_t port_read(uint16_t port, uint16_t size)
     if (p)
         return (uint32_t)get(banks, bank_key(p, p->index));
     uint32_t value = 0;
+    if (size == 1 && smb_read(port, &value))
+        return value;
     for (int i = 0; i < size && i < 4; i++)
         value |= (uint32_t)ports[(uint16_t)(port + i)] << (i * 8);
     return value;
@@ -117,6 +253,8 @@ static void port_write(uint16_t port, uint32_t value, uint16_t size)
         put(banks, bank_key(p, p->index), (uint8_t)value);
         return;
     }
+    if (size == 1 && smb_write(port, (uint8_t)value))
+        return;
     for (int i = 0; i < npairs; i++)
         if (pairs[i].index_port == port)
             pairs[i].index = (uint8_t)value;
@@ -161,6 +299,9 @@ void stub_reset(void)
     memset(banks, 0, sizeof banks);
     npairs = 0;
     pci_address = 0;
+    memset(smb_regs, 0, sizeof smb_regs);
+    nblocks_in = nblocks_out = transfer_dir = 0;
+    smb_base = smb_sts = spd_page = 0;
 }
 int stub_started(void) { return started; }
 uint32_t stub_port(uint16_t port, uint16_t size) { return port_read(port, size); }
@@ -206,4 +347,38 @@ void stub_set_bank(uint16_t data_port, uint8_t bank, uint8_t index, uint8_t valu
     put(banks, bank_key(p, index), value);
     if (index != p->select)
         put(banks, bank_key(p, p->select), saved);
+}
+void stub_smbus(uint16_t base) { smb_base = base; }
+/* Register reg of the SMBus device at addr (for SPD, reg 256..511 is the upper page). */
+void stub_set_smbus(uint8_t addr, uint32_t reg, uint8_t value)
+{
+    uint8_t saved = spd_page;
+    spd_page = reg >> 8 & 1;
+    put(smb_regs, smb_key(addr, reg & 0xFF), value);
+    put(smb_regs, (uint64_t)addr << 40 | 0xFFFFFFFFu, 1);
+    spd_page = saved;
+}
+uint8_t stub_smbus_reg(uint8_t addr, uint32_t reg)
+{
+    uint8_t saved = spd_page;
+    spd_page = reg >> 8 & 1;
+    uint8_t value = (uint8_t)get(smb_regs, smb_key(addr, reg & 0xFF));
+    spd_page = saved;
+    return value;
+}
+/* The last block the program wrote to (addr, cmd); returns its length. */
+int stub_smbus_block(uint8_t addr, uint8_t cmd, uint8_t *data)
+{
+    block_t *b = block_of(blocks_out, &nblocks_out, addr, cmd, 0);
+    if (!b)
+        return -1;
+    memcpy(data, b->data, b->len);
+    return b->len;
+}
+void stub_set_smbus_block(uint8_t addr, uint8_t cmd, const uint8_t *data, int len)
+{
+    block_t *b = block_of(blocks_in, &nblocks_in, addr, cmd, 1);
+    b->len = (uint8_t)len;
+    memcpy(b->data, data, len);
+    put(smb_regs, (uint64_t)addr << 40 | 0xFFFFFFFFu, 1);
 }

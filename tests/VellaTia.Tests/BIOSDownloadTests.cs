@@ -34,6 +34,7 @@ namespace VellaTia.Tests
             Assert.True(request.HttpDownloadFile(5000));
             Assert.Equal("PK-image", File.ReadAllText(request.FileName));
             Assert.Equal(8, request.downloadbytes);
+            File.Delete(request.FileName);
         }
 
         [Fact]

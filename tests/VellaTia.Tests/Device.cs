@@ -27,6 +27,12 @@ namespace VellaTia.Tests
         [DllImport(Lib)] public static extern byte stub_bank(ushort dataPort, byte bank, byte index);
         [DllImport(Lib)] public static extern void stub_set_bank(ushort dataPort, byte bank, byte index, byte value);
 
+        [DllImport(Lib)] public static extern void stub_smbus(ushort baseAddress);
+        [DllImport(Lib)] public static extern void stub_set_smbus(byte addr, uint reg, byte value);
+        [DllImport(Lib)] public static extern byte stub_smbus_reg(byte addr, uint reg);
+        [DllImport(Lib)] public static extern int stub_smbus_block(byte addr, byte cmd, byte[] data);
+        [DllImport(Lib)] public static extern void stub_set_smbus_block(byte addr, byte cmd, byte[] data, int len);
+
         /// <summary>A fresh device with the driver started, as the program's start leaves it.</summary>
         public static void Start()
         {
