@@ -9,8 +9,6 @@ using System.Windows.Resources;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Shapes;
-using WindowsCpu;
-using ACPILib;
 using Features = VellaTia.HardwareFeatures.Features;
 
 namespace VellaTia
@@ -197,8 +195,8 @@ namespace VellaTia
                         {
                             byte[] cpuid = new byte[16];
 
-                            CPUID_EAX4 instruction = new CPUID_EAX4();
-                            instruction.Invoke(i, cpuid);
+                            CPUID_EAX instruction = new CPUID_EAX(4);
+                            instruction.ECX(i, cpuid);
 
                             // The four registers are assembled little-endian from the 16-byte
                             // buffer, with bytes 0 to 3 as the first register.

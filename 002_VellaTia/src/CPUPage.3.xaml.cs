@@ -7,13 +7,13 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Microsoft.Win32;
 using System.Windows.Input;
-using VellaTia.HardwareFeatures.Features;
+using VellaTia.HardwareFeatures;
 using System.Runtime;
 using VellaTia.MiscLIB;
 using static VellaTia.CPU.CPU;
 using System.Windows.Documents;
 using System.Windows.Media.Media3D;
-using static VellaTia.HardwareFeatures.Features.Features;
+using static VellaTia.HardwareFeatures.Features;
 
 namespace VellaTia
 {
@@ -527,7 +527,7 @@ namespace VellaTia
         private void ScrollTimer_Tick(object sender, EventArgs e)
         {
             // Nothing is sampled or drawn while the CPU page is not marked running.
-            if (!MainMenu.Running[(int)MainMenu.RUNNING.CPUPAGE])
+            if (!MainMenu.Running[(int)MainMenu.MenuPage.CPU])
                 return;
             try
             {

@@ -1,14 +1,12 @@
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
-using MessageBox = VellaTia.MiscLIB.MiscLIB.MyMessageBox;
 using VellaTia.MiscLIB;
 using TextBox = System.Windows.Controls.TextBox;
 using System.Windows.Data;
 using VellaTia.Chipset;
 using VellaTia.HardwareFeatures;
 using Microsoft.Win32;
-using CPID;
 using System.Windows.Threading;
 using VellaTia.CPU;
 
@@ -130,7 +128,7 @@ namespace VellaTia
                 // core buttons are redrawn to match.
                 for (int i = 0; i < cpu.PCores; i++)
                     CoreRatioChanged[i] = (uint)cpu.defaultCoreRatioMax[i];
-                cpu.SetStructCoreRatio(set_request: false);
+                cpu.SetStructCoreRatio(init: false);
                 RefreshCoreButton();
             }
 

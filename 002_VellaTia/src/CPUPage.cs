@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using VellaTia.MiscLIB;
 using VellaTia.HardwareFeatures;
-using static VellaTia.Messager;
 using VellaTia.CPU;
 
 

@@ -15,7 +15,7 @@ using VellaTia.Sensor;
 
 namespace VellaTia
 {
-public partial class CPUPage : Page, MyPage, IComponentConnector
+public partial class CPUPage : Page, MyPage
 {
     public static CPUPage cpupage;
 
@@ -184,108 +184,6 @@ public partial class CPUPage : Page, MyPage, IComponentConnector
 
     private Chipset.Chipset chipset = MainWindow.MainWin.chipset;
 
-    internal Canvas CPUOutCanvas;
-
-    internal Button CPULoadButton;
-
-    internal Button CPUSaveButton;
-
-    internal Button CPUDefaultButton;
-
-    internal Button CPUApplyButton;
-
-    internal ScrollViewer CPUScrollViewer;
-
-    internal Grid CPUGrid;
-
-    internal TextBlock CPUinfoCoresStr;
-
-    internal TextBlock CPUinfoCores;
-
-    internal TextBlock CPUinfoThreadsStr;
-
-    internal TextBlock CPUinfoThreads;
-
-    internal TextBlock CPUinfoTDPStr;
-
-    internal TextBlock CPUinfoTDP;
-
-    internal Canvas CPUPowerCanvas;
-
-    internal TextBlock POWER;
-
-    internal TextBlock POWER_Val;
-
-    internal TextBlock POWER_MaxStr;
-
-    internal TextBlock POWER_MaxVal;
-
-    internal TextBlock POWER_AvgStr;
-
-    internal TextBlock POWER_AvgVal;
-
-    internal Canvas CPUSettingCanvas;
-
-    internal TextBox CoreHelpTag_Str;
-
-    internal TextBlock CPUBCLKStr;
-
-    internal TextBox BCLKtextBox;
-
-    internal Slider BCLKslider;
-
-    internal TextBlock ControlModeStr;
-
-    internal MyComboBox ControlMode_Box;
-
-    internal TextBlock FreqStr;
-
-    internal TextBox FreqtextBox;
-
-    internal Slider Freqslider;
-
-    internal TextBlock CPU0Str;
-
-    internal TextBox CPU0textBox;
-
-    internal Slider CPU0slider;
-
-    internal TextBlock CPU1Str;
-
-    internal TextBox CPU1textBox;
-
-    internal Slider CPU1slider;
-
-    internal TextBlock PPT;
-
-    internal TextBox PPTtextBox;
-
-    internal Slider PPTslider;
-
-    internal TextBlock TDC;
-
-    internal TextBox TDCtextBox;
-
-    internal Slider TDCslider;
-
-    internal TextBlock EDC;
-
-    internal TextBox EDCtextBox;
-
-    internal Slider EDCslider;
-
-    internal CoreControlButton RatioAddButton;
-
-    internal TextBlock RatioSyncAdjustStr;
-
-    internal Slider RatioSyncAdjustSlider;
-
-    internal TextBlock CoreMultipliersStr;
-
-    internal Canvas CPUCacheCanvas;
-
-    internal TextBlock CacheStr;
-
     private uint L1CacheDataWay;
 
     private uint L1CacheInstWay;
@@ -302,77 +200,7 @@ public partial class CPUPage : Page, MyPage, IComponentConnector
 
     private uint L3CacheSize;
 
-    internal TextBlock CacheL1Data;
-
-    internal TextBlock CacheL1DataSizeStr;
-
-    internal TextBlock CacheL1DataWayStr;
-
-    internal TextBlock CacheL1Inst;
-
-    internal TextBlock CacheL1InstSizeStr;
-
-    internal TextBlock CacheL1InstWayStr;
-
-    internal TextBlock CacheL2;
-
-    internal TextBlock CacheL2SizeStr;
-
-    internal TextBlock CacheL2WayStr;
-
-    internal TextBlock CacheL3;
-
-    internal TextBlock CacheL3SizeStr;
-
-    internal TextBlock CacheL3WayStr;
-
-    internal Canvas CPUPageRightCanvas;
-
-    internal MyComboBox FastBoot_Box;
-
-    internal TextBlock FastBootStr;
-
-    internal MyComboBox SpeedStep_Box;
-
-    internal TextBlock SpeedStepStr;
-
-    internal MyComboBox TurboMode_Box;
-
-    internal TextBlock TurboModeStr;
-
-    internal MyComboBox CPUWarningTemp_Box;
-
-    internal TextBlock CPUWarningTempStr;
-
-    internal MyComboBox ScrollViewRange_Box;
-
-    internal TextBlock ScrollViewRangeStr;
-
-    internal MyComboBox Profile_Box;
-
-    internal TextBlock ProfileStr;
-
-    internal Canvas ScrollViewRangeCanvas;
-
-    internal Canvas ScrollCanvasBackground;
-
     private int FastBoot;
-
-    internal Canvas ScrollCanvas;
-
-    internal Canvas ScrollPosCanvas;
-
-    internal TextBlock CPUFrequencyStr;
-
-    internal TextBlock CPUFrequencyLogStr;
-
-    internal TextBlock CPUTemperatureStr;
-
-    internal TextBlock CPUTemperatureLogStr;
-
-    internal Button ScrollButton;
-
-    private bool _contentLoaded;
 
     public CPUPage()
     {

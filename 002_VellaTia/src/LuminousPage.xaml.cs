@@ -1,7 +1,8 @@
 namespace VellaTia
 {
     using Microsoft.Win32;
-    using VellaTia.HardwareFeatures.Features;
+    using VellaTia.HardwareFeatures;
+    using static VellaTia.HardwareFeatures.Features;
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;
@@ -20,7 +21,7 @@ namespace VellaTia
     using System.Windows.Shapes;
     using System.Windows.Threading;
 
-    public class LuminousPage : Page, MyPage, IComponentConnector
+    public partial class LuminousPage : Page, MyPage, IComponentConnector
     {
         /// <summary>
         /// Holds the most recently constructed page; page() returns this rather than the instance
@@ -29,13 +30,7 @@ namespace VellaTia
         public static LuminousPage luminouspage;
         public bool Running = false;
         private double angle;
-        internal Canvas LuminousCanvas;
         private const int bigRect = 80;
-        internal Button LuminousLoadButton;
-        internal Button LuminousSaveButton;
-        internal Grid LuminousGrid;
-        internal ScrollViewer LuminousScrollViewer;
-        internal Canvas LuminousOutCanvas;
         private const int smallRect = 55;
 
         private Graphics gfx;
@@ -870,162 +865,6 @@ namespace VellaTia
             }
             LuminousGrid.Focus();
         }
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (!this._contentLoaded)
-            {
-                this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/VellaTia;component/luminouspage.xaml", UriKind.Relative);
-                Application.LoadComponent(this, resourceLocator);
-            }
-        }
-
-        /// <summary>
-        /// connectionId values follow the XAML. The R/G/B boxes share the RGBBox_* handlers,
-        /// Sat/Lumin share HSLBox_*, and Brightness and Period share BrightnessBox_*; every box
-        /// uses Box_GotFocus.
-        /// </summary>
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    ((LuminousPage)target).Loaded += new RoutedEventHandler(this.Page_Loaded);
-                    return;
-                case 2:
-                    this.LuminousOutCanvas = (Canvas)target;
-                    return;
-                case 3:
-                    this.LuminousLoadButton = (Button)target;
-                    this.LuminousLoadButton.MouseEnter += new MouseEventHandler(this.ButtonHelpTag_MouseEnter);
-                    this.LuminousLoadButton.MouseLeave += new MouseEventHandler(this.ButtonHelpTag_MouseLeave);
-                    this.LuminousLoadButton.Click += new RoutedEventHandler(this.LuminousLoadButton_Click);
-                    return;
-                case 4:
-                    this.LuminousSaveButton = (Button)target;
-                    this.LuminousSaveButton.MouseEnter += new MouseEventHandler(this.ButtonHelpTag_MouseEnter);
-                    this.LuminousSaveButton.MouseLeave += new MouseEventHandler(this.ButtonHelpTag_MouseLeave);
-                    this.LuminousSaveButton.Click += new RoutedEventHandler(this.LuminousSaveButton_Click);
-                    return;
-                case 5:
-                    this.LuminousScrollViewer = (ScrollViewer)target;
-                    return;
-                case 6:
-                    this.LuminousGrid = (Grid)target;
-                    return;
-                case 7:
-                    this.LuminousCanvas = (Canvas)target;
-                    return;
-                case 8:
-                    this.ColorCanvas = (Canvas)target;
-                    return;
-                case 9:
-                    this.colorringcanvas = (Canvas)target;
-                    this.colorringcanvas.PreviewMouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.colorring_PreviewMouseLeftButtonDown);
-                    return;
-                case 10:
-                    this.colorring = (System.Windows.Controls.Image)target;
-                    return;
-                case 11:
-                    this.Arrow = (System.Windows.Shapes.Path)target;
-                    return;
-                case 12:
-                    this.ArrowAngle = (RotateTransform)target;
-                    return;
-                case 13:
-                    this.RGBHSLCanvas = (Canvas)target;
-                    return;
-                case 14:
-                    this.SelectedColor = (System.Windows.Shapes.Rectangle)target;
-                    return;
-                case 15:
-                    this.RStr = (TextBlock)target;
-                    return;
-                case 16:
-                    this.RBox = (TextBox)target;
-                    this.RBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.RGBBox_KeyDown);
-                    this.RBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.RBox.LostFocus += new RoutedEventHandler(this.RGBBox_LostFocus);
-                    return;
-                case 17:
-                    this.GStr = (TextBlock)target;
-                    return;
-                case 18:
-                    this.GBox = (TextBox)target;
-                    this.GBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.RGBBox_KeyDown);
-                    this.GBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.GBox.LostFocus += new RoutedEventHandler(this.RGBBox_LostFocus);
-                    return;
-                case 19:
-                    this.BStr = (TextBlock)target;
-                    return;
-                case 20:
-                    this.BBox = (TextBox)target;
-                    this.BBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.RGBBox_KeyDown);
-                    this.BBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.BBox.LostFocus += new RoutedEventHandler(this.RGBBox_LostFocus);
-                    return;
-                case 21:
-                    this.SatStr = (TextBlock)target;
-                    return;
-                case 22:
-                    this.SatBox = (TextBox)target;
-                    this.SatBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.HSLBox_KeyDown);
-                    this.SatBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.SatBox.LostFocus += new RoutedEventHandler(this.HSLBox_LostFocus);
-                    return;
-                case 23:
-                    this.SatSlider = (Slider)target;
-                    return;
-                case 24:
-                    this.LuminStr = (TextBlock)target;
-                    return;
-                case 25:
-                    this.LuminBox = (TextBox)target;
-                    this.LuminBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.HSLBox_KeyDown);
-                    this.LuminBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.LuminBox.LostFocus += new RoutedEventHandler(this.HSLBox_LostFocus);
-                    return;
-                case 26:
-                    this.LuminSlider = (Slider)target;
-                    return;
-                case 27:
-                    this.BrightnessCanvas = (Canvas)target;
-                    return;
-                case 28:
-                    this.BrightnessStr = (TextBlock)target;
-                    return;
-                case 29:
-                    this.BrightnessBox = (TextBox)target;
-                    this.BrightnessBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.BrightnessBox_KeyDown);
-                    this.BrightnessBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.BrightnessBox.LostFocus += new RoutedEventHandler(this.BrightnessBox_LostFocus);
-                    return;
-                case 30:
-                    this.BrightnessSlider = (Slider)target;
-                    return;
-                case 31:
-                    this.PeriodCanvas = (Canvas)target;
-                    return;
-                case 32:
-                    this.PeriodStr = (TextBlock)target;
-                    return;
-                case 33:
-                    this.PeriodBox = (TextBox)target;
-                    this.PeriodBox.KeyDown += new System.Windows.Input.KeyEventHandler(this.BrightnessBox_KeyDown);
-                    this.PeriodBox.GotFocus += new RoutedEventHandler(this.Box_GotFocus);
-                    this.PeriodBox.LostFocus += new RoutedEventHandler(this.BrightnessBox_LostFocus);
-                    return;
-                case 34:
-                    this.PeriodSlider = (Slider)target;
-                    return;
-                default:
-                    this._contentLoaded = true;
-                    return;
-            }
-        }
 
         /// <summary>
         /// Reference holder for a double; hue, saturation and lightness are read and written
@@ -1051,35 +890,5 @@ namespace VellaTia
                 }
             }
         }
-        #region auto-generated
-        internal Canvas colorringcanvas;
-        internal System.Windows.Controls.Image colorring;
-        internal System.Windows.Shapes.Path Arrow;
-        internal RotateTransform ArrowAngle;
-        internal Canvas ColorCanvas;
-        internal Canvas RGBHSLCanvas;
-        internal System.Windows.Shapes.Rectangle SelectedColor;
-        internal TextBlock RStr;
-        internal TextBox RBox;
-        internal TextBlock GStr;
-        internal TextBox GBox;
-        internal TextBlock BStr;
-        internal TextBox BBox;
-        internal TextBlock SatStr;
-        internal TextBox SatBox;
-        internal Slider SatSlider;
-        internal TextBlock LuminStr;
-        internal TextBox LuminBox;
-        internal Slider LuminSlider;
-        internal Canvas BrightnessCanvas;
-        internal TextBlock BrightnessStr;
-        internal TextBox BrightnessBox;
-        internal Slider BrightnessSlider;
-        internal Canvas PeriodCanvas;
-        internal TextBlock PeriodStr;
-        internal TextBox PeriodBox;
-        internal Slider PeriodSlider;
-        private bool _contentLoaded;
-        #endregion
     }
 }

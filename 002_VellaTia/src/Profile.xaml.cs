@@ -181,7 +181,7 @@ namespace VellaTia
         private void timer1_Tick(object sender, EventArgs e)
         {
             // Does nothing while this page is not flagged as running in MainMenu.Running.
-            if (MainMenu.Running[(int)Pages.ProFileP] == false)
+            if (MainMenu.Running[(int)MainMenu.MenuPage.Profile] == false)
                 return;
 
             // The presets need index 1 on both CPU page combos, so index 0 on either one disables
@@ -434,7 +434,7 @@ namespace VellaTia
                 warningDialog.DisplayCenter();
 
                 // No state changes unless the user answered Yes.
-                if (warningDialog.YesNoCancel != MsgDialog.YNC.Yes)
+                if (warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                     return;
 
                 MainWindow.MainWin.MakeMainWindowONOFF(false);

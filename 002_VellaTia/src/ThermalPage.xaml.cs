@@ -1,5 +1,3 @@
-using VellaTia.AMD;
-using VellaTia.HardwareDevices;
 using VellaTia.HardwareFeatures;
 using VellaTia.MiscLIB;
 using VellaTia.Sensor;

@@ -563,7 +563,7 @@ namespace VellaTia
                     Yes_button = { TabIndex = 1 }, No_button = { TabIndex = 2 }
                 };
                 messagebox.DisplayCenter();
-                if (messagebox.YesNoCancel == YesNo.Yes)
+                if (messagebox.YesNoCancel == MsgDialog.AnsResult.Yes)
                     ack = true;
             }
             if(ack)
@@ -582,7 +582,7 @@ namespace VellaTia
                 messagebox.FCDTimer.Start();
 
                 messagebox.DisplayCenter();
-                if (messagebox.YesNoCancel == YesNo.Yes)
+                if (messagebox.YesNoCancel == MsgDialog.AnsResult.Yes)
                     bChecked = true;
 
                 if (!bChecked)
@@ -634,7 +634,7 @@ namespace VellaTia
                     Yes_button = { TabIndex = 1 }, No_button = { TabIndex = 2 }
                 };
                 messagebox.DisplayCenter();
-                if (messagebox.YesNoCancel == YesNo.Yes)
+                if (messagebox.YesNoCancel == MsgDialog.AnsResult.Yes)
                     bChecked = true;
                 return bChecked;
         }
@@ -648,7 +648,7 @@ namespace VellaTia
             this.NeedReboot = true;
             if (!ack)
             {
-                MsgDialog messagebox = new MsgDialog("Language_Dialog", MainWindow.MainWin)
+                MsgDialog messagebox = new MsgDialog(MainWindow.MainWin.Language_Dialog, MainWindow.MainWin)
                 {
                     Height = 184,
                     Width = 390,
@@ -656,7 +656,7 @@ namespace VellaTia
                     Yes_button = { TabIndex = 1 }, No_button = { TabIndex = 2 }
                 };
                 messagebox.DisplayCenter();
-                if (messagebox.YesNoCancel == YesNo.Yes)
+                if (messagebox.YesNoCancel == MsgDialog.AnsResult.Yes)
                     ack = true;
             }
 

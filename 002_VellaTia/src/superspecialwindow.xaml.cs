@@ -17,7 +17,6 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using System.Linq;
 using System.IO.Compression;
-using VellaTia.Setting;
 using VellaTia.MiscLIB;
 using VellaTia.IPMI;
 using VellaTia.HardwareFeatures;
@@ -902,8 +901,8 @@ namespace VellaTia
                         for (int i = 0; i < 8; i++)
                         {
                             byte[] output = new byte[16];
-                            CPUID_EAX4 kp = new CPUID_EAX4();
-                            kp.Invoke(i, output);
+                            CPUID_EAX kp = new CPUID_EAX(4);
+                            kp.ECX(i, output);
                             uint eax = (uint)((uint)(output[0] << 0x00) + (output[1] << 0x08) + (output[2] << 0x10) + (output[3] << 0x18));
                             uint ebx = (uint)((uint)(output[4] << 0x00) + (output[5] << 0x08) + (output[6] << 0x10) + (output[7] << 0x18));
                             uint ecx = (uint)((uint)(output[8] << 0x00) + (output[9] << 0x08) + (output[10] << 0x10) + (output[11] << 0x18));
@@ -2492,7 +2491,7 @@ namespace VellaTia
             if (BootOption_Box.SelectedIndex > 0)
             {
                 string takeeffect = this.FindResource("Common_TakeEffectAfter").ToString();
-                if ((int)NewDialog(190, "Boot Option", takeeffect).YesNoCancel == (int)MsgRes.Yes)
+                if ((int)NewDialog(190, "Boot Option", takeeffect).YesNoCancel == (int)MsgDialog.AnsResult.Yes)
                 {
                     bootorder.SetBootOrder(BootOption_Box.SelectedIndex);
                 }

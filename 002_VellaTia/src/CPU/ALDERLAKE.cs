@@ -21,7 +21,7 @@ namespace VellaTia.CPU
 		/// Its value 16 serves both as the CPUID buffer length (four 4-byte registers) and as a
 		/// 16-bit shift, so changing it changes both.
 		/// </summary>
-		private new const int ENABLE_ENHANCED_SPEEDSTEP = 16;
+		private const int ENABLE_ENHANCED_SPEEDSTEP = 16;
 
 		public ALDERLAKE() : base()
 		{
@@ -238,8 +238,8 @@ namespace VellaTia.CPU
 				{
 					byte[] CPUIDRegisters = new byte[ENABLE_ENHANCED_SPEEDSTEP];
 
-					CPUID_EAX4 HeavyCPUIDEx = new CPUID_EAX4();
-					HeavyCPUIDEx.Invoke(i, CPUIDRegisters);
+					CPUID_EAX HeavyCPUIDEx = new CPUID_EAX(4);
+					HeavyCPUIDEx.ECX(i, CPUIDRegisters);
 
 					uint eax = CPUIDRegisters[0] + ((uint)CPUIDRegisters[1] << 8) + ((uint)CPUIDRegisters[2] << ENABLE_ENHANCED_SPEEDSTEP) + ((uint)CPUIDRegisters[3] << 24);
 					uint ebx = CPUIDRegisters[4] + ((uint)CPUIDRegisters[5] << 8) + ((uint)CPUIDRegisters[6] << ENABLE_ENHANCED_SPEEDSTEP) + ((uint)CPUIDRegisters[7] << 24);

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using VellaTia.HardwareFeatures;
 using VellaTia.MiscLIB;
-using static VellaTia.MiscLIB.languageResource;
 
 namespace VellaTia.CPU
 {
@@ -10,7 +9,7 @@ namespace VellaTia.CPU
     /// Processor model for this family. BCLK is estimated from the measured core frequency, and the
     /// page hides the BCLK and core-multiplier controls.
     /// </summary>
-    public class AMD_AM5 : HWiNFO.CPU
+    public class AMD_AM5 : CPU
     {
         /// <summary>
         /// Last BCLK estimate that passed the range check in GetBCLK. It starts at 100000, which

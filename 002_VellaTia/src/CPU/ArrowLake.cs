@@ -270,8 +270,8 @@ namespace VellaTia.CPU
                 for (int i = 0; i < 8; i++)
                 {
                     byte[] x = new byte[16];
-                    CPUID_EAX4 eax4 = new CPUID_EAX4();
-                    eax4.Invoke(i, x);
+                    CPUID_EAX eax4 = new CPUID_EAX(4);
+                    eax4.ECX(i, x);
                     eax = x[0] + ((uint)x[1] << 8) + ((uint)x[2] << ENABLE_ENHANCED_SPEEDSTEP) + ((uint)x[3] << 24);
                     ebx = x[4] + ((uint)x[5] << 8) + ((uint)x[6] << ENABLE_ENHANCED_SPEEDSTEP) + ((uint)x[7] << 24);
                     ecx = x[8] + ((uint)x[9] << 8) + ((uint)x[10] << ENABLE_ENHANCED_SPEEDSTEP) + ((uint)x[11] << 24);

@@ -449,8 +449,8 @@ namespace VellaTia.CPU
                 for (int i = 0; i < 8; i++)
                 {
                     byte[] bytes = new byte[ENABLE_ENHANCED_SPEEDSTEP];
-                    CPUID_EAX4 cpuidex = new CPUID_EAX4();
-                    cpuidex.Invoke(i, bytes);
+                    CPUID_EAX cpuidex = new CPUID_EAX(4);
+                    cpuidex.ECX(i, bytes);
                     uint EAX = (uint)(bytes[0] + (bytes[1] << 8) + (bytes[2] << ENABLE_ENHANCED_SPEEDSTEP) + (bytes[3] << 24));
                     uint EBX = (uint)(bytes[4] + (bytes[5] << 8) + (bytes[6] << ENABLE_ENHANCED_SPEEDSTEP) + (bytes[7] << 24));
                     uint ECX = (uint)(bytes[8] + (bytes[9] << 8) + (bytes[10] << ENABLE_ENHANCED_SPEEDSTEP) + (bytes[11] << 24));

@@ -6,12 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Threading;
 using System.Windows;
-using VellaTia.LinuxIntrinsics;
 using VellaTia.HardwareFeatures;
 using VellaTia.MiscLIB;
-using static VellaTia.Resources.GlobalOCVoltages;
-using static VellaTia.Localization.Localization;
-using VellaTia.HardwareLibrary;
 
 namespace VellaTia.CPU
 {
@@ -415,8 +411,8 @@ namespace VellaTia.CPU
                 for (i = 0; i < 8; i++)
                 {
                     byte[] data = new byte[16];
-                    CPUID_EAX4 cpuid = new CPUID_EAX4();
-                    cpuid.Invoke(i, data);
+                    CPUID_EAX cpuid = new CPUID_EAX(4);
+                    cpuid.ECX(i, data);
                     uint eax = (uint)data[0 + 0] | ((uint)data[1 + 0] << 8) | ((uint)data[2 + 0] << 16) | ((uint)data[3 + 0] << 24);
                     uint ebx = (uint)data[0 + 4] | ((uint)data[1 + 4] << 8) | ((uint)data[2 + 4] << 16) | ((uint)data[3 + 4] << 24);
                     uint ecx = (uint)data[0 + 8] | ((uint)data[1 + 8] << 8) | ((uint)data[2 + 8] << 16) | ((uint)data[3 + 8] << 24);

@@ -168,8 +168,8 @@ namespace VellaTia.CPU
                 for (int i = 0; i < 8; i++)
                 {
                     byte[] CPUIDinfo = new byte[16];
-                    CPUID_EAX4 cpuid4 = new CPUID_EAX4(); //Deterministic Cache Parameters Leaf (Function 04h)
-                    cpuid4.Invoke(i, CPUIDinfo);
+                    CPUID_EAX cpuid4 = new CPUID_EAX(4); //Deterministic Cache Parameters Leaf (Function 04h)
+                    cpuid4.ECX(i, CPUIDinfo);
                     eax = CPUIDinfo[0] + ((UInt32)CPUIDinfo[1] << 8) + ((UInt32)CPUIDinfo[2] << 16) + ((UInt32)CPUIDinfo[3] << 24);
                     ebx = CPUIDinfo[4] + ((UInt32)CPUIDinfo[5] << 8) + ((UInt32)CPUIDinfo[6] << 16) + ((UInt32)CPUIDinfo[7] << 24);
                     ecx = CPUIDinfo[8] + ((UInt32)CPUIDinfo[9] << 8) + ((UInt32)CPUIDinfo[10] << 16) + ((UInt32)CPUIDinfo[11] << 24);

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using VellaTia.HardwareFeatures;
 using VellaTia.MiscLIB;
-using static VellaTia.MiscLIB.languageResource;
 
 namespace VellaTia.CPU
 {
@@ -10,7 +9,7 @@ namespace VellaTia.CPU
     /// Processor model for this family. BCLK is estimated from core frequency, and the mode,
     /// frequency, CPU0/CPU1 and PPT/TDC/EDC controls are shown.
     /// </summary>
-    public class Ryzen_TR5 : HWiNFO.CPU
+    public class Ryzen_TR5 : CPU
     {
         /// <summary>
         /// P0CCLK keeps the fractional result, while BaseFreq is computed in integers.

@@ -2,7 +2,7 @@ using VellaTia.HardwareFeatures;
 
 namespace VellaTia.CPU
 {
-    public class SKYLAKE : HWiNFO.CPU
+    public class SKYLAKE : CPU
     {
         private const int TURBO_MODE_DISABLE = 0x26;
         private const int ENABLE_ENHANCED_SPEEDSTEP = 16;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using VellaTia.HardwareFeatures;
 using VellaTia.MiscLIB;
-using static VellaTia.MiscLIB.languageResource;
 
 namespace VellaTia.CPU
 {
@@ -10,7 +9,7 @@ namespace VellaTia.CPU
     /// Processor model for this family. BaseFreq comes from a single 12-bit field, and the tuning
     /// controls match the other AMD models.
     /// </summary>
-    public class ShimadaPeak : HWiNFO.CPU
+    public class ShimadaPeak : CPU
     {
         internal double oldBCLK = 100000d;
         uint eax,edx;

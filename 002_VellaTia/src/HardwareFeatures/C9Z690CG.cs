@@ -1,4 +1,3 @@
-using OpenLibSys;
 
 using System;
 using System.Data;
@@ -17,9 +16,6 @@ using System.Windows.Data;
 using Microsoft.Win32;
 
 using VellaTia.MiscLIB;
-using VellaTia.Log;
-using VellaTia.Builtin;
-using VellaTia.Backdoor;
 using VellaTia.CPU;
 using VellaTia.PCH;
 using VellaTia.Chipset;
@@ -513,7 +509,7 @@ namespace VellaTia.HardwareFeatures
                 {
                     MemoryPage.memorypage.warningDialog.DisplayCenter();
                 }
-                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.YesNoCancelDialog.yes)
+                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     receivedsender.needResetting = false;
                     receivedsender.ShowWarning = false;
@@ -734,7 +730,7 @@ namespace VellaTia.HardwareFeatures
                 {
                     VoltagePage.voltagepage.warningDialog.DisplayCenter();
                 }
-                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.YesNoCancelDialog.yes)
+                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     receivedsender.needResetting = false;
                     receivedsender.ShowWarning = false;
@@ -1405,8 +1401,10 @@ namespace VellaTia.HardwareFeatures
 
             val = 0;
             ItemsListInit(ref chipset.VDD2OClist, chipset.VDD2OC, chipset.defVDD2OC, ref VoltagePage.voltagepage.VDD2OCBox);
-            Binding b1 = new Binding { Source = sio, Converter = MainWindow.MainWin.voltageconverter, Path = new PropertyPath("VDD2OC") };
-            VoltagePage.voltagepage.realVDD2OCStr.SetBinding(TextBlock.TextProperty, b1);
+            {
+                Binding b1 = new Binding { Source = sio, Converter = MainWindow.MainWin.voltageconverter, Path = new PropertyPath("VDD2OC") };
+                VoltagePage.voltagepage.realVDD2OCStr.SetBinding(TextBlock.TextProperty, b1);
+            }
             ItemsListInit(ref chipset.VCCSTVoltagelist, chipset.VCCSTVoltage, chipset.defVCCSTVoltage, ref VoltagePage.voltagepage.VCCSTBox);
             WMIXTUOC.SWSMIRead(8705, out val);
             // The readback is in millivolts and is shown in volts, so 1050 becomes 1.05.

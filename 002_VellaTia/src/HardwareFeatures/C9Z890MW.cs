@@ -10,7 +10,6 @@ using System.Windows.Media;
 using Microsoft.Win32;
 using VellaTia.CPU;
 using VellaTia.MiscLIB;
-using VellaTia.Monitor;
 using VellaTia.PCH;
 using VellaTia.RGB;
 using VellaTia.Sensor;
@@ -469,7 +468,7 @@ namespace VellaTia.HardwareFeatures
                 }
                 // Anything but Yes, including closing the dialog, puts the box back on its old
                 // index.
-                if (MemoryPage.memorypage.warningDialog.YesNoCancel != YesNo.Yes)
+                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     box.needResetting = false;
                     box.ShowWarning = false;
@@ -739,7 +738,7 @@ namespace VellaTia.HardwareFeatures
                 }
                 // Anything but Yes restores the previous index and leaves oldSelectedIndex
                 // unchanged.
-                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != YesNo.Yes)
+                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     box.needResetting = false;
                     box.ShowWarning = false;

@@ -58,6 +58,10 @@ namespace VellaTia.HardwareFeatures
             ArrowLake,
             Grainte,
             PantherLake,
+            /// <summary>
+            /// Old name of the default value 0 (CometLake), which boards that set no platform keep.
+            /// </summary>
+            Unknown = CometLake,
         }
 
         public static PlatformTypeCfg PlatformType = PlatformTypeCfg.CometLake;

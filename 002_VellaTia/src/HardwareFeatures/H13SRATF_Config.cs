@@ -12,9 +12,7 @@ using VellaTia.MiscLIB;
 using VellaTia.CPU;
 using VellaTia.PCH;
 using VellaTia.Chipset;
-using VellaTia.GPU;
 using VellaTia.Sensor;
-using VellaTia.SIO;
 using VellaTia.IPMI;
 
 namespace VellaTia.HardwareFeatures
@@ -644,7 +642,7 @@ namespace VellaTia.HardwareFeatures
                 {
                     MemoryPage.memorypage.warningDialog.DisplayCenter();
                 }
-                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialogResult.Yes)
+                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     // Restoring the old index raises this handler again, but the indexes then
                     // match, so no second dialog opens.
@@ -1277,7 +1275,7 @@ namespace VellaTia.HardwareFeatures
                 {
                     VoltagePage.voltagepage.warningDialog.DisplayCenter();
                 }
-                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialogResult.Yes)
+                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     box.SelectedIndex = box.oldSelectedIndex;
                     NowIn = false;

@@ -3,23 +3,21 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Windows.Input;
 using VellaTia.IPMI;
 using VellaTia.CPU;
 using VellaTia.PCH;
-using VellaTia.SmallTimer;
-using VellaTia.SmcHwMonitor;
 using VellaTia.Sensor;
 using VellaTia.Chipset;
-using VellaTia.ProgressStatus;
 using System.Windows.Threading;
 using System.Linq;
 using System.IO;
 using VellaTia.DiskInfo;
 using VellaTia.MiscLIB;
 using System.Xml.Serialization;
-using static VellaTia.Features;
+using static VellaTia.HardwareFeatures.Features;
 
 namespace VellaTia.HardwareFeatures
 {

@@ -9,12 +9,10 @@ using VellaTia.CPU;
 using VellaTia.PCH;
 using VellaTia.Chipset;
 using VellaTia.Sensor;
-using VellaTia.ACPI;
 using System.IO;
 using System.Management;
 using System.Windows.Media.Animation;
 using static VellaTia.CPU.CPU;
-using static VellaTia.ACPI.SmbiosHelper;
 
 namespace VellaTia.HardwareFeatures
 {

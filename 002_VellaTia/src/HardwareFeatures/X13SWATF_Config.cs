@@ -15,7 +15,6 @@ using VellaTia.Chipset;
 using VellaTia.PCH;
 using VellaTia.Sensor;
 using VellaTia.IPMI;
-using VellaTia.Storage;
 using VellaTia.CPU;
 
 namespace VellaTia.HardwareFeatures {
@@ -168,7 +167,7 @@ namespace VellaTia.HardwareFeatures {
         /// </summary>
         internal override bool PowerLimitSetting(bool IsCoreRatioDefault) {
             uint eax = 0, edx = 0;
-            uint tdp = CPUPage.cpupage.TDP;
+            uint tdp = (uint)CPUPage.cpupage.TDP;
             if (IsCoreRatioDefault) { // Restore Default
                 edx = (uint)(cpu.MSR610h >> 32);
                 eax = (uint)(cpu.MSR610h & 0xFFFFFFFF);

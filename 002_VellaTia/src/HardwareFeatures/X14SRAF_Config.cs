@@ -21,7 +21,6 @@ using System.Net.NetworkInformation;
 using VellaTia.Chipset;
 using VellaTia.Sensor;
 using VellaTia.IPMI;
-using VellaTia.PCIe;
 using VellaTia.PowerSwitcher;
 using VellaTia.MiscLIB;
 

@@ -4,6 +4,9 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
+// Arc overrides DefaultStyleKey; its default style is in Themes/Generic.xaml of this assembly.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
+
 namespace VellaTia.MiscLIB
 {
     /// <summary>

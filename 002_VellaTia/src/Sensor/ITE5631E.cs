@@ -84,7 +84,7 @@ namespace VellaTia.Sensor
         {
             win = _this;
             H2RAMaddr = win.cpu.espi_lgmr;
-            if (Features.ECPlatform == Features.ECPlatformCfg.None)
+            if (Features.ECPlatform == Features.ECPlatformCfg.C9Z890MW)
             {
                 FANName = new string[] { "FAN_1", "FAN_2", "FAN_3", "FAN_4", "FAN_A", "FAN_1A", "FAN_2B"};
                 FANZoneName = new string[] { "PWM1", "PWM1", "PWM1", "PWM1", "PWM2", "PWM3", "PWM3" };
@@ -268,7 +268,7 @@ namespace VellaTia.Sensor
         }
         public override void FANSetting(int index)
         {
-            if (Features.ECPlatform == Features.ECPlatformCfg.None)
+            if (Features.ECPlatform == Features.ECPlatformCfg.C9Z890MW)
             {
                 // H8D and H10S+ don't apply Fan speed by SIO programming
                 if ((FAN_zone[index] & FANZONE.PWM1) != 0)
@@ -425,7 +425,7 @@ namespace VellaTia.Sensor
                     if (FAN_mode[i] != FANMODE.NoUse)
                         FAN_mode[i] = thermalplan;
                 }
-                if (Features.WhoseEC == Features.WhoseECCfg.ITE)
+                if (Features.WhoseEC == 1)
                 {
                     // This tests CurrentFanMode, the mode last decoded by GetCurrentFanMode, not
                     // the thermalplan argument.
@@ -697,7 +697,7 @@ namespace VellaTia.Sensor
         /// </summary>
         public override FANMODE GetCurrentFanMode()
         {
-            if (Features.WhoseEC == Features.WhoseECCfg.ITE)
+            if (Features.WhoseEC == 1)
             {
                 uint mode = GetH2RAMbyte(0x523);
                 if (mode == 0xce)
@@ -721,19 +721,31 @@ namespace VellaTia.Sensor
             return CurrentFanMode;
         }
 
+        /// <summary>
+        /// This chip opens its configuration registers on the key 87h 01h 55h, then 55h on port
+        /// 2Eh or AAh on port 4Eh.
+        /// </summary>
+        private void Enter_PnP_Mode()
+        {
+            WinIO.SetIO(IOport, 0x87);
+            WinIO.SetIO(IOport, 0x01);
+            WinIO.SetIO(IOport, 0x55);
+            WinIO.SetIO(IOport, IOport == 0x4e ? 0xaau : 0x55u);
+        }
+
         public override void GetHWmonitorConfig()
         {
             // Logical device 4 holds the hardware monitor base in CR60/CR61. A reading of 0xffff
             // means nothing answered on the current config port, so the lookup is repeated on port
             // 0x4e.
             Enter_PnP_Mode();
-            Select_LDN(0x04);
+            Select_LogicalDevice(0x04);
             uint offset = GetCR(0x60) * 0x100 + GetCR(0x61);
             if (offset == 0xffff)
             {
                 IOport = 0x4e;
                 Enter_PnP_Mode();
-                Select_LDN(0x04);
+                Select_LogicalDevice(0x04);
                 offset = GetCR(0x60) * 0x100 + GetCR(0x61);
             }
 
@@ -745,14 +757,14 @@ namespace VellaTia.Sensor
             // oops, wait
             if (H2RAMaddr == 0)
             {
-                Select_LDN(0x0f);
+                Select_LogicalDevice(0x0f);
                 // Used only when the CPU side gave no window address. The address is built from
                 // the low nibble of CRFC (bits 24..27), CRF6 (bits 16..23) and the high nibble of
                 // CRF5 (bits 12..15). Example: FC=0x03, F6=0x12, F5=0x40 gives 0xF3124000.
                 H2RAMaddr = 0xf0000000 + ((GetCR(0xfc) & 0x0f) << 24) + (GetCR(0xF6) << 16) + ((GetCR(0xF5) >> 4) << 12);
             }
 
-            Select_LDN(0x10);  // BRAM LDN
+            Select_LogicalDevice(0x10);  // BRAM LDN
             offset = GetCR(0x60) * 0x100 + GetCR(0x61);
             BRAMIOaddr = (ushort)offset;
             BRAMIOdata = (ushort)(offset + 1);
@@ -762,7 +774,7 @@ namespace VellaTia.Sensor
 
             // In logical device 0x11, CR60/61 give the PMC1 data port and CR62/63 give the
             // command/status port. ReadACPI below depends on both being set first.
-            Select_LDN(0x11);  // PMC1 LDN
+            Select_LogicalDevice(0x11);  // PMC1 LDN
             offset = GetCR(0x60) * 0x100 + GetCR(0x61);
             PMC1data = (ushort)offset;
 
@@ -772,7 +784,7 @@ namespace VellaTia.Sensor
             uint e;
             uint i;
             uint p;
-            if (Features.WhoseEC == Features.WhoseECCfg.ITE)
+            if (Features.WhoseEC == 1)
             {
                 uint q = GetH2RAMdword(0x500) >> 8; /* 0xE8000500 */
                 // The dword at 0x500 is shifted by 8, so e, i and p are the bytes at 0x501, 0x502
@@ -821,7 +833,7 @@ namespace VellaTia.Sensor
 
             if (fannum == 7)
             {
-                if (Features.ECPlatform == Features.ECPlatformCfg.None)
+                if (Features.ECPlatform == Features.ECPlatformCfg.C9Z890MW)
                 {
                     // H2RAM words at 0xf10 + 2·slot already hold rpm. Example: on this board
                     // FANorder[0] is 1, so the first fan shown reads 0xf12.

@@ -117,7 +117,7 @@ namespace VellaTia.Sensor
 			// One log per day, overwritten each time the class is constructed.
 			string filePath = $"Info{DateTime.Now.ToString("MMddyyyy")}.log";
 			alog = new logDebug(filePath, logEncoding: true, append: false);
-			if (Features.VoltagePinOut == Features.VoltagePinOutCfg.DualBios_X13SAE)
+			if (Features.VoltagePinOut == Features.VoltagePinOutCfg.X13SAE)
 			{
 				GetSuperIOByCfg = GetSuperIOX13SAE;
 			}

@@ -5,14 +5,14 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 
-namespace VellaTia.SIO
+namespace VellaTia.Sensor
 {
     /// <summary>
     /// Base for one monitor chip driver. Config registers are reached through the index/data port
     /// pair IOport and IOport+1. Sensor registers are reached through IOaddr/IOdata, which only
     /// GetHWmonitorConfig sets; until it runs, both are 0.
     /// </summary>
-    public abstract class SIO : INotifyPropertyChanged
+    public abstract class Sensor : INotifyPropertyChanged
     {
         public enum FANMODE
         {
@@ -27,7 +27,33 @@ namespace VellaTia.SIO
         {
             Smart,
             Manual,
+            Auto = Smart,   // the name NCT6792DB tests for Smart
         };
+
+        /// <summary>
+        /// Fans whose zone has the PWM1 bit are left to the BIOS. The others are numbered 0, 1, 2
+        /// in table order, and that number times 8 is their 8-byte block in the EC's BRAM2 table
+        /// and in the XTU fan ids. A _Head entry is the first fan of its PWM output.
+        /// </summary>
+        [Flags]
+        public enum FANZONE
+        {
+            PWM2_Head = 0,
+            PWM3_Head = 1,
+            PWM3 = 2,
+            PWM1 = 4,
+            PWM1_Head = PWM1 | 1
+        }
+
+        /// <summary>
+        /// Order of the EC source boxes (CPU, PCH), whose index is cast to this enum.
+        /// </summary>
+        public enum ECFANSOURCE
+        {
+            CPU,
+            PCH,
+            AOC
+        }
 
         public enum FANSOURCE
         {
@@ -56,6 +82,18 @@ namespace VellaTia.SIO
         public uint TEMPERATURE_TH;
 
         public string[] FANName;
+        public string[] FANZoneName;
+        public FANZONE[] FAN_zone;
+        public ECFANSOURCE[] EC_FAN_source;
+        public ECFANSOURCE[] default_EC_FAN_source;
+        /// <summary>
+        /// Source bit masks of the EC curves, one slot per fan outside PWM1 in table order.
+        /// </summary>
+        public ushort[] ECrefSource = new ushort[HardwareFeatures.Features.FanNum];
+        public FANMODE CurrentFanMode;
+        public uint ECversion;
+        public string ECversionStr;
+        public uint ChipVer;
         public uint[] FANOUT_bank;
         public uint[] FANorder;
         public uint[] BIOSFANorder;
@@ -188,6 +226,36 @@ namespace VellaTia.SIO
             set { m_VCPU_STPLL = value; OnPropertyChanged("VCPU_STPLL"); }
         }
 
+
+        double m_VCC3ALW;
+        public double VCC3ALW { get { return m_VCC3ALW; } set { m_VCC3ALW = value; OnPropertyChanged("VCC3ALW"); } }
+        double m_VCC5ALW;
+        public double VCC5ALW { get { return m_VCC5ALW; } set { m_VCC5ALW = value; OnPropertyChanged("VCC5ALW"); } }
+        double m_VCCINAUX;
+        public double VCCINAUX { get { return m_VCCINAUX; } set { m_VCCINAUX = value; OnPropertyChanged("VCCINAUX"); } }
+        double m_VDD2OC;
+        public double VDD2OC { get { return m_VDD2OC; } set { m_VDD2OC = value; OnPropertyChanged("VDD2OC"); } }
+        double m_VDDCR;
+        public double VDDCR { get { return m_VDDCR; } set { m_VDDCR = value; OnPropertyChanged("VDDCR"); } }
+        double m_VDD_33_DUAL;
+        public double VDD_33_DUAL { get { return m_VDD_33_DUAL; } set { m_VDD_33_DUAL = value; OnPropertyChanged("VDD_33_DUAL"); } }
+        double m_VDD_5_DUAL;
+        public double VDD_5_DUAL { get { return m_VDD_5_DUAL; } set { m_VDD_5_DUAL = value; OnPropertyChanged("VDD_5_DUAL"); } }
+        double m_VDIMMABCD;
+        public double VDIMMABCD { get { return m_VDIMMABCD; } set { m_VDIMMABCD = value; OnPropertyChanged("VDIMMABCD"); } }
+        double m_VDIMMEFGH;
+        public double VDIMMEFGH { get { return m_VDIMMEFGH; } set { m_VDIMMEFGH = value; OnPropertyChanged("VDIMMEFGH"); } }
+        double m_VPVNNPCH;
+        public double VPVNNPCH { get { return m_VPVNNPCH; } set { m_VPVNNPCH = value; OnPropertyChanged("VPVNNPCH"); } }
+        double m_P1V15_AUX_BMC;
+        public double P1V15_AUX_BMC { get { return m_P1V15_AUX_BMC; } set { m_P1V15_AUX_BMC = value; OnPropertyChanged("P1V15_AUX_BMC"); } }
+        double m_P1V2_AUX_BMC;
+        public double P1V2_AUX_BMC { get { return m_P1V2_AUX_BMC; } set { m_P1V2_AUX_BMC = value; OnPropertyChanged("P1V2_AUX_BMC"); } }
+        double m_P2V5_AUX_BMC;
+        public double P2V5_AUX_BMC { get { return m_P2V5_AUX_BMC; } set { m_P2V5_AUX_BMC = value; OnPropertyChanged("P2V5_AUX_BMC"); } }
+        double m_SOCRUN;
+        public double SOCRUN { get { return m_SOCRUN; } set { m_SOCRUN = value; OnPropertyChanged("SOCRUN"); } }
+
         #endregion Voltage
 
         #region Temperature
@@ -209,8 +277,8 @@ namespace VellaTia.SIO
                     return;
                 }
 
-                //超過警告溫度 把CPU溫度改成紅色
-                if ((CPUPage.cpupage != null) && (value < CPUPage.cpupage.CPUWarningTemp))
+                //超過警告溫度 把CPU溫度改成紅色 (0 = Disable never warns)
+                if ((CPUPage.cpupage != null) && (CPUPage.cpupage.CPUWarningTemp == 0 || value < CPUPage.cpupage.CPUWarningTemp))
                 {
                     TEMPERATURE_CPU_Foreground = MainWindow.NormalBrush;
                 }
@@ -327,6 +395,75 @@ namespace VellaTia.SIO
         {
             get { return m_FAN4; }
             set { m_FAN4 = value; OnPropertyChanged("FAN4"); }
+        }
+
+        string m_FAN5 = "N/A  ";
+        public string FAN5
+        {
+            get { return m_FAN5; }
+            set { m_FAN5 = value; OnPropertyChanged("FAN5"); }
+        }
+
+        string m_FAN6 = "N/A  ";
+        public string FAN6
+        {
+            get { return m_FAN6; }
+            set { m_FAN6 = value; OnPropertyChanged("FAN6"); }
+        }
+
+        uint m_DIMMA1_Temp;
+        public uint DIMMA1_Temp { get { return m_DIMMA1_Temp; } set { m_DIMMA1_Temp = value; OnPropertyChanged("DIMMA1_Temp"); } }
+        uint m_DIMMA2_Temp;
+        public uint DIMMA2_Temp { get { return m_DIMMA2_Temp; } set { m_DIMMA2_Temp = value; OnPropertyChanged("DIMMA2_Temp"); } }
+        uint m_DIMMB1_Temp;
+        public uint DIMMB1_Temp { get { return m_DIMMB1_Temp; } set { m_DIMMB1_Temp = value; OnPropertyChanged("DIMMB1_Temp"); } }
+        uint m_DIMMB2_Temp;
+        public uint DIMMB2_Temp { get { return m_DIMMB2_Temp; } set { m_DIMMB2_Temp = value; OnPropertyChanged("DIMMB2_Temp"); } }
+        uint m_DIMMC1_Temp;
+        public uint DIMMC1_Temp { get { return m_DIMMC1_Temp; } set { m_DIMMC1_Temp = value; OnPropertyChanged("DIMMC1_Temp"); } }
+        uint m_DIMMC2_Temp;
+        public uint DIMMC2_Temp { get { return m_DIMMC2_Temp; } set { m_DIMMC2_Temp = value; OnPropertyChanged("DIMMC2_Temp"); } }
+        uint m_DIMME1_Temp;
+        public uint DIMME1_Temp { get { return m_DIMME1_Temp; } set { m_DIMME1_Temp = value; OnPropertyChanged("DIMME1_Temp"); } }
+        uint m_DIMME2_Temp;
+        public uint DIMME2_Temp { get { return m_DIMME2_Temp; } set { m_DIMME2_Temp = value; OnPropertyChanged("DIMME2_Temp"); } }
+        uint m_DIMMG1_Temp;
+        public uint DIMMG1_Temp { get { return m_DIMMG1_Temp; } set { m_DIMMG1_Temp = value; OnPropertyChanged("DIMMG1_Temp"); } }
+        uint m_DIMMG2_Temp;
+        public uint DIMMG2_Temp { get { return m_DIMMG2_Temp; } set { m_DIMMG2_Temp = value; OnPropertyChanged("DIMMG2_Temp"); } }
+        uint m_M2_SSD1Temp;
+        public uint M2_SSD1Temp { get { return m_M2_SSD1Temp; } set { m_M2_SSD1Temp = value; OnPropertyChanged("M2_SSD1Temp"); } }
+        uint m_M2_SSD2Temp;
+        public uint M2_SSD2Temp { get { return m_M2_SSD2Temp; } set { m_M2_SSD2Temp = value; OnPropertyChanged("M2_SSD2Temp"); } }
+        uint m_M2_SSD3Temp;
+        public uint M2_SSD3Temp { get { return m_M2_SSD3Temp; } set { m_M2_SSD3Temp = value; OnPropertyChanged("M2_SSD3Temp"); } }
+        uint m_SAS1_Temp;
+        public uint SAS1_Temp { get { return m_SAS1_Temp; } set { m_SAS1_Temp = value; OnPropertyChanged("SAS1_Temp"); } }
+        uint m_SAS2_Temp;
+        public uint SAS2_Temp { get { return m_SAS2_Temp; } set { m_SAS2_Temp = value; OnPropertyChanged("SAS2_Temp"); } }
+        uint m_GPU1_Temp;
+        public uint GPU1_Temp { get { return m_GPU1_Temp; } set { m_GPU1_Temp = value; OnPropertyChanged("GPU1_Temp"); } }
+        uint m_GPU2_Temp;
+        public uint GPU2_Temp { get { return m_GPU2_Temp; } set { m_GPU2_Temp = value; OnPropertyChanged("GPU2_Temp"); } }
+        uint m_VRM_Temp;
+        public uint VRM_Temp { get { return m_VRM_Temp; } set { m_VRM_Temp = value; OnPropertyChanged("VRM_Temp"); } }
+        uint m_PWM1_Duty;
+        public uint PWM1_Duty { get { return m_PWM1_Duty; } set { m_PWM1_Duty = value; OnPropertyChanged("PWM1_Duty"); } }
+        uint m_PWM2_Duty;
+        public uint PWM2_Duty { get { return m_PWM2_Duty; } set { m_PWM2_Duty = value; OnPropertyChanged("PWM2_Duty"); } }
+        uint m_PWM3_Duty;
+        public uint PWM3_Duty { get { return m_PWM3_Duty; } set { m_PWM3_Duty = value; OnPropertyChanged("PWM3_Duty"); } }
+
+        /// <summary>
+        /// BMC readings, one slot per SDR record.
+        /// </summary>
+        public ObservableCollection<object> Sensors { get; set; }
+        public void SensorsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Replace)
+            {
+                OnPropertyChanged("Sensors");
+            }
         }
         #endregion Temperature
 
@@ -463,7 +600,7 @@ namespace VellaTia.SIO
         /// <summary>
         /// software monitor 從CR96與CR97取得
         /// </summary>
-        public void GetHWmonitorConfig()
+        public virtual void GetHWmonitorConfig()
         {
             Enter_Extended_Function_Mode();
             // The sensor base address is read from logical device 0xB, so that device must be
@@ -488,7 +625,7 @@ namespace VellaTia.SIO
             IOdata = (ushort)(IOaddr + 1);
         }
 
-        protected SIO()
+        protected Sensor()
         {
         }
 
@@ -506,7 +643,46 @@ namespace VellaTia.SIO
 
         public abstract void GetChipID();
 
-        public abstract void ConfigSetting(FANMODE thermalplan, XTU xtu, ThermalPage thermalpage);
+        public abstract void ConfigSetting(FANMODE thermalplan, ThermalPage thermalpage);
+
+        public abstract void GetSuperIO();
+
+        /// <summary>
+        /// Fan mode last read back from the controller. Chips that cannot report it keep the last
+        /// one stored.
+        /// </summary>
+        public virtual FANMODE GetCurrentFanMode()
+        {
+            return CurrentFanMode;
+        }
+
+        /// <summary>
+        /// Reads one byte of the ACPI embedded controller: command 0x80 on port 0x66, then the
+        /// address and the data on port 0x62.
+        /// </summary>
+        public virtual uint ACPI_Cmd_80r(uint addr)
+        {
+            WinIO.SetIO(0x66, 0x80);
+            WinIO.SetIO(0x62, addr);
+            return WinIO.GetIO(0x62);
+        }
+
+        /// <summary>
+        /// Writes one byte of the ACPI embedded controller with command 0x81.
+        /// </summary>
+        public virtual void ACPI_Cmd_81w(uint addr, uint data)
+        {
+            WinIO.SetIO(0x66, 0x81);
+            WinIO.SetIO(0x62, addr);
+            WinIO.SetIO(0x62, data);
+        }
+
+        /// <summary>
+        /// Restores the EC fan curves. Chips without EC curves have none to restore.
+        /// </summary>
+        public virtual void ECFAN_setDefault()
+        {
+        }
 
         public abstract void FANSetting(int index);
 
