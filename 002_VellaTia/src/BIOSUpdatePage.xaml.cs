@@ -587,6 +587,12 @@ namespace VellaTia
                                 BIOSUpdating = false;
                                 MainWindow.MainWin.SetMonitorThreadPriority(ThreadPriority.Highest);
                                 MainWindow.MainWin.MonitorMsec = 1000;
+                                if (IPMI.IPMI.IPMIMonitorThread != null)
+                                {
+                                    IPMI.IPMI.SetIPMIMonitorSkipRunning = false;
+                                    IPMI.IPMI.IsIPMIMonitorRunning = true;
+                                    this.Dispatcher.Invoke(new Action(() => { MainWindow.MainWin.DisplayIPMIitems(true); }));
+                                }
                                 break;
                             }
 
@@ -946,6 +952,8 @@ namespace VellaTia
             LANG_OK = this.FindResource("Common_OK").ToString();
             String cmdpath = AppDomain.CurrentDomain.BaseDirectory + Features.SumPath;
             Environment.CurrentDirectory = Path.GetDirectoryName(cmdpath);
+            // Set now, so Page_Loaded (the page is shown for this run) does not start a second update.
+            BIOSUpdating = true;
             MainWindow.MainWin.MakeMainWindowONOFF(false);
             Thread BIOSUpdateAutoRunThread = new Thread(new ParameterizedThreadStart((obj) =>
             {

@@ -105,6 +105,24 @@ namespace VellaTia
             }
             DataContext = features;
 
+            // The BIOS WMI methods: SmcWmiMethodExecution (fast boot) and SmcXtuOCMethodExecution,
+            // whose control ids (function 1) and setting values (function 2) the CPU constructors
+            // and chipset.GetInfo read; loaded as SuperSpecialWindow loads them.
+            WMIClass.Initial();
+            if (!Features.NoUseWMIXTUOC)
+            {
+                WMIXTUOC.Initial("SmcXtuOCMethodExecution", "SMCXTUOC");
+                if (WMIXTUOC.InvokeMethod(1, 1, 0, 0))
+                {
+                    WMIXTUOC.GetControlIDCount();
+                    WMIXTUOC.GetControlIDBuffer();
+                    if (WMIXTUOC.InvokeMethod(1, 2, 0, 0))
+                    {
+                        WMIXTUOC.GetBIOSSettingCount();
+                        WMIXTUOC.GetBIOSSettingBuffer();
+                    }
+                }
+            }
             ReadVirtualizationBasedSecurityStatus();
             // CPU and chipset come from the tables in Chipset/Method.cs: host bridge and PCH ids,
             // or CPU family and model on BMC boards, or the board name.
@@ -169,6 +187,8 @@ namespace VellaTia
 
             // The CPUPage constructor runs features.PostSetting(), which creates FeatureSetting.
             MainMenu.Initial();
+            // On AMD boards this marks each CCD's fastest core on the CPU page (after GetInfo).
+            chipset.GetAMDX();
             features.FormFactorSetting();
             features.ColorSystem(this);
             if (Features.LogThermal)
@@ -231,6 +251,11 @@ namespace VellaTia
                     chipset.ShowQCLK(cpu.BCLK);
                     sensor.GetSuperIO();
                     sensor.GetFANRPM();
+                    if (Features.PWMDC)
+                        Features.FeatureSetting.GetPWMDCStatus();
+                    // Adds the sensor and voltage rows that the board builds as the BMC or the
+                    // Super I/O reports them.
+                    Features.FeatureSetting.DynamicLoadUI();
                     if (Features.LogThermal)
                         Features.FeatureSetting.LogThermal();
                     Dispatcher.Invoke(new Action(() =>
@@ -456,8 +481,9 @@ namespace VellaTia
                 break;
             }
             LoadLanguageStrings();
-            foreach (MyPage page in MainMenu.PageNavi)
-                page.Reload_MultiLanguage();
+            // Every page reloads its strings in Page_Loaded when it is shown again; the shown page
+            // reloads now. Each reload also puts its own help into HelpScrollViewer.
+            MainMenu.PageNavi[MainMenu.SelectedPage].Reload_MultiLanguage();
         }
 
         private string EnglishStrings;
@@ -491,6 +517,10 @@ namespace VellaTia
             stop = true;
             if (CPUPage.cpupage != null)
                 CPUPage.cpupage.PageClosing();
+            if (chipset != null)
+                chipset.AMDPlatformUnInit();
+            WMIXTUOC.Finish();
+            WMIClass.Finish();
             if (WinIO.WinIOenable)
                 WinIO.Close();
         }

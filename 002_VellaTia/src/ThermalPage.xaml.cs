@@ -266,7 +266,7 @@ namespace VellaTia
             // nowTabPageIndex, the tab currently on screen.
             if (customize_mode != sensor.FANcustomize_mode[nowTabPageIndex])
             {
-                TabCtrl[nowTabPageIndex].Content = sensor.FANZoneName[nowTabPageIndex] + "\r\n" + menuItem.Header.ToString();
+                TabCtrl[nowTabPageIndex].Content = (Features.IsUseEC ? sensor.FANZoneName : sensor.FANName)[nowTabPageIndex] + "\r\n" + menuItem.Header.ToString();
                 sensor.FANcustomize_mode[nowTabPageIndex] = customize_mode;
                 SetFANctrl();
             }
@@ -876,7 +876,7 @@ namespace VellaTia
             for (int i = 0; i < TabCtrl.Length; i++)
             {
                 if (sensor.FAN_mode[i] == FANMODE.Customize)
-                    TabCtrl[i].Content = sensor.FANZoneName[i] + "\r\n" + (TabCtrl[i].ContextMenu.Items[(int)sensor.FANcustomize_mode[i]] as MenuItem).Header.ToString();
+                    TabCtrl[i].Content = (Features.IsUseEC ? sensor.FANZoneName : sensor.FANName)[i] + "\r\n" + (TabCtrl[i].ContextMenu.Items[(int)sensor.FANcustomize_mode[i]] as MenuItem).Header.ToString();
             }
 
             //風扇控制注意事項

@@ -1851,7 +1851,7 @@ namespace VellaTia
         {
             if (SOBInterLink)
             {
-                TreeViewItem SOBnode = CPUtreeView.Items[1] as TreeViewItem;
+                TreeViewItem SOBnode = CPUtreeView.Items[cpunodefrom - 1] as TreeViewItem;
                 TreeViewItem item = CPUtreeView.ItemContainerGenerator.ContainerFromItem(SOBnode) as TreeViewItem;
                 foreach (TreeViewItem childitem in item.Items as IEnumerable)
                 {

@@ -8,7 +8,7 @@ namespace VellaTia.Chipset
             // Masking with 0xffff8000 clears the low 15 bits, leaving a 32 KiB-aligned base.
             MCHBAR = WinIO.GetPCI(0, 0, 0, 0x48) & 0xffff8000;
             uint mtr1;
-            mtr1 = WinIO.GetMemory(MCHBAR + 0x5918, 8);
+            mtr1 = WinIO.GetMemory(MCHBAR + 0x5918, 8, 0);
             MC_RATIO = mtr1 & 0x7f;
             if ((mtr1 & 0x80) == 0) QCLK_REF = 1333;
             else QCLK_REF = 1000;

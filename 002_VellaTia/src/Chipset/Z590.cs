@@ -10,6 +10,7 @@ namespace VellaTia.Chipset
     public class Z590 : Chipset
     {
         private uint mtr1;
+        private bool RealtimgTuningStatus;
 
         public Z590(): base() { }
 

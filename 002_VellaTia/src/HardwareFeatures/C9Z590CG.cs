@@ -296,7 +296,7 @@ namespace VellaTia.HardwareFeatures
                 }
                 // On any answer but Yes, the selection returns to the previous index and the
                 // handler exits before anything is written.
-                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.Results.Yes)
+                if (MemoryPage.memorypage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     temp.needResetting = false;
                     temp.ShowWarning = false;
@@ -559,7 +559,7 @@ namespace VellaTia.HardwareFeatures
                 {
                     VoltagePage.voltagepage.warningDialog.DisplayCenter();
                 }
-                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.Results.Yes)
+                if (VoltagePage.voltagepage.warningDialog.YesNoCancel != MsgDialog.AnsResult.Yes)
                 {
                     temp.needResetting = false;
                     temp.ShowWarning = false;

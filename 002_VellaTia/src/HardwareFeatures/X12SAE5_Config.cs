@@ -19,7 +19,6 @@ using VellaTia.PCH;
 using VellaTia.Chipset;
 using VellaTia.Sensor;
 
-using VellaTia.MBESSENTIAL;
 
 using System.IO.Compression;
 

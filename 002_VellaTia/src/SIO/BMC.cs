@@ -5,7 +5,7 @@ namespace VellaTia.SIO
     /// <summary>
     /// Every override is a no-op; only the FANs collection is set up.
     /// </summary>
-    public class BMC : SIO
+    public class BMC : Sensor.Sensor
     {
         MainWindow win;
 
@@ -28,10 +28,13 @@ namespace VellaTia.SIO
         public override void FANSetting(int index)
         {}
 
-        public override void ConfigSetting(FANMODE thermalplan, XTU xtu, ThermalPage thermalpage)
+        public override void ConfigSetting(FANMODE thermalplan, ThermalPage thermalpage)
         {}
 
         public override void GetChipID()
+        {}
+
+        public override void GetSuperIO()
         {}
 
         public override void GetTemperature()

@@ -627,6 +627,8 @@ namespace VellaTia.Sensor
 
         protected Sensor()
         {
+            // The board's thermal logging switch also turns on the sensor's own log entries.
+            LoggerWorking = HardwareFeatures.Features.LogThermal;
         }
 
         public virtual void GetTemperature()
