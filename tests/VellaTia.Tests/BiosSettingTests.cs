@@ -1,0 +1,66 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using Xunit;
+
+namespace VellaTia.Tests
+{
+    /// <summary>
+    /// CPU apply: the BIOS settings (BCLK, turbo, ratios) that WMIXTUOC reads from the tables the
+    /// BIOS's WMI method leaves in physical memory, and writes back through the settings buffer.
+    /// The WMI call itself is not there under Mono; the tables stand where it left them. Its
+    /// members are internal, and Mono cannot check friend access on this assembly (its theme
+    /// attribute names WPF), so they are reached by reflection.
+    /// </summary>
+    [Collection("device")]
+    public class BiosSettingTests
+    {
+        private const uint Controls = 0x7F000000, Settings = 0x7F100000;
+        private const BindingFlags Internal = BindingFlags.Static | BindingFlags.NonPublic;
+
+        private static void Set(string field, object value) => typeof(WMIXTUOC).GetField(field, Internal).SetValue(null, value);
+
+        private static object Call(string method, Type[] signature, object[] args) =>
+            typeof(WMIXTUOC).GetMethod(method, Internal, null, signature, null).Invoke(null, args);
+
+        private static uint GetXTU(uint id) => (uint)Call("GetXTU", new[] { typeof(uint) }, new object[] { id });
+
+        [Fact]
+        public void SettingsAreReadFromTheTablesScaledAndWrittenThroughTheBuffer()
+        {
+            Device.Start();
+            // Control records are 28 bytes: id, packed word (scale at bits 16..23), default, min, max.
+            Device.stub_set_mem(Controls, WMIXTUOC.TurboMode_Id);
+            Device.stub_set_mem(Controls + 28, WMIXTUOC.BCLK_Id);
+            Device.stub_set_mem(Controls + 28 + 4, 2u << 16);
+            Device.stub_set_mem(Controls + 28 + 8, 10000);
+            Device.stub_set_mem(Controls + 28 + 12, 8000);
+            Device.stub_set_mem(Controls + 28 + 16, 20000);
+            Set("ControlIDBuffer", Controls);
+            Set("ControlIDCount", 2u);
+            Set("BIOSSettingBuffer", Settings);
+            Set("BIOSSettingTable", new Hashtable { { WMIXTUOC.BCLK_Id, 10050u }, { WMIXTUOC.TurboMode_Id, 1u } });
+            Set("Enabled", true);
+            try
+            {
+                object[] args = { WMIXTUOC.BCLK_Id, 0u };
+                Assert.Equal(100u, Call("GetXTU", new[] { typeof(uint), typeof(uint).MakeByRefType() }, args));
+                Assert.Equal(10000u, args[1]);
+                args = new object[] { WMIXTUOC.BCLK_Id, 0u, 0u, 0u };
+                Type r = typeof(uint).MakeByRefType();
+                Assert.Equal(10050u, Call("GetXTU", new[] { typeof(uint), r, r, r }, args));
+                Assert.Equal(new object[] { 8000u, 20000u, 10000u }, new[] { args[1], args[2], args[3] });
+
+                Call("SetXTU", new[] { typeof(uint), typeof(uint) }, new object[] { WMIXTUOC.TurboMode_Id, 0u });
+                Assert.Equal(WMIXTUOC.TurboMode_Id, Device.stub_mem(Settings));
+                Assert.Equal(0u, Device.stub_mem(Settings + 4));
+                Assert.Equal(0u, GetXTU(WMIXTUOC.TurboMode_Id));
+                Assert.Equal(0u, GetXTU(12345));
+            }
+            finally
+            {
+                Set("Enabled", false);
+            }
+        }
+    }
+}
