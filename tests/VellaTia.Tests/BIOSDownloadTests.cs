@@ -49,13 +49,27 @@ namespace VellaTia.Tests
         }
 
         [Fact]
-        public void AMissingPageOrFileReportsFailure()
+        public void WhenHttpFailsTheBiosComesOverFtp()
         {
-            MyWebRequest request = new MyWebRequest();
-            Assert.False(request.ExtractWebPageInfo(server.Root + "/none", 5000, "X13SAE", folder));
-            request.BIOSURLHttp = server.Root + "/Bios/softfiles/1/BIOS_none.zip";
-            request.FileName = Path.Combine(folder, "BIOS_none.zip");
-            Assert.False(request.HttpDownloadFile(5000));
+            using (LoopbackFtpServer ftp = new LoopbackFtpServer { FileName = "BIOS_X13SAE_2.1.zip", Content = new byte[] { 0x50, 0x4B, 3, 4 } })
+            {
+                MyWebRequest.FtpHost = ftp.Root;
+                server.Add("/support/bios.php", "<td>X13SAE</td><td><a href=\"get.php?ID=42\">BIOS_X13SAE_2.1.zip</a></td>");
+                MyWebRequest request = new MyWebRequest();
+
+                Assert.True(request.ExtractWebPageInfo(server.Root + "/support/bios.php", 5000, "X13SAE", folder));
+                Assert.False(request.HttpDownloadFile(5000));
+                Assert.Equal(ftp.Root + "/Bios/softfiles/42/BIOS_X13SAE_2.1.zip", request.BIOSURLFtp);
+                Assert.True(request.FtpDownloadFile(5000));
+                Assert.Equal(new byte[] { 0x50, 0x4B, 3, 4 }, File.ReadAllBytes(request.FileName));
+                File.Delete(request.FileName);
+            }
+        }
+
+        [Fact]
+        public void AMissingPageReportsFailure()
+        {
+            Assert.False(new MyWebRequest().ExtractWebPageInfo(server.Root + "/none", 5000, "X13SAE", folder));
         }
     }
 }
