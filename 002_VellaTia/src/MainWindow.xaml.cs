@@ -528,6 +528,16 @@ namespace VellaTia
 
         #region Converters
         /// <summary>
+        /// A sensor reading as a number; null or unparsable reads as 0.
+        /// </summary>
+        private static double Reading(object invalue)
+        {
+            double val = 0;
+            double.TryParse(invalue == null ? "" : invalue.ToString(), out val);
+            return val;
+        }
+
+        /// <summary>
         /// A voltage in V, e.g. 1.25 gives " 1.250V"; zero, negative or unparsable shows "N/A".
         /// </summary>
         [ValueConversion(typeof(double), typeof(string))]
@@ -536,8 +546,7 @@ namespace VellaTia
             public string VoltageFormat = "{0,6:0.000}V";
             public object Convert(object invalue, Type targetType, object parameter, CultureInfo culture)
             {
-                double val = 0;
-                double.TryParse(invalue == null ? "" : invalue.ToString(), out val);
+                double val = Reading(invalue);
                 return (val > 0) ? String.Format(VoltageFormat, val) : "N/A";
             }
 
@@ -555,8 +564,7 @@ namespace VellaTia
         {
             public object Convert(object invalue, Type targetType, object parameter, CultureInfo culture)
             {
-                double val = 0;
-                double.TryParse(invalue == null ? "" : invalue.ToString(), out val);
+                double val = Reading(invalue);
                 return (val > 0) ? String.Format("{0,3:0}°C", val) : "N/A";
             }
 
@@ -594,8 +602,7 @@ namespace VellaTia
         {
             public object Convert(object invalue, Type targetType, object parameter, CultureInfo culture)
             {
-                double val = 0;
-                double.TryParse(invalue == null ? "" : invalue.ToString(), out val);
+                double val = Reading(invalue);
                 return (val > 0) ? NormalBrush : Brushes.Red;
             }
 

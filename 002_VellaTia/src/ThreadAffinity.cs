@@ -9,7 +9,7 @@ namespace VellaTia
     public static class ThreadAffinity
     {
         [DllImport("kernel32.dll")]
-        private static extern IntPtr GetCurrentThread();
+        internal static extern IntPtr GetCurrentThread();
         [DllImport("kernel32.dll")]
         private static extern UIntPtr SetThreadAffinityMask(IntPtr thread, UIntPtr mask);
 
@@ -37,8 +37,6 @@ namespace VellaTia
         }
 
         [DllImport("kernel32.dll")]
-        private static extern IntPtr GetCurrentThread();
-        [DllImport("kernel32.dll")]
         private static extern bool SetThreadGroupAffinity(IntPtr thread, ref GROUP_AFFINITY affinity, out GROUP_AFFINITY previous);
 
         private static GROUP_AFFINITY saved;
@@ -50,7 +48,7 @@ namespace VellaTia
         public static bool Set(ushort group, int[] previous)
         {
             GROUP_AFFINITY affinity = new GROUP_AFFINITY { Mask = (UIntPtr)ulong.MaxValue, Group = group };
-            bool ok = SetThreadGroupAffinity(GetCurrentThread(), ref affinity, out GROUP_AFFINITY old);
+            bool ok = SetThreadGroupAffinity(ThreadAffinity.GetCurrentThread(), ref affinity, out GROUP_AFFINITY old);
             if (ok && !isSaved)
             {
                 saved = old;
@@ -65,7 +63,7 @@ namespace VellaTia
         {
             if (isSaved)
             {
-                SetThreadGroupAffinity(GetCurrentThread(), ref saved, out GROUP_AFFINITY _);
+                SetThreadGroupAffinity(ThreadAffinity.GetCurrentThread(), ref saved, out GROUP_AFFINITY _);
                 isSaved = false;
             }
         }

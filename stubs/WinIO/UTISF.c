@@ -70,14 +70,21 @@ static pair_t *pair_of_data(uint16_t port)
     return 0;
 }
 
-static uint64_t bank_key(pair_t *p, uint8_t index)
+/* Register [index] of the pair in bank bank; the select register and the global ones have none. */
+static uint64_t bank_key(pair_t *p, uint8_t bank, uint8_t index)
 {
     uint64_t id = (uint64_t)(p - pairs) << 24;
     if (index == p->select)
         return id | 0xFF0000 | index;
     if (index < p->global_below)
         return id | 0xFE0000 | index;
-    return id | get(banks, id | 0xFF0000 | p->select) << 8 | index;
+    return id | (uint64_t)bank << 8 | index;
+}
+
+/* The bank the pair's select register names now. */
+static uint8_t selected_bank(pair_t *p)
+{
+    return (uint8_t)get(banks, bank_key(p, 0, p->select));
 }
 
 
@@ -91,9 +98,9 @@ static int nblocks_out, nblocks_in;
 static block_t transfer;
 static int transfer_pos, transfer_dir; /* 1 write, 2 read */
 
-static uint64_t smb_key(uint8_t addr, uint32_t reg)
+static uint64_t smb_key(uint8_t addr, uint32_t page, uint32_t reg)
 {
-    uint32_t page = addr >= 0x50 && addr <= 0x57 ? spd_page : 0;
+    page = addr >= 0x50 && addr <= 0x57 ? page : 0;
     return (uint64_t)addr << 40 | (uint64_t)page << 32 | reg;
 }
 
@@ -142,11 +149,11 @@ static void smb_start(uint8_t control)
     }
     if (protocol == 0x08) {
         if (read)
-            smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, smb_cmd));
+            smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, spd_page, smb_cmd));
         else
-            put(smb_regs, smb_key(addr, smb_cmd), smb_d0);
+            put(smb_regs, smb_key(addr, spd_page, smb_cmd), smb_d0);
     } else if (protocol == 0x0C) {
-        uint64_t key = smb_key(addr, 0x10000u | smb_cmd);
+        uint64_t key = smb_key(addr, spd_page, 0x10000u | smb_cmd);
         if (read) {
             uint32_t w = (uint32_t)get(smb_regs, key);
             smb_d0 = (uint8_t)w;
@@ -154,9 +161,9 @@ static void smb_start(uint8_t control)
         } else
             put(smb_regs, key, smb_d0 | smb_d1 << 8);
     } else if (read)
-        smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, 0x20000u));
+        smb_d0 = (uint8_t)get(smb_regs, smb_key(addr, spd_page, 0x20000u));
     else
-        put(smb_regs, smb_key(addr, 0x20000u), smb_cmd);
+        put(smb_regs, smb_key(addr, spd_page, 0x20000u), smb_cmd);
     smb_sts = 0x02;
 }
 
@@ -222,7 +229,7 @@ static uint32_t port_read(uint16_t port, uint16_t size)
         return cmos[ports[0x70] & 0x7F];
     pair_t *p = pair_of_data(port);
     if (p)
-        return (uint32_t)get(banks, bank_key(p, p->index));
+        return (uint32_t)get(banks, bank_key(p, selected_bank(p), p->index));
     uint32_t value = 0;
     if (size == 1 && smb_read(port, &value))
         return value;
@@ -250,7 +257,7 @@ static void port_write(uint16_t port, uint32_t value, uint16_t size)
     }
     pair_t *p = pair_of_data(port);
     if (p) {
-        put(banks, bank_key(p, p->index), (uint8_t)value);
+        put(banks, bank_key(p, selected_bank(p), p->index), (uint8_t)value);
         return;
     }
     if (size == 1 && smb_write(port, (uint8_t)value))
@@ -332,39 +339,22 @@ void stub_index_pair(uint16_t index_port, uint16_t data_port, uint8_t select, ui
 /* Register [index] of bank bank (the select register's value) of a registered pair. */
 uint8_t stub_bank(uint16_t data_port, uint8_t bank, uint8_t index)
 {
-    pair_t *p = pair_of_data(data_port);
-    uint8_t saved = (uint8_t)get(banks, bank_key(p, p->select));
-    put(banks, bank_key(p, p->select), bank);
-    uint8_t value = (uint8_t)get(banks, bank_key(p, index));
-    put(banks, bank_key(p, p->select), saved);
-    return value;
+    return (uint8_t)get(banks, bank_key(pair_of_data(data_port), bank, index));
 }
 void stub_set_bank(uint16_t data_port, uint8_t bank, uint8_t index, uint8_t value)
 {
-    pair_t *p = pair_of_data(data_port);
-    uint8_t saved = (uint8_t)get(banks, bank_key(p, p->select));
-    put(banks, bank_key(p, p->select), bank);
-    put(banks, bank_key(p, index), value);
-    if (index != p->select)
-        put(banks, bank_key(p, p->select), saved);
+    put(banks, bank_key(pair_of_data(data_port), bank, index), value);
 }
 void stub_smbus(uint16_t base) { smb_base = base; }
 /* Register reg of the SMBus device at addr (for SPD, reg 256..511 is the upper page). */
 void stub_set_smbus(uint8_t addr, uint32_t reg, uint8_t value)
 {
-    uint8_t saved = spd_page;
-    spd_page = reg >> 8 & 1;
-    put(smb_regs, smb_key(addr, reg & 0xFF), value);
+    put(smb_regs, smb_key(addr, reg >> 8 & 1, reg & 0xFF), value);
     put(smb_regs, (uint64_t)addr << 40 | 0xFFFFFFFFu, 1);
-    spd_page = saved;
 }
 uint8_t stub_smbus_reg(uint8_t addr, uint32_t reg)
 {
-    uint8_t saved = spd_page;
-    spd_page = reg >> 8 & 1;
-    uint8_t value = (uint8_t)get(smb_regs, smb_key(addr, reg & 0xFF));
-    spd_page = saved;
-    return value;
+    return (uint8_t)get(smb_regs, smb_key(addr, reg >> 8 & 1, reg & 0xFF));
 }
 /* The last block the program wrote to (addr, cmd); returns its length. */
 int stub_smbus_block(uint8_t addr, uint8_t cmd, uint8_t *data)

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the isob.dll helper's UEFI boot-order functions that VellaTia's BootOrder.cs
  * calls (getfwenv, getfwenvbootstr, setfwenv). No firmware behind it: the BootOrder variable
- * and the boot option titles are kept in memory, and tests set and read them through stub_*.
+ * and the boot option titles are kept in memory, and tests set them through stub_*.
  */
 #include <stdint.h>
 #include <string.h>
@@ -20,7 +20,6 @@ typedef struct {
 #pragma pack(pop)
 
 static fwenv_t firmware;
-static int writes;
 
 /* Reads the BootOrder variable and the attributes of each option. */
 int getfwenv(fwenv_t *fwenv)
@@ -47,7 +46,6 @@ int getfwenvbootstr(int index, fwenv_t *fwenv)
 void setfwenv(const fwenv_t *fwenv)
 {
     memcpy(firmware.bootorder, fwenv->bootorder, sizeof firmware.bootorder);
-    writes++;
 }
 
 void stub_set_boot_option(int index, uint16_t number, const char *title, uint32_t disk)
@@ -58,6 +56,4 @@ void stub_set_boot_option(int index, uint16_t number, const char *title, uint32_
     if ((uint32_t)index >= firmware.count)
         firmware.count = index + 1;
 }
-uint16_t stub_boot_order(int index) { return firmware.bootorder[index]; }
-int stub_boot_writes(void) { return writes; }
-void stub_reset_boot(void) { memset(&firmware, 0, sizeof firmware); writes = 0; }
+void stub_reset_boot(void) { memset(&firmware, 0, sizeof firmware); }

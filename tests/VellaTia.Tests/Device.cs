@@ -13,19 +13,13 @@ namespace VellaTia.Tests
 
         [DllImport(Lib)] public static extern void stub_reset();
         [DllImport(Lib)] public static extern int stub_started();
-        [DllImport(Lib)] public static extern uint stub_port(ushort port, ushort size);
-        [DllImport(Lib)] public static extern void stub_set_port(ushort port, uint value, ushort size);
         [DllImport(Lib)] public static extern uint stub_pci(uint bus, uint dev, uint func, uint reg);
         [DllImport(Lib)] public static extern void stub_set_pci(uint bus, uint dev, uint func, uint reg, uint value);
-        [DllImport(Lib)] public static extern ulong stub_msr(uint index);
         [DllImport(Lib)] public static extern void stub_set_msr(uint index, ulong value);
         [DllImport(Lib)] public static extern uint stub_mem(ulong addr);
         [DllImport(Lib)] public static extern void stub_set_mem(ulong addr, uint value);
         [DllImport(Lib)] public static extern byte stub_cmos(byte index);
         [DllImport(Lib)] public static extern void stub_set_cpuid(uint leaf, uint eax, uint ebx, uint ecx, uint edx);
-        [DllImport(Lib)] public static extern void stub_index_pair(ushort indexPort, ushort dataPort, byte select, byte globalBelow);
-        [DllImport(Lib)] public static extern byte stub_bank(ushort dataPort, byte bank, byte index);
-        [DllImport(Lib)] public static extern void stub_set_bank(ushort dataPort, byte bank, byte index, byte value);
 
         [DllImport(Lib)] public static extern void stub_smbus(ushort baseAddress);
         [DllImport(Lib)] public static extern void stub_set_smbus(byte addr, uint reg, byte value);
