@@ -226,35 +226,103 @@ namespace VellaTia.Sensor
             set { m_VCPU_STPLL = value; OnPropertyChanged("VCPU_STPLL"); }
         }
 
-
         double m_VCC3ALW;
-        public double VCC3ALW { get { return m_VCC3ALW; } set { m_VCC3ALW = value; OnPropertyChanged("VCC3ALW"); } }
+        public double VCC3ALW
+        {
+            get { return m_VCC3ALW; }
+            set { m_VCC3ALW = value; OnPropertyChanged("VCC3ALW"); }
+        }
+
         double m_VCC5ALW;
-        public double VCC5ALW { get { return m_VCC5ALW; } set { m_VCC5ALW = value; OnPropertyChanged("VCC5ALW"); } }
+        public double VCC5ALW
+        {
+            get { return m_VCC5ALW; }
+            set { m_VCC5ALW = value; OnPropertyChanged("VCC5ALW"); }
+        }
+
         double m_VCCINAUX;
-        public double VCCINAUX { get { return m_VCCINAUX; } set { m_VCCINAUX = value; OnPropertyChanged("VCCINAUX"); } }
+        public double VCCINAUX
+        {
+            get { return m_VCCINAUX; }
+            set { m_VCCINAUX = value; OnPropertyChanged("VCCINAUX"); }
+        }
+
         double m_VDD2OC;
-        public double VDD2OC { get { return m_VDD2OC; } set { m_VDD2OC = value; OnPropertyChanged("VDD2OC"); } }
+        public double VDD2OC
+        {
+            get { return m_VDD2OC; }
+            set { m_VDD2OC = value; OnPropertyChanged("VDD2OC"); }
+        }
+
         double m_VDDCR;
-        public double VDDCR { get { return m_VDDCR; } set { m_VDDCR = value; OnPropertyChanged("VDDCR"); } }
+        public double VDDCR
+        {
+            get { return m_VDDCR; }
+            set { m_VDDCR = value; OnPropertyChanged("VDDCR"); }
+        }
+
         double m_VDD_33_DUAL;
-        public double VDD_33_DUAL { get { return m_VDD_33_DUAL; } set { m_VDD_33_DUAL = value; OnPropertyChanged("VDD_33_DUAL"); } }
+        public double VDD_33_DUAL
+        {
+            get { return m_VDD_33_DUAL; }
+            set { m_VDD_33_DUAL = value; OnPropertyChanged("VDD_33_DUAL"); }
+        }
+
         double m_VDD_5_DUAL;
-        public double VDD_5_DUAL { get { return m_VDD_5_DUAL; } set { m_VDD_5_DUAL = value; OnPropertyChanged("VDD_5_DUAL"); } }
+        public double VDD_5_DUAL
+        {
+            get { return m_VDD_5_DUAL; }
+            set { m_VDD_5_DUAL = value; OnPropertyChanged("VDD_5_DUAL"); }
+        }
+
         double m_VDIMMABCD;
-        public double VDIMMABCD { get { return m_VDIMMABCD; } set { m_VDIMMABCD = value; OnPropertyChanged("VDIMMABCD"); } }
+        public double VDIMMABCD
+        {
+            get { return m_VDIMMABCD; }
+            set { m_VDIMMABCD = value; OnPropertyChanged("VDIMMABCD"); }
+        }
+
         double m_VDIMMEFGH;
-        public double VDIMMEFGH { get { return m_VDIMMEFGH; } set { m_VDIMMEFGH = value; OnPropertyChanged("VDIMMEFGH"); } }
+        public double VDIMMEFGH
+        {
+            get { return m_VDIMMEFGH; }
+            set { m_VDIMMEFGH = value; OnPropertyChanged("VDIMMEFGH"); }
+        }
+
         double m_VPVNNPCH;
-        public double VPVNNPCH { get { return m_VPVNNPCH; } set { m_VPVNNPCH = value; OnPropertyChanged("VPVNNPCH"); } }
+        public double VPVNNPCH
+        {
+            get { return m_VPVNNPCH; }
+            set { m_VPVNNPCH = value; OnPropertyChanged("VPVNNPCH"); }
+        }
+
         double m_P1V15_AUX_BMC;
-        public double P1V15_AUX_BMC { get { return m_P1V15_AUX_BMC; } set { m_P1V15_AUX_BMC = value; OnPropertyChanged("P1V15_AUX_BMC"); } }
+        public double P1V15_AUX_BMC
+        {
+            get { return m_P1V15_AUX_BMC; }
+            set { m_P1V15_AUX_BMC = value; OnPropertyChanged("P1V15_AUX_BMC"); }
+        }
+
         double m_P1V2_AUX_BMC;
-        public double P1V2_AUX_BMC { get { return m_P1V2_AUX_BMC; } set { m_P1V2_AUX_BMC = value; OnPropertyChanged("P1V2_AUX_BMC"); } }
+        public double P1V2_AUX_BMC
+        {
+            get { return m_P1V2_AUX_BMC; }
+            set { m_P1V2_AUX_BMC = value; OnPropertyChanged("P1V2_AUX_BMC"); }
+        }
+
         double m_P2V5_AUX_BMC;
-        public double P2V5_AUX_BMC { get { return m_P2V5_AUX_BMC; } set { m_P2V5_AUX_BMC = value; OnPropertyChanged("P2V5_AUX_BMC"); } }
+        public double P2V5_AUX_BMC
+        {
+            get { return m_P2V5_AUX_BMC; }
+            set { m_P2V5_AUX_BMC = value; OnPropertyChanged("P2V5_AUX_BMC"); }
+        }
+
         double m_SOCRUN;
-        public double SOCRUN { get { return m_SOCRUN; } set { m_SOCRUN = value; OnPropertyChanged("SOCRUN"); } }
+        public double SOCRUN
+        {
+            get { return m_SOCRUN; }
+            set { m_SOCRUN = value; OnPropertyChanged("SOCRUN"); }
+        }
 
         #endregion Voltage
 
@@ -412,47 +480,151 @@ namespace VellaTia.Sensor
         }
 
         uint m_DIMMA1_Temp;
-        public uint DIMMA1_Temp { get { return m_DIMMA1_Temp; } set { m_DIMMA1_Temp = value; OnPropertyChanged("DIMMA1_Temp"); } }
+        public uint DIMMA1_Temp
+        {
+            get { return m_DIMMA1_Temp; }
+            set { m_DIMMA1_Temp = value; OnPropertyChanged("DIMMA1_Temp"); }
+        }
+
         uint m_DIMMA2_Temp;
-        public uint DIMMA2_Temp { get { return m_DIMMA2_Temp; } set { m_DIMMA2_Temp = value; OnPropertyChanged("DIMMA2_Temp"); } }
+        public uint DIMMA2_Temp
+        {
+            get { return m_DIMMA2_Temp; }
+            set { m_DIMMA2_Temp = value; OnPropertyChanged("DIMMA2_Temp"); }
+        }
+
         uint m_DIMMB1_Temp;
-        public uint DIMMB1_Temp { get { return m_DIMMB1_Temp; } set { m_DIMMB1_Temp = value; OnPropertyChanged("DIMMB1_Temp"); } }
+        public uint DIMMB1_Temp
+        {
+            get { return m_DIMMB1_Temp; }
+            set { m_DIMMB1_Temp = value; OnPropertyChanged("DIMMB1_Temp"); }
+        }
+
         uint m_DIMMB2_Temp;
-        public uint DIMMB2_Temp { get { return m_DIMMB2_Temp; } set { m_DIMMB2_Temp = value; OnPropertyChanged("DIMMB2_Temp"); } }
+        public uint DIMMB2_Temp
+        {
+            get { return m_DIMMB2_Temp; }
+            set { m_DIMMB2_Temp = value; OnPropertyChanged("DIMMB2_Temp"); }
+        }
+
         uint m_DIMMC1_Temp;
-        public uint DIMMC1_Temp { get { return m_DIMMC1_Temp; } set { m_DIMMC1_Temp = value; OnPropertyChanged("DIMMC1_Temp"); } }
+        public uint DIMMC1_Temp
+        {
+            get { return m_DIMMC1_Temp; }
+            set { m_DIMMC1_Temp = value; OnPropertyChanged("DIMMC1_Temp"); }
+        }
+
         uint m_DIMMC2_Temp;
-        public uint DIMMC2_Temp { get { return m_DIMMC2_Temp; } set { m_DIMMC2_Temp = value; OnPropertyChanged("DIMMC2_Temp"); } }
+        public uint DIMMC2_Temp
+        {
+            get { return m_DIMMC2_Temp; }
+            set { m_DIMMC2_Temp = value; OnPropertyChanged("DIMMC2_Temp"); }
+        }
+
         uint m_DIMME1_Temp;
-        public uint DIMME1_Temp { get { return m_DIMME1_Temp; } set { m_DIMME1_Temp = value; OnPropertyChanged("DIMME1_Temp"); } }
+        public uint DIMME1_Temp
+        {
+            get { return m_DIMME1_Temp; }
+            set { m_DIMME1_Temp = value; OnPropertyChanged("DIMME1_Temp"); }
+        }
+
         uint m_DIMME2_Temp;
-        public uint DIMME2_Temp { get { return m_DIMME2_Temp; } set { m_DIMME2_Temp = value; OnPropertyChanged("DIMME2_Temp"); } }
+        public uint DIMME2_Temp
+        {
+            get { return m_DIMME2_Temp; }
+            set { m_DIMME2_Temp = value; OnPropertyChanged("DIMME2_Temp"); }
+        }
+
         uint m_DIMMG1_Temp;
-        public uint DIMMG1_Temp { get { return m_DIMMG1_Temp; } set { m_DIMMG1_Temp = value; OnPropertyChanged("DIMMG1_Temp"); } }
+        public uint DIMMG1_Temp
+        {
+            get { return m_DIMMG1_Temp; }
+            set { m_DIMMG1_Temp = value; OnPropertyChanged("DIMMG1_Temp"); }
+        }
+
         uint m_DIMMG2_Temp;
-        public uint DIMMG2_Temp { get { return m_DIMMG2_Temp; } set { m_DIMMG2_Temp = value; OnPropertyChanged("DIMMG2_Temp"); } }
+        public uint DIMMG2_Temp
+        {
+            get { return m_DIMMG2_Temp; }
+            set { m_DIMMG2_Temp = value; OnPropertyChanged("DIMMG2_Temp"); }
+        }
+
         uint m_M2_SSD1Temp;
-        public uint M2_SSD1Temp { get { return m_M2_SSD1Temp; } set { m_M2_SSD1Temp = value; OnPropertyChanged("M2_SSD1Temp"); } }
+        public uint M2_SSD1Temp
+        {
+            get { return m_M2_SSD1Temp; }
+            set { m_M2_SSD1Temp = value; OnPropertyChanged("M2_SSD1Temp"); }
+        }
+
         uint m_M2_SSD2Temp;
-        public uint M2_SSD2Temp { get { return m_M2_SSD2Temp; } set { m_M2_SSD2Temp = value; OnPropertyChanged("M2_SSD2Temp"); } }
+        public uint M2_SSD2Temp
+        {
+            get { return m_M2_SSD2Temp; }
+            set { m_M2_SSD2Temp = value; OnPropertyChanged("M2_SSD2Temp"); }
+        }
+
         uint m_M2_SSD3Temp;
-        public uint M2_SSD3Temp { get { return m_M2_SSD3Temp; } set { m_M2_SSD3Temp = value; OnPropertyChanged("M2_SSD3Temp"); } }
+        public uint M2_SSD3Temp
+        {
+            get { return m_M2_SSD3Temp; }
+            set { m_M2_SSD3Temp = value; OnPropertyChanged("M2_SSD3Temp"); }
+        }
+
         uint m_SAS1_Temp;
-        public uint SAS1_Temp { get { return m_SAS1_Temp; } set { m_SAS1_Temp = value; OnPropertyChanged("SAS1_Temp"); } }
+        public uint SAS1_Temp
+        {
+            get { return m_SAS1_Temp; }
+            set { m_SAS1_Temp = value; OnPropertyChanged("SAS1_Temp"); }
+        }
+
         uint m_SAS2_Temp;
-        public uint SAS2_Temp { get { return m_SAS2_Temp; } set { m_SAS2_Temp = value; OnPropertyChanged("SAS2_Temp"); } }
+        public uint SAS2_Temp
+        {
+            get { return m_SAS2_Temp; }
+            set { m_SAS2_Temp = value; OnPropertyChanged("SAS2_Temp"); }
+        }
+
         uint m_GPU1_Temp;
-        public uint GPU1_Temp { get { return m_GPU1_Temp; } set { m_GPU1_Temp = value; OnPropertyChanged("GPU1_Temp"); } }
+        public uint GPU1_Temp
+        {
+            get { return m_GPU1_Temp; }
+            set { m_GPU1_Temp = value; OnPropertyChanged("GPU1_Temp"); }
+        }
+
         uint m_GPU2_Temp;
-        public uint GPU2_Temp { get { return m_GPU2_Temp; } set { m_GPU2_Temp = value; OnPropertyChanged("GPU2_Temp"); } }
+        public uint GPU2_Temp
+        {
+            get { return m_GPU2_Temp; }
+            set { m_GPU2_Temp = value; OnPropertyChanged("GPU2_Temp"); }
+        }
+
         uint m_VRM_Temp;
-        public uint VRM_Temp { get { return m_VRM_Temp; } set { m_VRM_Temp = value; OnPropertyChanged("VRM_Temp"); } }
+        public uint VRM_Temp
+        {
+            get { return m_VRM_Temp; }
+            set { m_VRM_Temp = value; OnPropertyChanged("VRM_Temp"); }
+        }
+
         uint m_PWM1_Duty;
-        public uint PWM1_Duty { get { return m_PWM1_Duty; } set { m_PWM1_Duty = value; OnPropertyChanged("PWM1_Duty"); } }
+        public uint PWM1_Duty
+        {
+            get { return m_PWM1_Duty; }
+            set { m_PWM1_Duty = value; OnPropertyChanged("PWM1_Duty"); }
+        }
+
         uint m_PWM2_Duty;
-        public uint PWM2_Duty { get { return m_PWM2_Duty; } set { m_PWM2_Duty = value; OnPropertyChanged("PWM2_Duty"); } }
+        public uint PWM2_Duty
+        {
+            get { return m_PWM2_Duty; }
+            set { m_PWM2_Duty = value; OnPropertyChanged("PWM2_Duty"); }
+        }
+
         uint m_PWM3_Duty;
-        public uint PWM3_Duty { get { return m_PWM3_Duty; } set { m_PWM3_Duty = value; OnPropertyChanged("PWM3_Duty"); } }
+        public uint PWM3_Duty
+        {
+            get { return m_PWM3_Duty; }
+            set { m_PWM3_Duty = value; OnPropertyChanged("PWM3_Duty"); }
+        }
 
         /// <summary>
         /// BMC readings, one slot per SDR record.
