@@ -661,7 +661,7 @@ namespace VellaTia
 
                             if (process.ExitCode == 254)
                             {
-                                string AutoRunFile = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + " UpdateBios " + biosfile;
+                                string AutoRunFile = "\"" + new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + "\" UpdateBios " + biosfile;
 
                                 RegistryKey HKLM_kry = null;
                                 try

@@ -125,8 +125,9 @@ namespace VellaTia
             }
             ReadVirtualizationBasedSecurityStatus();
             // CPU and chipset come from the tables in Chipset/Method.cs: host bridge and PCH ids,
-            // or CPU family and model on BMC boards, or the board name.
-            uint hostid = WinIO.GetPCI(0, 0, 0, 0);
+            // or CPU family and model on BMC boards, or the board name. The host ids keep the vendor
+            // word and the upper byte of the device word.
+            uint hostid = WinIO.GetPCI(0, 0, 0, 0) & 0xFF00FFFF;
             uint eax = BitConverter.ToUInt32(WinIO.callCPUID(1), 0);
             uint family = ((eax >> 8) & 0xF) + (((eax >> 8) & 0xF) == 0xF ? (eax >> 20) & 0xFF : 0);
             uint model = ((eax >> 4) & 0xF) | (((eax >> 16) & 0xF) << 4);
@@ -178,6 +179,12 @@ namespace VellaTia
             }
             diskinfo = new DiskInfo.DiskInfo();
             themeini = AppDomain.CurrentDomain.BaseDirectory + "theme.ini";
+            // The CPU package is saved after an apply, and restored at a start with RecoveryCPUPkg
+            // when the saved one is no longer in place, only while tuning is open (no OC lock, no
+            // running virtualization-based security).
+            IsSupportRecoveryCPUPkg = !cpu.CPUOC_LOCK && VirtualizationBasedSecurityStatus != 2;
+            if (Features.SupportRecoveryCPUPkg && IsSupportRecoveryCPUPkg && App.mArgs != null && App.mArgs[0] == "RecoveryCPUPkg" && !cpu.IsCPUPkgValid())
+                cpu.RecoveryCPUPkg();
             voltageconverter = new VoltageTemplate();
             temperatureconverter = new TemperatureTemplate();
             ipmiconverter = new IPMITemplate();
@@ -189,11 +196,15 @@ namespace VellaTia
             MainMenu.Initial();
             // On AMD boards this marks each CCD's fastest core on the CPU page (after GetInfo).
             chipset.GetAMDX();
-            features.FormFactorSetting();
+            // The fan strip of the Super I/O and EC boards; BMC boards lay out their own readings.
+            if (!Features.BMCexist)
+                features.FormFactorSetting();
             features.ColorSystem(this);
             if (Features.LogThermal)
                 Features.FeatureSetting.LogThermalTitle();
-            // MS.Monitor reads IPMIPage.ipmipage, so it starts after the pages.
+            // MS.Monitor reads IPMIPage.ipmipage, so it starts after the pages; the monitor thread
+            // reads UpdateBiosRunning, so that is set first.
+            UpdateBiosRunning = App.mArgs != null && App.mArgs.Length >= 2 && App.mArgs[0] == "UpdateBios";
             if (iProtocol != null)
                 iProtocol.Monitor();
             LoadLanguageStrings();
@@ -211,10 +222,9 @@ namespace VellaTia
             MonitorInfo();
             logo.Stop();
 
-            if (App.mArgs != null && App.mArgs.Length >= 2 && App.mArgs[0] == "UpdateBios")
+            if (UpdateBiosRunning)
             {
                 ShowPage((int)MainMenu.MenuPage.BIOSUpdate);
-                UpdateBiosRunning = true;
                 BIOSUpdatePage.biosupdatepage.AutoRun();
             }
             else

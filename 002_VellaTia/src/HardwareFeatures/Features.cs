@@ -35,7 +35,7 @@ namespace VellaTia.HardwareFeatures
 
         public static bool[] SDRIDstringsChecked;
         public static SDRIDtype2[] SDRIDstrings2;
-        public static System.Collections.Hashtable SDRIndex;
+        public static System.Collections.Hashtable SDRIndex = new System.Collections.Hashtable();
 
         public static uint GPUTemperature = 0;
 

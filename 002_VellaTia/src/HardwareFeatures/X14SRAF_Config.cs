@@ -1035,7 +1035,7 @@ namespace VellaTia.HardwareFeatures
             {
                 SaveCPUPkg();
                 // CodeBase is a file URI, and LocalPath turns it into a plain file path.
-                string autorun = new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + " RecoveryCPUPkg";
+                string autorun = "\"" + new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + "\" RecoveryCPUPkg";
 
                 Microsoft.Win32.RegistryKey registryKey = null;
                 try

@@ -215,6 +215,11 @@ namespace VellaTia.HardwareFeatures
             this.AddTextBlockToVoltageCanvas(4, ref VoltagePage.voltagepage.realVBATStr, "00.00V", "Consolas");
             locY--;                 /* recovered Y-axis down 1 pixel */
 
+            // Readings only: without a BMC there is no IPMIPage for the buttons' server branches.
+            VoltagePage.voltagepage.VoltageLoadButton.Visibility =
+                VoltagePage.voltagepage.VoltageSaveButton.Visibility =
+                VoltagePage.voltagepage.VoltageApplyButton.Visibility =
+                VoltagePage.voltagepage.VoltageDefaultButton.Visibility = Visibility.Hidden;
             VoltagePage.voltagepage.UISetting();             /* Call the common method */
         }
 
@@ -947,7 +952,7 @@ ThermalPage.thermalpage.FixRPMRectangle, ThermalPage.thermalpage.FillRPMRectangl
 
                 // Runs this executable with the argument RecoveryCPUPkg at each startup. CodeBase
                 // is converted through Uri to get a file system path.
-                string value = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + @" RecoveryCPUPkg";
+                string value = "\"" + new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath + "\" RecoveryCPUPkg";
                 RegistryKey hklmRun = null;
 
                 try

@@ -1302,6 +1302,9 @@ namespace VellaTia.IPMI
                     // priority.
                     MainWindow.MainWin.Dispatcher.BeginInvoke(action, DispatcherPriority.Send, new object[] { "" });
                 }
+                // No BMC answered: the thread ends here, so nothing waits for it to pause.
+                IPMI.IsIPMIMonitorRunning = false;
+                IPMI.IPMIMonitorThread = null;
                 return;
             }
             // Three full SDR scans 1 s apart fill SDRIDstrings2 before polling starts.

@@ -273,6 +273,9 @@ namespace VellaTia.IPMI
                         ""
                     });
                 }
+                // No BMC answered: the thread ends here, so nothing waits for it to pause.
+                IPMI.IsIPMIMonitorRunning = false;
+                IPMI.IPMIMonitorThread = null;
                 return;
             }
             // Three listings one second apart fill the table before the first reading pass.

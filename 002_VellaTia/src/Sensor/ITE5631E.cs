@@ -425,7 +425,7 @@ namespace VellaTia.Sensor
                     if (FAN_mode[i] != FANMODE.NoUse)
                         FAN_mode[i] = thermalplan;
                 }
-                if (Features.WhoseEC == 1)
+                if (Features.WhoseEC == 0)
                 {
                     // This tests CurrentFanMode, the mode last decoded by GetCurrentFanMode, not
                     // the thermalplan argument.
@@ -697,7 +697,7 @@ namespace VellaTia.Sensor
         /// </summary>
         public override FANMODE GetCurrentFanMode()
         {
-            if (Features.WhoseEC == 1)
+            if (Features.WhoseEC == 0)
             {
                 uint mode = GetH2RAMbyte(0x523);
                 if (mode == 0xce)
@@ -784,7 +784,7 @@ namespace VellaTia.Sensor
             uint e;
             uint i;
             uint p;
-            if (Features.WhoseEC == 1)
+            if (Features.WhoseEC == 0)
             {
                 uint q = GetH2RAMdword(0x500) >> 8; /* 0xE8000500 */
                 // The dword at 0x500 is shifted by 8, so e, i and p are the bytes at 0x501, 0x502
