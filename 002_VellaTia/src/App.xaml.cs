@@ -13,7 +13,8 @@ namespace VellaTia
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             // Set here rather than in App.xaml, so the first window loads after this handler runs.
-            Application.Current.StartupUri = new System.Uri("MainWindow.xaml", System.UriKind.RelativeOrAbsolute);
+            // "SuperSpecial" as the first argument starts the tool window instead of MainWindow.
+            Application.Current.StartupUri = new System.Uri(e.Args.Length > 0 && e.Args[0] == "SuperSpecial" ? "superspecialwindow.xaml" : "MainWindow.xaml", System.UriKind.RelativeOrAbsolute);
             if (e.Args.Length > 0)
             {
                 // Copied so later changes to e.Args do not reach mArgs. mArgs stays null when
