@@ -8,7 +8,9 @@ namespace VellaTia
 {
     /// <summary>
     /// Reads and writes INI files ([section] and key=value lines), as the profile Save and Load
-    /// buttons use them. A missing file, section or key reads as "" (0 for numbers).
+    /// buttons use them. A missing file, section or key reads as "" (ReadIntWithDefault: its
+    /// default); ReadInt and ReadDouble throw for it, or for a value that is no number, and the
+    /// Load handlers catch that to fall back.
     /// </summary>
     public static class INIFile
     {
@@ -65,7 +67,7 @@ namespace VellaTia
 
         public static int ReadInt(string section, string key, string file)
         {
-            return ReadIntWithDefault(section, key, file, "0");
+            return int.Parse((string)ReadValue(section, key, file), NumberStyles.Integer, CultureInfo.InvariantCulture);
         }
 
         public static int ReadIntWithDefault(string section, string key, string file, string def)
@@ -76,8 +78,7 @@ namespace VellaTia
 
         public static double ReadDouble(string section, string key, string file)
         {
-            double.TryParse((string)ReadValue(section, key, file), NumberStyles.Float, CultureInfo.InvariantCulture, out double result);
-            return result;
+            return double.Parse((string)ReadValue(section, key, file), NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
         private static bool IsSection(string line)

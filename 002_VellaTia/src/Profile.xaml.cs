@@ -319,7 +319,7 @@ namespace VellaTia
                     CPUPage.cpupage.SpeedStep_Box.SelectedIndex = 1;
                     CPUPage.cpupage.TurboMode_Box.SelectedIndex = 1;
                     Features.FeatureSetting.LoadPowerLimitDefaultSetting();
-                    CPUPage.cpupage.BCLKtextBox.Text = String.Format("{0:000.00}", cpu.defaultBCLKBIOSsetting);
+                    CPUPage.cpupage.BCLKslider.Value = cpu.defaultBCLKBIOSsetting;
                     for (int i = 0; i < cpu.PCores; i++)
                         CPUPage.cpupage.CoreRatioslider[i].Value = (int)cpu.defaultCoreRatioMax[i];
                     for (int i = 0; i < cpu.ECoresClusters; i++)
@@ -357,7 +357,7 @@ namespace VellaTia
                 {
                     CPUPage.cpupage.SpeedStep_Box.SelectedIndex = 1;
                     CPUPage.cpupage.TurboMode_Box.SelectedIndex = 1;
-                    CPUPage.cpupage.BCLKtextBox.Text = String.Format("{0:000.00}", cpu.defaultBCLKBIOSsetting);
+                    CPUPage.cpupage.BCLKslider.Value = cpu.defaultBCLKBIOSsetting;
                     for (int i = 0; i < cpu.PCores; i++)
                         CPUPage.cpupage.CoreRatioslider[i].Value = (int)(cpu.defaultCoreRatioMax[0] + 1);
                     for (int i = 0; i < cpu.ECoresClusters; i++)
@@ -478,7 +478,7 @@ namespace VellaTia
                         // CPUApplying stays true across the synchronous apply and is cleared
                         // before the stress task starts waiting on it.
                         CPUPage.cpupage.CPUApplying = true;
-                        CPUPage.cpupage.BCLKtextBox.Text = String.Format("{0:000.00}", cpu.defaultBCLKBIOSsetting);
+                        CPUPage.cpupage.BCLKslider.Value = cpu.defaultBCLKBIOSsetting;
                         for (int k = 0; k < cpu.PCores; k++)
                         {
                             CPUPage.cpupage.CoreRatioslider[k].Value = (int)i;

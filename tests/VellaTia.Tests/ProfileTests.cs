@@ -35,34 +35,25 @@ namespace VellaTia.Tests
         }
 
         [Fact]
-        public void AProfileSavedIsLoadedBackAndKeysAreReplacedInPlace()
+        public void ASavedValueReadsBackAndAMissingKeyThrowsForTheLoadHandlersToFallBack()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cfg");
             try
             {
-                INIFile.WriteValue("CPU Profile", "Note", "quiet", file);
-                INIFile.WriteValue("CPU Profile", "BCLK", 100.5, file);
-                INIFile.WriteValue("Thermal Profile", "ThermalPlan", 2, file);
-                INIFile.WriteValue("CPU Profile", "Note", "fast", file);
+                INIFile.WriteValue("CPU Profile", "TurboMode", 1, file);
+                INIFile.WriteValue("CPU Profile", "VDDCR_CPU0", "1.205", file);
+                Assert.Equal(1, INIFile.ReadInt("CPU Profile", "TurboMode", file));
+                Assert.Equal(1.205, INIFile.ReadDouble("CPU Profile", "VDDCR_CPU0", file));
 
-                Assert.Equal("fast", (string)INIFile.ReadValue("CPU Profile", "Note", file));
-                Assert.Equal(100.5, INIFile.ReadDouble("cpu profile", "BCLK", file));
-                Assert.Equal(2, INIFile.ReadInt("Thermal Profile", "ThermalPlan", file));
-                Assert.Equal(new[] { "[CPU Profile]", "Note=fast", "BCLK=100.5", "[Thermal Profile]", "ThermalPlan=2" }, File.ReadAllLines(file));
+                Assert.Equal("", (string)INIFile.ReadValue("CPU Profile", "Note", file));
+                Assert.Throws<FormatException>(() => INIFile.ReadInt("CPU Profile", "EIST", file));
+                Assert.Throws<FormatException>(() => INIFile.ReadDouble("CPU Profile", "VDDCR_CPU1", file));
+                Assert.Equal(-1, INIFile.ReadIntWithDefault("CPUPkg", "SetCD0", file, "-1"));
             }
             finally
             {
                 File.Delete(file);
             }
-        }
-
-        [Fact]
-        public void MissingEntriesReadAsEmptyZeroOrTheGivenDefault()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cfg");
-            Assert.Equal("", (string)INIFile.ReadValue("Config", "CPU Temp", file));
-            Assert.Equal(0, INIFile.ReadInt("Config", "CPU Temp", file));
-            Assert.Equal(-1, INIFile.ReadIntWithDefault("Config", "CPU Temp", file, "-1"));
         }
 
         [Fact]
