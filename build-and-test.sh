@@ -8,7 +8,9 @@ runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=tests/VellaTia.Tests/bin/Debug/net48
 export MONO_IOMAP=all
 status=0
-mono "$runner" "$out/VellaTia.Tests.dll" -noshadow > "$out/test-output.txt" 2>&1 || status=$?
+# One class at a time: the stress test takes every thread-pool worker, and the loopback HTTP
+# test running beside it then times out.
+mono "$runner" "$out/VellaTia.Tests.dll" -noshadow -parallel none > "$out/test-output.txt" 2>&1 || status=$?
 cat "$out/test-output.txt"
 sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$out/test-output.txt" |
     { read total errors failed skipped && echo "$((total - errors - failed - skipped)) passed, $((errors + failed)) failed, $skipped skipped"; }

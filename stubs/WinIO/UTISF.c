@@ -4,11 +4,6 @@
  * as the device would, and that tests fill and read back through the stub_* functions.
  *   - port I/O: 64 KiB of byte ports; unmapped ports read 0.
  *     0xCF8/0xCFC: PCI configuration mechanism #1 (address latch, then the dword or its bytes).
- *     0x70/0x71:   CMOS index (bit 7, the NMI mask, ignored) and data.
- *     index/data pairs that tests register (Super I/O configuration at 0x2E/0x2F, a hardware
- *     monitor's base+5/base+6): the data port reaches register [index] of the bank that the
- *     pair's select register names (the logical device at 0x07, a bank at 0x4E); registers
- *     below global_below are not banked.
  *     an SMBus host controller at a base that tests set (status, control, command, slave
  *     address, data 0/1 and block data at base+0..7): byte, byte-data, word-data and block
  *     transactions, block bytes handed over through bit 7 of the status; SPD pages selected by
@@ -23,7 +18,6 @@
 typedef struct { uint64_t key; uint64_t value; int used; } slot_t;
 
 static uint8_t ports[65536];
-static uint8_t cmos[128];
 static uint32_t pci_address;
 static slot_t pci[SLOTS], msr[SLOTS], mem[SLOTS], cpuid[SLOTS];
 static int started;
@@ -55,36 +49,6 @@ static uint64_t get(slot_t *table, uint64_t key)
 static void put(slot_t *table, uint64_t key, uint64_t value)
 {
     find(table, key, 1)->value = value;
-}
-
-typedef struct { uint16_t index_port, data_port; uint8_t select, global_below, index; } pair_t;
-static pair_t pairs[16];
-static int npairs;
-static slot_t banks[SLOTS];
-
-static pair_t *pair_of_data(uint16_t port)
-{
-    for (int i = 0; i < npairs; i++)
-        if (pairs[i].data_port == port)
-            return &pairs[i];
-    return 0;
-}
-
-/* Register [index] of the pair in bank bank; the select register and the global ones have none. */
-static uint64_t bank_key(pair_t *p, uint8_t bank, uint8_t index)
-{
-    uint64_t id = (uint64_t)(p - pairs) << 24;
-    if (index == p->select)
-        return id | 0xFF0000 | index;
-    if (index < p->global_below)
-        return id | 0xFE0000 | index;
-    return id | (uint64_t)bank << 8 | index;
-}
-
-/* The bank the pair's select register names now. */
-static uint8_t selected_bank(pair_t *p)
-{
-    return (uint8_t)get(banks, bank_key(p, 0, p->select));
 }
 
 
@@ -225,11 +189,6 @@ static uint32_t port_read(uint16_t port, uint16_t size)
     }
     if (port == 0xCF8 && size == 4)
         return pci_address;
-    if (port == 0x71)
-        return cmos[ports[0x70] & 0x7F];
-    pair_t *p = pair_of_data(port);
-    if (p)
-        return (uint32_t)get(banks, bank_key(p, selected_bank(p), p->index));
     uint32_t value = 0;
     if (size == 1 && smb_read(port, &value))
         return value;
@@ -251,20 +210,8 @@ static void port_write(uint16_t port, uint32_t value, uint16_t size)
         put(pci, key, ((uint32_t)get(pci, key) & ~mask) | ((value << shift) & mask));
         return;
     }
-    if (port == 0x71) {
-        cmos[ports[0x70] & 0x7F] = (uint8_t)value;
-        return;
-    }
-    pair_t *p = pair_of_data(port);
-    if (p) {
-        put(banks, bank_key(p, selected_bank(p), p->index), (uint8_t)value);
-        return;
-    }
     if (size == 1 && smb_write(port, (uint8_t)value))
         return;
-    for (int i = 0; i < npairs; i++)
-        if (pairs[i].index_port == port)
-            pairs[i].index = (uint8_t)value;
     for (int i = 0; i < size && i < 4; i++)
         ports[(uint16_t)(port + i)] = (uint8_t)(value >> (i * 8));
 }
@@ -298,21 +245,16 @@ int DLLFUN13(uint32_t index, uint32_t eax, uint32_t edx) { put(msr, index, ((uin
 void stub_reset(void)
 {
     memset(ports, 0, sizeof ports);
-    memset(cmos, 0, sizeof cmos);
     memset(pci, 0, sizeof pci);
     memset(msr, 0, sizeof msr);
     memset(mem, 0, sizeof mem);
     memset(cpuid, 0, sizeof cpuid);
-    memset(banks, 0, sizeof banks);
-    npairs = 0;
     pci_address = 0;
     memset(smb_regs, 0, sizeof smb_regs);
     nblocks_in = nblocks_out = transfer_dir = 0;
     smb_base = smb_sts = spd_page = 0;
 }
 int stub_started(void) { return started; }
-uint32_t stub_port(uint16_t port, uint16_t size) { return port_read(port, size); }
-void stub_set_port(uint16_t port, uint32_t value, uint16_t size) { port_write(port, value, size); }
 uint32_t stub_pci(uint32_t bus, uint32_t dev, uint32_t func, uint32_t reg)
 {
     return (uint32_t)get(pci, 0x80000000u | bus << 16 | dev << 11 | func << 8 | (reg & 0xFC));
@@ -321,29 +263,14 @@ void stub_set_pci(uint32_t bus, uint32_t dev, uint32_t func, uint32_t reg, uint3
 {
     put(pci, 0x80000000u | bus << 16 | dev << 11 | func << 8 | (reg & 0xFC), value);
 }
-uint64_t stub_msr(uint32_t index) { return get(msr, index); }
 void stub_set_msr(uint32_t index, uint64_t value) { put(msr, index, value); }
 uint32_t stub_mem(uint64_t addr) { return (uint32_t)get(mem, addr); }
 void stub_set_mem(uint64_t addr, uint32_t value) { put(mem, addr, value); }
-uint8_t stub_cmos(uint8_t index) { return cmos[index & 0x7F]; }
 void stub_set_cpuid(uint32_t leaf, uint32_t eax, uint32_t ebx, uint32_t ecx, uint32_t edx)
 {
     uint32_t r[4] = { eax, ebx, ecx, edx };
     for (int i = 0; i < 4; i++)
         put(cpuid, ((uint64_t)leaf << 2) | i, r[i]);
-}
-void stub_index_pair(uint16_t index_port, uint16_t data_port, uint8_t select, uint8_t global_below)
-{
-    pairs[npairs++] = (pair_t){ index_port, data_port, select, global_below, 0 };
-}
-/* Register [index] of bank bank (the select register's value) of a registered pair. */
-uint8_t stub_bank(uint16_t data_port, uint8_t bank, uint8_t index)
-{
-    return (uint8_t)get(banks, bank_key(pair_of_data(data_port), bank, index));
-}
-void stub_set_bank(uint16_t data_port, uint8_t bank, uint8_t index, uint8_t value)
-{
-    put(banks, bank_key(pair_of_data(data_port), bank, index), value);
 }
 void stub_smbus(uint16_t base) { smb_base = base; }
 /* Register reg of the SMBus device at addr (for SPD, reg 256..511 is the upper page). */

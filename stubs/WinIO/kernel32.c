@@ -49,6 +49,7 @@ int SetThreadGroupAffinity(void *thread, const group_affinity_t *wanted, group_a
         previous->mask = affinity;
         previous->group = group;
     }
+    affinity = wanted->mask;
     group = wanted->group;
     return 1;
 }

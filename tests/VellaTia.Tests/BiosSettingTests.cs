@@ -6,9 +6,10 @@ using Xunit;
 namespace VellaTia.Tests
 {
     /// <summary>
-    /// CPU apply: the BIOS settings (BCLK, turbo, ratios) that WMIXTUOC reads from the tables the
-    /// BIOS's WMI method leaves in physical memory, and writes back through the settings buffer.
-    /// The WMI call itself is not there under Mono; the tables stand where it left them. Its
+    /// CPU apply: a BIOS setting (BCLK) as WMIXTUOC reads it (scale, limits and default from the
+    /// control records in physical memory, the value from its settings cache) and writes it (through
+    /// the settings buffer, then into the cache). The WMI calls that would leave the records, their
+    /// addresses and the cache are not there under Mono, so the test puts them in place. Its
     /// members are internal, and Mono cannot check friend access on this assembly (its theme
     /// attribute names WPF), so they are reached by reflection.
     /// </summary>
@@ -51,10 +52,10 @@ namespace VellaTia.Tests
                 Assert.Equal(10050u, Call("GetXTU", new[] { typeof(uint), r, r, r }, args));
                 Assert.Equal(new object[] { 8000u, 20000u, 10000u }, new[] { args[1], args[2], args[3] });
 
-                Call("SetXTU", new[] { typeof(uint), typeof(uint) }, new object[] { WMIXTUOC.TurboMode_Id, 0u });
-                Assert.Equal(WMIXTUOC.TurboMode_Id, Device.stub_mem(Settings));
-                Assert.Equal(0u, Device.stub_mem(Settings + 4));
-                Assert.Equal(0u, GetXTU(WMIXTUOC.TurboMode_Id));
+                Call("SetXTU", new[] { typeof(uint), typeof(uint) }, new object[] { WMIXTUOC.BCLK_Id, 10100u });
+                Assert.Equal(WMIXTUOC.BCLK_Id, Device.stub_mem(Settings));
+                Assert.Equal(10100u, Device.stub_mem(Settings + 4));
+                Assert.Equal(101u, GetXTU(WMIXTUOC.BCLK_Id));
                 Assert.Equal(0u, GetXTU(12345));
             }
             finally

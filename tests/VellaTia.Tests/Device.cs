@@ -18,7 +18,6 @@ namespace VellaTia.Tests
         [DllImport(Lib)] public static extern void stub_set_msr(uint index, ulong value);
         [DllImport(Lib)] public static extern uint stub_mem(ulong addr);
         [DllImport(Lib)] public static extern void stub_set_mem(ulong addr, uint value);
-        [DllImport(Lib)] public static extern byte stub_cmos(byte index);
         [DllImport(Lib)] public static extern void stub_set_cpuid(uint leaf, uint eax, uint ebx, uint ecx, uint edx);
 
         [DllImport(Lib)] public static extern void stub_smbus(ushort baseAddress);

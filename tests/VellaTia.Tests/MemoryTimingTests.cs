@@ -16,10 +16,7 @@ namespace VellaTia.Tests
             Chipset.Z690 chipset = new Chipset.Z690();
             chipset.GetInfo();
 
-            Assert.Equal(16u, chipset.GetRealtimeMemoryTiming(7));
-            Assert.Equal(17u, chipset.GetRealtimeMemoryTiming(8));
-            Assert.Equal(36u, chipset.GetRealtimeMemoryTiming(10));
-            Assert.Equal(18u, chipset.GetRealtimeMemoryTiming(45));
+            Assert.Equal(new object[] { 16u, 17u, 36u, 18u }, new[] { chipset.tCL, chipset.tRCD, chipset.tRAS, chipset.tCWL });
             Assert.Equal(0u, chipset.GetRealtimeMemoryTiming(999));
         }
     }

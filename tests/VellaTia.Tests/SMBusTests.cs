@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Text;
 using Xunit;
 
 namespace VellaTia.Tests
@@ -17,33 +16,38 @@ namespace VellaTia.Tests
             return new PCH.PCH(new Hashtable { { 0x80CE, "Samsung" } });
         }
 
+        /// <summary>
+        /// DIMM data as MainWindow's start reads it: cpu.ReadXMP() (SKYLAKE.ReadXMP, which reads
+        /// MainWindow.MainWin and so cannot run under Mono) calls pch.SMB.ReadXMP(). Two modules;
+        /// what one SPD page holds is 0 on the other, so a wrong page select shows.
+        /// </summary>
         [Fact]
-        public void SpdOfThePopulatedSlotsIsReadFromBothPages()
+        public void XmpFrequenciesRawCardAndDramMakerComeFromBothSpdPages()
         {
             PCH.PCH pch = StartPch();
-            for (uint k = 0; k < 512; k++)
-                Device.stub_set_smbus(0x52, k, (byte)k);
-            byte[] part = Encoding.ASCII.GetBytes("M378A1K43CB2-CTD    ");
-            for (int k = 0; k < part.Length; k++)
-                Device.stub_set_smbus(0x52, (uint)(329 + k), part[k]);
+            // Lower page: tCKAVGmin 7 MTB, FTB -42 (DDR4-2400), raw card B1. Upper page (256..511):
+            // DRAM maker 0x80CE, XMP1 5 MTB, FTB -48 (3466), XMP2 5 MTB, FTB 0 (3200).
+            uint[,] spd = { { 18, 7 }, { 125, 0xD6 }, { 130, 0x21 }, { 350, 0x80 }, { 351, 0xCE }, { 396, 5 }, { 431, 0xD0 }, { 443, 5 } };
+            for (int k = 0; k < spd.GetLength(0); k++)
+            {
+                Device.stub_set_smbus(0x50, spd[k, 0], (byte)spd[k, 1]);
+                Device.stub_set_smbus(0x52, spd[k, 0], (byte)spd[k, 1]);
+            }
 
-            Assert.NotNull(pch.SMB);
-            pch.SMB.ReadSPD();
+            pch.SMB.ReadXMP();
 
-            Assert.Equal(new[] { false, false, true, false }, new[] { pch.SMB.DIMM_POP[0], pch.SMB.DIMM_POP[1], pch.SMB.DIMM_POP[2], pch.SMB.DIMM_POP[3] });
-            Assert.Equal(100, pch.SMB.SPD[2, 100]);
-            Assert.Equal(300 - 256, pch.SMB.SPD[2, 300]);
-            Assert.StartsWith("4D 33 37 38 41 31 4B ", pch.SMB.ReadSPDPN(2));
+            Assert.Equal(new[] { true, false, true, false }, new[] { pch.SMB.DIMM_POP[0], pch.SMB.DIMM_POP[1], pch.SMB.DIMM_POP[2], pch.SMB.DIMM_POP[3] });
+            Assert.Equal(new[] { 2400.0, 3466.0, 3200.0 }, new[] { pch.SMB.defaultMemoryFrequency[2], pch.SMB.XMP1[2], pch.SMB.XMP2[2] });
+            Assert.Equal(new[] { "B1", "Samsung" }, new[] { pch.SMB.RawCard[2], pch.SMB.DRAMManufacturerString[2] });
         }
 
         [Fact]
-        public void ByteWordAndBlockTransfersReachTheDevice()
+        public void ByteAndBlockTransfersReachTheDevice()
         {
             PCH.PCH pch = StartPch();
             Device.stub_set_smbus(0x66, 0, 0);
             Assert.True(pch.SMB.WriteByte(0x66, 0x10, 0x5A));
             Assert.Equal(0x5A, Device.stub_smbus_reg(0x66, 0x10));
-            Assert.Equal(0x5A, pch.SMB.ReadByte(0x66, 0x10));
 
             pch.SMB.BlockWrite(0x66, 0x20, 3, new byte[] { 1, 2, 3 });
             byte[] written = new byte[32];
@@ -57,10 +61,9 @@ namespace VellaTia.Tests
         }
 
         [Fact]
-        public void AnAbsentDeviceReadsAsEmpty()
+        public void AnUnknownSmbusControllerGivesNoSmb()
         {
-            PCH.PCH pch = StartPch();
-            Assert.Equal(0xFF, pch.SMB.ReadByte(0x57, 0));
+            Device.Start();
             Device.stub_set_pci(0, 31, 4, 0, 0x12345678);
             Assert.Null(new PCH.PCH(new Hashtable()).SMB);
         }

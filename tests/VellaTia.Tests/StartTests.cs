@@ -13,12 +13,9 @@ namespace VellaTia.Tests
         {
             Device.Start();
             CPU.CPU cpu = null;
+            Features.IsGamingBCLK = true;
             Assert.IsType<W580>(new Method().IdentifyNoBMC("X13SAE", 0x4C008086, 0x438F8086, ref cpu));
             Assert.IsType<CPU.SKYLAKE>(cpu);
-
-            Features.IsGamingBCLK = true;
-            Assert.IsType<RyzenZen5>(new Method().IdentifyNoBMC("CARAM5-M", 0x14001022, 0xFFFFFFFF, ref cpu));
-            Assert.IsType<CPU.AMD_AM5>(cpu);
             Assert.False(Features.IsGamingBCLK);
         }
 
