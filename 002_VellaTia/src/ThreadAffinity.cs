@@ -38,6 +38,8 @@ namespace VellaTia
 
         [DllImport("kernel32.dll")]
         private static extern bool SetThreadGroupAffinity(IntPtr thread, ref GROUP_AFFINITY affinity, out GROUP_AFFINITY previous);
+        [DllImport("kernel32.dll")]
+        private static extern uint GetActiveProcessorCount(ushort group);
 
         private static GROUP_AFFINITY saved;
         private static bool isSaved;
@@ -47,7 +49,9 @@ namespace VellaTia
         /// </summary>
         public static bool Set(ushort group, int[] previous)
         {
-            GROUP_AFFINITY affinity = new GROUP_AFFINITY { Mask = (UIntPtr)ulong.MaxValue, Group = group };
+            // The mask may name only processors the group has.
+            uint count = GetActiveProcessorCount(group);
+            GROUP_AFFINITY affinity = new GROUP_AFFINITY { Mask = (UIntPtr)(count >= 64 ? ulong.MaxValue : (1UL << (int)count) - 1), Group = group };
             bool ok = SetThreadGroupAffinity(ThreadAffinity.GetCurrentThread(), ref affinity, out GROUP_AFFINITY old);
             if (ok && !isSaved)
             {

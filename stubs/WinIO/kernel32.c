@@ -9,6 +9,7 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
+#include <unistd.h>
 
 static __thread uint64_t affinity = ~0ULL;
 static __thread uint16_t group;
@@ -41,6 +42,13 @@ uint64_t SetThreadAffinityMask(void *thread, uint64_t mask)
 }
 
 typedef struct { uint64_t mask; uint16_t group, reserved[3]; } group_affinity_t;
+
+/* Processor groups of at most 64 processors, filled in order. */
+uint32_t GetActiveProcessorCount(uint16_t g)
+{
+    long n = sysconf(_SC_NPROCESSORS_ONLN) - 64L * g;
+    return n <= 0 ? 0 : n > 64 ? 64 : (uint32_t)n;
+}
 
 int SetThreadGroupAffinity(void *thread, const group_affinity_t *wanted, group_affinity_t *previous)
 {
