@@ -51,7 +51,6 @@ static void put(slot_t *table, uint64_t key, uint64_t value)
     find(table, key, 1)->value = value;
 }
 
-
 /* SMBus host controller */
 typedef struct { uint8_t addr, cmd, len, data[32]; } block_t;
 static uint16_t smb_base;
