@@ -196,12 +196,18 @@ namespace VellaTia
             MainMenu.Initial();
             // On AMD boards this marks each CCD's fastest core on the CPU page (after GetInfo).
             chipset.GetAMDX();
-            // The fan strip of the Super I/O and EC boards; BMC boards lay out their own readings.
+            // The fan strip of the Super I/O and EC boards; BMC boards show their fans on the IPMI
+            // page and lay out their own gauges where the strip stands.
             if (!Features.BMCexist)
                 features.FormFactorSetting();
+            else
+                BottomScrollCanvas.Visibility = Visibility.Hidden;
             features.ColorSystem(this);
             if (Features.LogThermal)
                 Features.FeatureSetting.LogThermalTitle();
+            // The boards that read their regulators (X13SWA-TF, X13SRA-TF) do it once here, after
+            // the voltage page exists and before the monitor thread builds its boxes.
+            Features.FeatureSetting.GetVRMSelectedIndex();
             // MS.Monitor reads IPMIPage.ipmipage, so it starts after the pages; the monitor thread
             // reads UpdateBiosRunning, so that is set first.
             UpdateBiosRunning = App.mArgs != null && App.mArgs.Length >= 2 && App.mArgs[0] == "UpdateBios";
@@ -317,11 +323,12 @@ namespace VellaTia
         }
 
         /// <summary>
-        /// Hides the fan readouts while the IPMI monitor is stopped for a BIOS update.
+        /// Hides the CPU temperature, the status strip's IPMI reading, while the IPMI monitor is
+        /// stopped for a BIOS update.
         /// </summary>
         public void DisplayIPMIitems(bool show)
         {
-            BottomScrollCanvas.Visibility = show ? Visibility.Visible : Visibility.Hidden;
+            Temperature_CPU_str.Visibility = show ? Visibility.Visible : Visibility.Hidden;
         }
         #endregion
 

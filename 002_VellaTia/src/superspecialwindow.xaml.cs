@@ -351,6 +351,8 @@ namespace VellaTia
         }
 
         private BootOrder bootorder;
+        // The boot order index of each listed option.
+        private List<int> bootoptionindex = new List<int>();
 
         private void BootOption_Box_SelectionChanged(object sender, SelectionChangedEventArgs e) {
         }
@@ -361,10 +363,11 @@ namespace VellaTia
                 bootorder = new BootOrder();
 
                 // Entries with the hidden attribute are skipped, so combo indices count only
-                // visible entries. SetBootOrder later receives that combo index.
+                // visible entries. SetBootOrder later receives the entry's own index.
                 for (int i = 0; i < bootorder.fwenv.count; i++) {
                     if ((bootorder.fwenv.attribute[i] & bootorder.BOOT_ATTRIB_HIDDEN) == 0) {
                         BootOption_Box.Items.Add(bootorder.fwenv.bootstr[i].title);
+                        bootoptionindex.Add(i);
                     }
                 }
                 BootOption_Box.SelectedIndex = 0;
@@ -2493,7 +2496,7 @@ namespace VellaTia
                 string takeeffect = this.FindResource("Common_TakeEffectAfter").ToString();
                 if ((int)NewDialog(190, "Boot Option", takeeffect).YesNoCancel == (int)MsgDialog.AnsResult.Yes)
                 {
-                    bootorder.SetBootOrder(BootOption_Box.SelectedIndex);
+                    bootorder.SetBootOrder(bootoptionindex[BootOption_Box.SelectedIndex]);
                 }
             }
         }
