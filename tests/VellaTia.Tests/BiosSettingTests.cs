@@ -30,10 +30,11 @@ namespace VellaTia.Tests
         public void SettingsAreReadFromTheTablesScaledAndWrittenThroughTheBuffer()
         {
             Device.Start();
-            // Control records are 28 bytes: id, packed word (scale at bits 16..23), default, min, max.
+            // Control records are 28 bytes: id, packed word (scale at bits 16..23, count of values
+            // below), default, min, max.
             Device.stub_set_mem(Controls, WMIXTUOC.TurboMode_Id);
             Device.stub_set_mem(Controls + 28, WMIXTUOC.BCLK_Id);
-            Device.stub_set_mem(Controls + 28 + 4, 2u << 16);
+            Device.stub_set_mem(Controls + 28 + 4, 2u << 16 | 12001);
             Device.stub_set_mem(Controls + 28 + 8, 10000);
             Device.stub_set_mem(Controls + 28 + 12, 8000);
             Device.stub_set_mem(Controls + 28 + 16, 20000);
@@ -51,6 +52,12 @@ namespace VellaTia.Tests
                 Type r = typeof(uint).MakeByRefType();
                 Assert.Equal(10050u, Call("GetXTU", new[] { typeof(uint), r, r, r }, args));
                 Assert.Equal(new object[] { 8000u, 20000u, 10000u }, new[] { args[1], args[2], args[3] });
+                // As the chipsets' GetInfo read the BCLK range: 12001 values from 80.00 to 200.00.
+                args = new object[] { WMIXTUOC.BCLK_Id, null, null, 0.0 };
+                Type o = typeof(object).MakeByRefType();
+                Assert.Equal(100u, Call("GetXTU", new[] { typeof(uint), o, o, typeof(double).MakeByRefType() }, args));
+                Assert.Equal(new object[] { 80.0, 200.0 }, new[] { args[1], args[2] });
+                Assert.Equal(0.01, (double)args[3], 6);
 
                 Call("SetXTU", new[] { typeof(uint), typeof(uint) }, new object[] { WMIXTUOC.BCLK_Id, 10100u });
                 Assert.Equal(WMIXTUOC.BCLK_Id, Device.stub_mem(Settings));

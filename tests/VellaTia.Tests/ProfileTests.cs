@@ -15,6 +15,7 @@ namespace VellaTia.Tests
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".cfg");
             try
             {
+                INIFile.WriteValue("CPU Profile", "TurboMode", 0, file);
                 INIFile.WriteValue("CPU Profile", "TurboMode", 1, file);
                 INIFile.WriteValue("CPU Profile", "VDDCR_CPU0", "1.205", file);
                 Assert.Equal(1, INIFile.ReadInt("CPU Profile", "TurboMode", file));

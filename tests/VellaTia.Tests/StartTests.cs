@@ -45,10 +45,11 @@ namespace VellaTia.Tests
             CPU.CPU cpu = null;
             Assert.IsType<C620>(new Method().IdentifyWithBMC("X12SPA", 0x09008086, 6, 0x6A, ref cpu));
             Assert.IsType<CPU.ICELAKE>(cpu);
-            Assert.IsType<RyzenZen4>(new Method().IdentifyWithBMC("H13SAE-MF", 0x14001022, 0x19, 0x65, ref cpu));
+            Assert.IsType<RyzenZen4>(new Method().IdentifyWithBMC("H13SAE-MF", 0x14001022, 0x19, 0x6F, ref cpu));
             Assert.IsType<CPU.Ryzen_AM5>(cpu);
             cpu = null;
             Assert.Null(new Method().IdentifyWithBMC("H13SAE-MF", 0x14001022, 0x19, 0x70, ref cpu));
+            Assert.Null(new Method().IdentifyWithBMC("H13SAE-MF", 0x14001022, 0x17, 0x6F, ref cpu));
             Assert.Null(cpu);
         }
     }
