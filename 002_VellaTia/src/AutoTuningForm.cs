@@ -151,8 +151,6 @@ namespace VellaTia
                 // For a culture not listed, ft stays null, and assigning null makes the control
                 // take its parent's font.
                 ctrl.Font = ft;
-                if (ft != null)
-                { ft.Dispose(); }
             }
             catch { }
         }
@@ -206,40 +204,35 @@ namespace VellaTia
                 fontcode = 28591;
                 totalRECs = 180;
                 RECwidth = 380;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x00))
-                { test_str.Font = ft; }
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x00);
             }
             else if (lang == "zh-TW")
             {
                 fontcode = 950;//code for Big5
                 totalRECs = 177;
                 RECwidth = 380;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x88))
-                { test_str.Font = ft; }
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x88);
             }
             else if (lang == "zh-CN")
             {
                 fontcode = 936;//code for GB2312
                 totalRECs = 177;
                 RECwidth = 380;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x88))
-                { test_str.Font = ft; }
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x88);
             }
             else if (lang == "ja-JP")
             {
                 fontcode = 932;//code for Shift_JIS
                 totalRECs = 177;
                 RECwidth = 380;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80))
-                { test_str.Font = ft; }
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
             }
             else if (lang == "ko-KR")
             {
                 fontcode = 949;//code for CP949
                 totalRECs = 177;
                 RECwidth = 400;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x81))
-                { test_str.Font = ft; }
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0x81);
             }
             #endregion
             //--改變AutoTuningPanel裡HelpnoteRichTextBox的字串以及字型
@@ -276,35 +269,30 @@ namespace VellaTia
                 Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x00);
                 MainHelpLeftString.Font = ft;
                 MainHelpRightString.Font = ft;
-                ft.Dispose();
             }
             else if (lang == "zh-TW")
             {
                 Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x88);
                 MainHelpLeftString.Font = ft;
                 MainHelpRightString.Font = ft;
-                ft.Dispose();
             }
             else if (lang == "zh-CN")
             {
                 Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x88);
                 MainHelpLeftString.Font = ft;
                 MainHelpRightString.Font = ft;
-                ft.Dispose();
             }
             else if (lang == "ja-JP")
             {
                 Font ft = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 0x80);
                 MainHelpLeftString.Font = ft;
                 MainHelpRightString.Font = ft;
-                ft.Dispose();
             }
             else if (lang == "ko-KR")
             {
                 Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0x81);
                 MainHelpLeftString.Font = ft;
                 MainHelpRightString.Font = ft;
-                ft.Dispose();
             }
             #endregion
             //-左下角的幾個文字
@@ -568,7 +556,8 @@ namespace VellaTia
                         {
                             // This NextValue call starts a fresh measuring interval; the read
                             // inside InfoUpdate one second later then covers that second.
-                            cpuUsage.NextValue();
+                            if (cpuUsage != null)
+                            { cpuUsage.NextValue(); }
                             Thread.Sleep(1000);
                             form1.Invoke(new Action<int>(_i =>
                             {
@@ -625,6 +614,8 @@ namespace VellaTia
             if (form1.cpuform.SpeedStep_Box.SelectedIndex == 0 ||
                 form1.cpuform.TurboMode_Box.SelectedIndex == 0)
             { AutoTuningButton.Enabled = false; }
+            else if (!TuningProgressing)
+            { AutoTuningButton.Enabled = true; }
             return;
         }
 

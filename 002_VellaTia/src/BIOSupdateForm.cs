@@ -127,9 +127,6 @@ public class BIOSupdateForm : Form
                 newFont = new Font("Calibri", emSize, style, GraphicsUnit.Point, 129);
             }
             ctrl.Font = newFont;
-            if (newFont != null) {
-                newFont.Dispose();
-            }
         }
         catch
         {
@@ -149,46 +146,31 @@ public class BIOSupdateForm : Form
         {
             codepage = 28591;
             txtwidth = 192;
-            using (Font newFont = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0))))
-            {
-                test_str.Font = newFont;
-            }
+            test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
     	}
         else if (pCultureName == "zh-TW")
         {
             codepage = 950;
             txtwidth = 177;
-            using (Font newFont = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-            {
-                test_str.Font = newFont;
-            }
+            test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
         }
         else if (pCultureName == "zh-CN")
         {
             codepage = 936;
             txtwidth = 177;
-            using (Font newFont = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-            {
-                test_str.Font = newFont;
-            }
+            test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
         }
         else if (pCultureName == "ja-JP")
         {
             codepage = 932;
             txtwidth = 177;
-            using (Font newFont = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))))
-            {
-                test_str.Font = newFont;
-            }
+            test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
         }
         else if (pCultureName == "ko-KR")
         {
             codepage = 949;
             txtwidth = 177;
-            using (Font newFont = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129))))
-            {
-                test_str.Font = newFont;
-            }
+            test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129)));
         }
         HelpStr.Add2(rm.GetString("BIOSUPDATE_Help1"), codepage, ref test_str, txtwidth, "  ");
         HelpStr.Add(" ");
@@ -200,45 +182,35 @@ public class BIOSupdateForm : Form
 
         if (pCultureName == "en-US")
         {
-            using (Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0))))
-            {
-                MainHelpLeftString.Font = newFont;
-                MainHelpRightString.Font = newFont;
-            }
+            Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            MainHelpLeftString.Font = newFont;
+            MainHelpRightString.Font = newFont;
         }
         else if (pCultureName == "zh-TW")
         {
-            using (Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-            {
-                MainHelpLeftString.Font = newFont;
-                MainHelpRightString.Font = newFont;
-            }
+            Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
+            MainHelpLeftString.Font = newFont;
+            MainHelpRightString.Font = newFont;
         }
         else if (pCultureName == "zh-CN")
         {
-            using (Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-            {
-                MainHelpLeftString.Font = newFont;
-                MainHelpRightString.Font = newFont;
-            }
+            Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
+            MainHelpLeftString.Font = newFont;
+            MainHelpRightString.Font = newFont;
 
         }
         else if (pCultureName == "ja-JP")
         {
-            using (Font newFont = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))))
-            {
-                MainHelpLeftString.Font = newFont;
-                MainHelpRightString.Font = newFont;
-            }
+            Font newFont = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
+            MainHelpLeftString.Font = newFont;
+            MainHelpRightString.Font = newFont;
 
         }
         else if (pCultureName == "ko-KR")
         {
-            using (Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129))))
-            {
-                MainHelpLeftString.Font = newFont;
-                MainHelpRightString.Font = newFont;
-            }
+            Font newFont = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129)));
+            MainHelpLeftString.Font = newFont;
+            MainHelpRightString.Font = newFont;
 
         }
         MainHelpLeftString.Text = "";

@@ -374,10 +374,6 @@ namespace VellaTia
                     ft = new Font("Calibri", emSize, style, GraphicsUnit.Point, 129);
                 // Assigning null makes the control fall back to its parent's font.
                 ctrl.Font = ft;
-                if (ft != null)
-                {
-                    ft.Dispose();
-                }
             }
             catch { }
         }
