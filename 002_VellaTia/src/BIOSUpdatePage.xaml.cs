@@ -829,7 +829,7 @@ namespace VellaTia
                                     }));
                                 }
 
-                                if (strlist.Count == 0)
+                                if (strlist.Count == 0 && process.ExitCode == 0)
                                 {
                                     DisplayLastLine_BeginInvoke("[Ok]");
                                 }
@@ -1263,6 +1263,7 @@ namespace VellaTia
         private bool ParseBiosfile()
         {
             bool res = true;
+            bool found = false;
 
             long[] offsets={-1048576, -4194304};
             string versionstr ="";
@@ -1292,6 +1293,7 @@ namespace VellaTia
                 
                     if (buf[i] == '$' && buf[i + 1] == 'F' && buf[i + 2] == 'I' && buf[i + 3] == 'D' && buf[i + 4] == 0x04)
                 {
+                    found = true;
                     versionstr = Encoding.UTF8.GetString(buf, i + 8, 4);
                     BiosTag = UInt32.Parse(versionstr, System.Globalization.NumberStyles.HexNumber);
                     
@@ -1321,6 +1323,11 @@ namespace VellaTia
                 i = i + 1;
             }
             
+            }
+            if (!found)
+            {
+                DisplayLastLine_Invoke(Invalidfirmware_Msg);
+                res = false;
             }
             fs.Close();
 
