@@ -522,7 +522,6 @@ public class BIOSupdateForm : Form
 
                     cmd.Start();
 
-                    int nBlanks = 0;
                     char[] readchars = new char[255];
                     int totallength = 0;
                     Task<int> ito = null;
@@ -537,8 +536,6 @@ public class BIOSupdateForm : Form
                         ito.Wait(100);
                         if (ito.IsCompleted && (ito.Result > 0))
                         {
-                            nBlanks = 0;
-
                             for (int pi = 0; pi < ito.Result; pi++)
                             {
                                 if (readchars[pi] == '\r')
@@ -571,8 +568,7 @@ public class BIOSupdateForm : Form
                         else
                         {
                             Thread.Sleep(500);
-                            nBlanks++;
-                            if (nBlanks >= 6)
+                            if (ito.IsCompleted)
                             {
                                 break;
                             }
@@ -722,7 +718,6 @@ public class BIOSupdateForm : Form
 
             cmd.Start();
 
-            int nBlanks = 0;
             char[] readchars = new char[255];
             int totallength = 0;
             Task<int> ito = null;
@@ -737,8 +732,6 @@ public class BIOSupdateForm : Form
                 ito.Wait(100);
                 if (ito.IsCompleted && (ito.Result > 0))
                 {
-                    nBlanks = 0;
-
                     for (int pi = 0; pi < ito.Result; pi++)
                     {
                         if (readchars[pi] == '\r')
@@ -771,8 +764,7 @@ public class BIOSupdateForm : Form
                 else
                 {
                     Thread.Sleep(500);
-                    nBlanks++;
-                    if (nBlanks >= 6)
+                    if (ito.IsCompleted)
                     {
                         break;
                     }
@@ -802,7 +794,7 @@ public class BIOSupdateForm : Form
     //-------------------------------------------------------------
     bool ParseBiosfile()
     {
-        bool contireload = true;
+        bool contireload = false;
         UInt32 id_length = 0;
         UInt32 id_tag = 0;
         string bver;
@@ -850,6 +842,7 @@ public class BIOSupdateForm : Form
                             contireload = false;
                             break;
                         }
+                        contireload = true;
                         break;
                     }
                     else
@@ -861,6 +854,10 @@ public class BIOSupdateForm : Form
                     }
                 }
             }
+        }
+        if (id_tag == 0)
+        {
+            monitorshowview.DisplayLastLine(Invalidfirmware_Msg);
         }
         return contireload;
     }
