@@ -862,10 +862,10 @@ namespace VellaTia.CPU
             // 5200 MHz, and at current ratio 52 that is 100000 kHz.
             double CPUPCLK = (double)old0E8 * MAX_NON_TURBO_LIM_RATIO * 100 / (double)old0E7;
             double BCLK = CPUPCLK / realRatio * 1000;
-            // A reading is kept only if it is within 500 kHz of the last kept value and between
-            // 99000 and 101000 kHz. Every rejection returns the previous value, so the result is
-            // always in that band or the starting 100000. The retry counter is cleared after three
-            // rejections but does not change what is returned.
+            // A reading is kept only if it is within 500 kHz of the last kept value, or is the
+            // third rejection in a row, and is between 99000 and 101000 kHz. Every rejection
+            // returns the previous value, so the result is always in that band or the starting
+            // 100000.
             if (Math.Abs(BCLK - oldBCLK) >= 500)
             {
                 trygetcount += 1;
@@ -876,7 +876,6 @@ namespace VellaTia.CPU
                 else
                 {
                     trygetcount = 0;
-                    return (uint)oldBCLK;
                 }
             }
             if ((BCLK < 99000) || (BCLK > 101000))

@@ -144,12 +144,14 @@ namespace VellaTia.CPU
             if (realRatio != realRatio1)
                 return (uint)oldBCLK;
 
-            // Rejects a step of 500 kHz or more from the last accepted value. trygetcount counts
-            // consecutive rejects and is reset only on acceptance.
+            // Rejects a step of 500 kHz or more from the last accepted value, but takes it at the
+            // third reject in a row. trygetcount counts consecutive rejects and is reset only on
+            // acceptance.
             if (Math.Abs(BCLK1 - oldBCLK) >= 500.0)
             {
                 trygetcount++;
-                return (uint)oldBCLK;
+                if (trygetcount < 3)
+                    return (uint)oldBCLK;
             }
 
             //wide the range of BCLK

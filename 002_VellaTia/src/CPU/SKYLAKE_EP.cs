@@ -199,14 +199,15 @@ namespace VellaTia.CPU
             {
                 return (uint)oldBCLK;
             }
-            // An accepted value may move at most 499 from the last one per call and must stay
-            // inside 97000 to 103000.
+            // An accepted value may move at most 499 from the last one per call, except at the
+            // third reject in a row, and must stay inside 97000 to 103000.
             if (Math.Abs(intervalBCLK - oldBCLK) >= 500)
             {
                 trygetcount++;
-                return (uint)oldBCLK;
+                if (trygetcount < 3)
+                    return (uint)oldBCLK;
             }
-            else if (intervalBCLK < 100000 - 3000 || intervalBCLK > 100000 + 3000)
+            if (intervalBCLK < 100000 - 3000 || intervalBCLK > 100000 + 3000)
             {
                 trygetcount++;
                 return (uint)oldBCLK;
