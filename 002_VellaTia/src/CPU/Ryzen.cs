@@ -162,8 +162,7 @@ namespace VellaTia.CPU
         }
         /// <summary>
         /// Each write pair puts an address at offset 0xC4 and a value at 0xC8. The loop polls until
-        /// 0xC8 reads nonzero, and the method does not return before then. Returns 0 on an
-        /// exception.
+        /// 0xC8 reads nonzero, or throws after a million polls. Returns 0 on an exception.
         /// </summary>
         internal override int GetTDP()
         {
@@ -177,8 +176,11 @@ namespace VellaTia.CPU
                 WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B10534);
                 WinIO.SetPCI(node, 0, 0, 0xc8, 7);
                 WinIO.SetPCI(node, 0, 0, 0xc4, command);
+                int spins = 0;
                 do
                 {
+                    if (++spins > 1000000)
+                        throw new TimeoutException();
                 } while (WinIO.GetPCI(node, 0, 0, 0xc8) == 0);
                 WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B109E0);
                 realTDP2 = (int)WinIO.GetPCI(node, 0, 0, 0xc8);
