@@ -121,10 +121,8 @@ namespace VellaTia
 				// test_str is passed to Add2, so it gets the 9.75 pt font before help lines are
 				// added and the 12 pt font afterwards. The last Font argument is the GDI character
 				// set.
-				using (Font font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0))
-				{
-					test_str.Font = font;
-				}
+				Font font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+				test_str.Font = font;
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -148,24 +146,18 @@ namespace VellaTia
 					HelpStr.Add2(rm.GetString("CPU_EISTHelp"), num2, ref test_str, num3, "  ");
 					HelpStr.Add2(rm.GetString("CPU_TurboModeHelp"), num2, ref test_str, num3, "  ");
 				}
-				using (Font font2 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0))
-				{
-					MainHelpLeftString.Font = font2;
-					MainHelpRightString.Font = font2;
-				}
-				using (Font font3 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 0))
-				{
-					test_str.Font = font3;
-				}
+				Font font2 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
+				MainHelpLeftString.Font = font2;
+				MainHelpRightString.Font = font2;
+				Font font3 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
+				test_str.Font = font3;
 			}
 			else if (CurrentLanguage == "zh-TW")
 			{
 				num2 = 950;
 				num3 = 177;
-				using (Font font4 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					test_str.Font = font4;
-				}
+				Font font4 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				test_str.Font = font4;
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -186,24 +178,18 @@ namespace VellaTia
 					HelpStr.Add2(rm.GetString("CPU_EISTHelp"), num2, ref test_str, num3, "  ");
 					HelpStr.Add2(rm.GetString("CPU_TurboModeHelp"), num2, ref test_str, num3, "  ");
 				}
-				using (Font font5 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					MainHelpLeftString.Font = font5;
-					MainHelpRightString.Font = font5;
-				}
-				using (Font font6 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					test_str.Font = font6;
-				}
+				Font font5 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				MainHelpLeftString.Font = font5;
+				MainHelpRightString.Font = font5;
+				Font font6 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				test_str.Font = font6;
 			}
 			else if (CurrentLanguage == "zh-CN")
 			{
 				num2 = 936;
 				num3 = 177;
-				using (Font font7 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					test_str.Font = font7;
-				}
+				Font font7 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				test_str.Font = font7;
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -224,24 +210,18 @@ namespace VellaTia
 					HelpStr.Add2(rm.GetString("CPU_EISTHelp"), num2, ref test_str, num3, "  ");
 					HelpStr.Add2(rm.GetString("CPU_TurboModeHelp"), num2, ref test_str, num3, "  ");
 				}
-				using (Font font8 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					MainHelpLeftString.Font = font8;
-					MainHelpRightString.Font = font8;
-				}
-				using (Font font9 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136))
-				{
-					test_str.Font = font9;
-				}
+				Font font8 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				MainHelpLeftString.Font = font8;
+				MainHelpRightString.Font = font8;
+				Font font9 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
+				test_str.Font = font9;
 			}
 			else if (CurrentLanguage == "ja-JP")
 			{
 				num2 = 932;
 				num3 = 177;
-				using (Font font10 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128))
-				{
-					test_str.Font = font10;
-				}
+				Font font10 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
+				test_str.Font = font10;
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -265,15 +245,11 @@ namespace VellaTia
 					HelpStr.Add2(rm.GetString("CPU_TurboModeHelp"), num2, ref test_str, num3, "  ");
 				}
 				// Japanese help text uses 8 pt where the other languages use 9 pt.
-				using (Font font11 = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128))
-				{
-					MainHelpLeftString.Font = font11;
-					MainHelpRightString.Font = font11;
-				}
-				using (Font font12 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 128))
-				{
-					test_str.Font = font12;
-				}
+				Font font11 = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128);
+				MainHelpLeftString.Font = font11;
+				MainHelpRightString.Font = font11;
+				Font font12 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 128);
+				test_str.Font = font12;
 			}
 			else if (CurrentLanguage == "ko-KR")
 			{
@@ -281,10 +257,8 @@ namespace VellaTia
 				num3 = 177;
 				// Korean is the only language that widens the popup messages, from 250 to 310.
 				num4 = 310;
-				using (Font font13 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 129))
-				{
-					test_str.Font = font13;
-				}
+				Font font13 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 129);
+				test_str.Font = font13;
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -305,15 +279,11 @@ namespace VellaTia
 					HelpStr.Add2(rm.GetString("CPU_EISTHelp"), num2, ref test_str, num3, "  ");
 					HelpStr.Add2(rm.GetString("CPU_TurboModeHelp"), num2, ref test_str, num3, "  ");
 				}
-				using (Font font14 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129))
-				{
-					MainHelpLeftString.Font = font14;
-					MainHelpRightString.Font = font14;
-				}
-				using (Font font15 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 129))
-				{
-					test_str.Font = font15;
-				}
+				Font font14 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129);
+				MainHelpLeftString.Font = font14;
+				MainHelpRightString.Font = font14;
+				Font font15 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 129);
+				test_str.Font = font15;
 			}
 			HelpStr.Show();
 			// Cleared because the lines below append; without this, each reload would repeat the
