@@ -514,7 +514,7 @@ namespace VellaTia
         private void CPU0textBox_LostFocus(object sender, RoutedEventArgs e)
         {
             double value =  CPU0slider.Value;
-            double.TryParse((sender as TextBox).Text, out value);
+            if (!double.TryParse((sender as TextBox).Text, out value)) value = CPU0slider.Value;
             // Truncates to 5 mV steps. 1.2347 gives 1234.7 / 5 = 246.94, which truncates to 246,
             // and 246 × 5 / 1000 = 1.230.
             CPU0slider.Value = ((int)((value * 1000) / 5) * 5) / 1000.0;
@@ -523,7 +523,7 @@ namespace VellaTia
         private void CPU1textBox_LostFocus(object sender, RoutedEventArgs e)
         {
             double value = CPU1slider.Value;
-            double.TryParse((sender as TextBox).Text, out value);
+            if (!double.TryParse((sender as TextBox).Text, out value)) value = CPU1slider.Value;
             // Truncates to 5 mV steps, the same as the CPU0 box: 1.2347 becomes 1.230.
             CPU1slider.Value = ((int)((value * 1000) / 5) * 5) / 1000.0;
         }
