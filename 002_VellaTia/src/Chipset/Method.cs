@@ -73,9 +73,9 @@ namespace VellaTia.Chipset
             foreach (ChipsetID chipsetEntry in nobmc_chipset_list)
             {
                 // Entries with only a ModelName have HostID and PCHID 0. Entries with ids have a
-                // null ModelName, so a null modelname matches the first entry.
+                // null ModelName and are never matched by name.
                 if ((hostid == chipsetEntry.HostID && pchid == chipsetEntry.PCHID) ||
-                    modelname == chipsetEntry.ModelName)
+                    (chipsetEntry.ModelName != null && modelname == chipsetEntry.ModelName))
                 {
                     this.chipset = (Chipset)Activator.CreateInstance(chipsetEntry.Chip);
                     cpu = (VellaTia.CPU.CPU)Activator.CreateInstance(chipsetEntry.Cpu);
@@ -142,7 +142,7 @@ namespace VellaTia.Chipset
             {
                 foreach (ChipsetID chipsetEntry in withbmc_chipset_list)
                 {
-                    if (modelname == chipsetEntry.ModelName)
+                    if (chipsetEntry.ModelName != null && modelname == chipsetEntry.ModelName)
                     {
                         chipset = (Chipset)Activator.CreateInstance(chipsetEntry.Chip);
                         cpu = (VellaTia.CPU.CPU)Activator.CreateInstance(chipsetEntry.Cpu);
