@@ -301,7 +301,7 @@ namespace VellaTia
         /// Read-modify-write of bits lo..high, keeping every other bit of the dword. val is shifted
         /// up to lo and ORed in without a mask, so it must fit in high-lo+1 bits.
         /// </summary>
-        static public void SetMemory(uint addr, uint high, uint lo, uint val)
+        static public void SetMemory(ulong addr, uint high, uint lo, uint val)
         {
             lock (mlock)
             {
@@ -310,7 +310,7 @@ namespace VellaTia
                     uint i, j, k, temp = 0;
                     // The read happens inside the same lock, so no other thread can write this
                     // dword between the read and the write.
-                    uint data = GetMemory((uint)addr, 31, 0);
+                    uint data = GetMemory(addr, 31, 0);
 
                     j = 0; k = 1;
                     for (i = 0; i < 32; i++)
@@ -323,7 +323,7 @@ namespace VellaTia
 
                     for (; j < lo; j++) val = val << 1;
                     data |= val;
-                    SetPhysLong((IntPtr)addr, data);
+                    SetPhysLong((IntPtr)(long)addr, data);
                 }
             }
         }

@@ -377,7 +377,7 @@ namespace VellaTia.Chipset
         public object[,] ExtVRMVcoreVoltagelist;
 
         public uint MCHBAR;
-        public uint Mmiocfgbase;
+        public ulong Mmiocfgbase;
         public uint MC_RATIO;
         public uint QCLK_REF;
         public uint QCLK_ODD_RATIO;  //DDR5 only

@@ -51,11 +51,11 @@ namespace VellaTia.Chipset
             uint uVal1_Hi = 0;
             uint uVal1_Low = 0;
             WinIO.RDMSR(0xC0010058u, ref uVal1_Hi, ref uVal1_Low);
-            // The masks keep the low 16 bits of one half and bits 20..31 of the other. They never
-            // overlap, so the sum equals a bitwise OR.
+            // RDMSR fills the low half first, so uVal1_Hi holds bits 0..31 (kept from bit 20) and
+            // uVal1_Low bits 32..63 (kept to bit 47), which go back up by 32 bits.
             uVal1_Low &= 0xFFFF;
             uVal1_Hi &= 0xFFF00000u;
-            Mmiocfgbase = uVal1_Low + uVal1_Hi;
+            Mmiocfgbase = ((ulong)uVal1_Low << 32) + uVal1_Hi;
             // The write at +0x60 selects what the read at +0x64 returns, so these two steps must
             // stay in this order.
             WinIO.SetMemory(Mmiocfgbase+0x60, 31, 0, 0x50200);

@@ -514,12 +514,12 @@ namespace VellaTia.Chipset
         {
             uint num = 0;
             uint num2 = 0;
-            // The high half keeps only bits 0-19 and the low half only bits 20-31. The two are
-            // then added to form Mmiocfgbase.
+            // The high half keeps only bits 0-19 and the low half only bits 20-31. The high half
+            // goes back up by 32 bits and the two are added to form Mmiocfgbase.
             WinIO.RDMSR(3221291096u, ref num, ref num2);
             num2 &= 1048575u;
             num &= 4293918720u;
-            Mmiocfgbase = (num2 + num);
+            Mmiocfgbase = ((ulong)num2 << 32) + num;
             // The value is written through the index register at Mmiocfgbase + 96. The result is
             // then read from the data register at Mmiocfgbase + 100, keeping only bits 0-15.
             WinIO.SetMemory(Mmiocfgbase + 96, 31, 0, 328192u);

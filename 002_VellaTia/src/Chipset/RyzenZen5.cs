@@ -512,7 +512,7 @@ namespace VellaTia.Chipset
             num2 &= 65535U;
             // Clears bits 0 to 19, so the low half is a multiple of 1 MiB (0x100000).
             num &= 4293918720U;
-            Mmiocfgbase = (num2 << 32) + num;
+            Mmiocfgbase = ((ulong)num2 << 32) + num;
             // Starts from a fresh table, so nothing from an earlier run survives until the first
             // GetPMTableDataX call.
             pmdata = new PMTable(0);
