@@ -17,7 +17,7 @@ namespace VellaTia.Chipset
             WinIO.RDMSR(3221291096U, ref num, ref num2);
             num2 &= 65535U;
             num &= 4293918720U;
-            this.Mmiocfgbase = (num2 << 32) + num;
+            this.Mmiocfgbase = ((ulong)num2 << 32) + num;
 
             WinIO.SetMemory((this.Mmiocfgbase + 96U), 31, 0U, 328192U);
             num = WinIO.GetMemory((this.Mmiocfgbase + 100U), 6U, 0U);
