@@ -144,8 +144,9 @@ namespace VellaTia.Chipset
             return temp;
         }
         /// <summary>
-        /// Returns false when realtime timing is absent or off. If it is present but off, the
-        /// enable value from entry [0,1] is written, a reboot is flagged, and false is returned.
+        /// Returns false when realtime timing is absent or off, or the id (such as tRP) has no live
+        /// field. If it is present but off, the enable value from entry [0,1] is written, a reboot
+        /// is flagged, and false is returned.
         /// </summary>
         bool TryRealtimeMemoryTuning(uint id)
         {
@@ -210,7 +211,7 @@ namespace VellaTia.Chipset
                     }
                     break;
                 default:
-                    break;
+                    return false;
             }
             return true;
         }
@@ -221,7 +222,7 @@ namespace VellaTia.Chipset
             // selection only changes the profile.
             if (XMPProfileSelect == 1)
             {
-                if (XMPProfileSelect != oldXMPProfileSelect) xtu.SetXTU(64, XMPProfileSelect, out suc);
+                if (XMPProfileSelect != oldXMPProfileSelect) { xtu.SetXTU(64, XMPProfileSelect, out suc); NeedReboot |= suc; }
                 // Values are boxed objects, and == on object compares references. Changes are
                 // therefore detected by comparing strings.
                 if (tCL != null && tCL.ToString() != oldtCL.ToString())
