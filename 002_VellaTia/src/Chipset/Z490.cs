@@ -533,7 +533,7 @@ namespace VellaTia.Chipset {
                 break;
             case 0x2d:
                 if (uint.TryParse(tCWL.ToString(), out value)) {
-                    oldtCWL = tCWL = SetRealtimeMemoryTiming(0x14, 25, 21, value - 1);
+                    oldtCWL = tCWL = (uint)SetRealtimeMemoryTiming(0x14, 25, 21, value - 1) + 1;
                 }
                 break;
             case 0x28:

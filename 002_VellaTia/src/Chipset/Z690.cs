@@ -318,7 +318,7 @@ namespace VellaTia.Chipset
                 case 10:// "tRAS",
                     if (uint.TryParse(tRAS.ToString(), out parsed))
                         if (parsed > 1)
-                        oldtRAS = tRAS = SetRealtimeMemoryTiming(0x7, 0x12, 0xA, parsed - 1);
+                        oldtRAS = tRAS = (uint)SetRealtimeMemoryTiming(0x7, 0x12, 0xA, parsed - 1) + 1;
                     break;
                 case 45:// "tCWL",
                     if (uint.TryParse(tCWL.ToString(), out parsed))
