@@ -385,7 +385,7 @@ namespace VellaTia
 			string text = Thread.CurrentThread.CurrentUICulture.ToString();
 			if (text == "en-US")
 			{
-				using (Font font5 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 0))
+				Font font5 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 0);
 				{
 					foreach (Label label5 in this.FormPageLabel)
 					{
@@ -395,7 +395,7 @@ namespace VellaTia
 			}
 			else if (text == "zh-TW")
 			{
-				using (Font font4 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136))
+				Font font4 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136);
 				{
 					foreach (Label label4 in this.FormPageLabel)
 					{
@@ -405,7 +405,7 @@ namespace VellaTia
 			}
 			else if (text == "zh-CN")
 			{
-				using (Font font3 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136))
+				Font font3 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136);
 				{
 					foreach (Label label3 in this.FormPageLabel)
 					{
@@ -415,7 +415,7 @@ namespace VellaTia
 			}
 			else if (text == "ja-JP")
 			{
-				using (Font font2 = new Font("Calibri", 18f, FontStyle.Bold, GraphicsUnit.Point, 128))
+				Font font2 = new Font("Calibri", 18f, FontStyle.Bold, GraphicsUnit.Point, 128);
 				{
 					foreach (Label label2 in this.FormPageLabel)
 					{
@@ -425,7 +425,7 @@ namespace VellaTia
 			}
 			else if (text == "ko-KR")
 			{
-				using (Font font = new Font("Calibri", 21f, FontStyle.Bold, GraphicsUnit.Point, 129))
+				Font font = new Font("Calibri", 21f, FontStyle.Bold, GraphicsUnit.Point, 129);
 				{
 					foreach (Label label in this.FormPageLabel)
 					{
@@ -911,9 +911,12 @@ namespace VellaTia
 					this.ShowErrorMessage("Get Info. Error.", executingAssembly.GetName().Name);
 					return;
 				}
-				this.memoryform = new MemoryForm(this.chipset, this);
-				// Only this chipset adjusts the memory page layout after construction.
-				this.chipset.MemoryFormFinalLayout(this.memoryform);
+				if (this.chipset != null)
+				{
+					this.memoryform = new MemoryForm(this.chipset, this);
+					// Only this chipset adjusts the memory page layout after construction.
+					this.chipset.MemoryFormFinalLayout(this.memoryform);
+				}
 			}
 			this.cpu.ReadXMP();
 			while (LOGOthread_Running)
