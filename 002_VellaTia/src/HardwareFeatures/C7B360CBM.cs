@@ -514,7 +514,7 @@ namespace VellaTia.HardwareFeatures
                         // roughly 8 s and blocks the calling thread throughout.
                         Thread.Sleep(800);
 
-                        CK505_RD949[0] = (byte)((CK505_RD939[0] & 0x78) | orgM);
+                        CK505_RD949[0] = (byte)((CK505_RD949[0] & 0x78) | orgM);
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref CK505_RD949);
                         Thread.Sleep(1);
 
@@ -538,7 +538,7 @@ namespace VellaTia.HardwareFeatures
                         form1.cpu.BCLKOneWay = oriBCLK * 1000 / FeaturePreSetting.CPUPLLDiv;
                         Thread.Sleep(800);
 
-                        CK505_RD949[0] = (byte)((CK505_RD939[0] & 0x78) | orgM);
+                        CK505_RD949[0] = (byte)((CK505_RD949[0] & 0x78) | orgM);
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref CK505_RD949);
                         Thread.Sleep(1);
 
