@@ -140,7 +140,7 @@ namespace VellaTia.HardwareFeatures
             // that field.
             if (index > 0x20)
             {
-                index = (index - 0x20) * 2;
+                index = Math.Min((index - 0x20) * 2, 0x1F);
             }
             else
             {
