@@ -501,7 +501,7 @@ namespace VellaTia.HardwareFeatures
                     Thread.Sleep(1);
                     form1.cpu.BCLKOneWay = (bclk * 1000) / (FeaturePreSetting.CPUPLLDiv);                          //for graph
                     Thread.Sleep(800);
-                    pllspread[0] = (byte)((data[0] & 0x78) | w);                                      //W Wen off
+                    pllspread[0] = (byte)((pllspread[0] & 0x78) | w);                                      //W Wen off
                     pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref pllspread);
                     Thread.Sleep(1);
                     bclk += inc;
@@ -521,7 +521,7 @@ namespace VellaTia.HardwareFeatures
                     Thread.Sleep(1);
                     form1.cpu.BCLKOneWay = (bclk * 1000) / (FeaturePreSetting.CPUPLLDiv);      //for graph
                     Thread.Sleep(800);
-                    pllspread[0] = (byte)((data[0] & 0x78) | w);                                    //W Wen off
+                    pllspread[0] = (byte)((pllspread[0] & 0x78) | w);                                    //W Wen off
                     pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref pllspread);
                     Thread.Sleep(1);
                     bclk -= inc;
