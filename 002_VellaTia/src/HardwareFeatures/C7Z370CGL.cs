@@ -556,7 +556,7 @@ namespace VellaTia.HardwareFeatures
                         form1.cpu.BCLKOneWay = _i * 1000 / FeaturePreSetting.CPUPLLDiv;
                         System.Threading.Thread.Sleep(800);
 
-                        PLLSetting9[0] = (byte)((PLLSetting[0] & 0x78) | step);
+                        PLLSetting9[0] = (byte)((PLLSetting9[0] & 0x78) | step);
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref PLLSetting9);
                         System.Threading.Thread.Sleep(1);
                     }
@@ -576,7 +576,7 @@ namespace VellaTia.HardwareFeatures
                         form1.cpu.BCLKOneWay = _i * 1000 / FeaturePreSetting.CPUPLLDiv;
                         System.Threading.Thread.Sleep(800);
 
-                        PLLSetting9[0] = (byte)((PLLSetting[0] & 0x78) | step);
+                        PLLSetting9[0] = (byte)((PLLSetting9[0] & 0x78) | step);
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref PLLSetting9);
                         System.Threading.Thread.Sleep(1);
                     }
