@@ -436,7 +436,7 @@ namespace VellaTia.HardwareFeatures
                     // Starts one 0.1 step off the BIOS value. The last value tuned is the last
                     // step that does not pass freq, so freq itself is reached only if it lies on
                     // that grid.
-                    for (double i = orgBCLK + Clkstep; i <= freq; i += Clkstep)
+                    for (decimal i = (decimal)orgBCLK + (decimal)Clkstep; i <= (decimal)freq; i += (decimal)Clkstep)
                     {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)i, out status);
                         Thread.Sleep(1);
@@ -447,7 +447,7 @@ namespace VellaTia.HardwareFeatures
                 }
                 else if (freq < orgBCLK)
                 {
-                    for (double i = orgBCLK - Clkstep; i >= freq; i -= Clkstep)
+                    for (decimal i = (decimal)orgBCLK - (decimal)Clkstep; i >= (decimal)freq; i -= (decimal)Clkstep)
                     {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)i, out status);
                         Thread.Sleep(1);

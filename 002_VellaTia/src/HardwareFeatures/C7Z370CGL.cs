@@ -481,7 +481,7 @@ namespace VellaTia.HardwareFeatures
                 form1.cpu.ShowBCLKOneWay = true;
                 if (freq > oldFreq)
                 {
-                    for (double _i = oldFreq + k; _i <= freq; _i += k)
+                    for (decimal _i = (decimal)oldFreq + (decimal)k; _i <= (decimal)freq; _i += (decimal)k)
                     {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)_i, out isError);
                         System.Threading.Thread.Sleep(1);
@@ -492,7 +492,7 @@ namespace VellaTia.HardwareFeatures
                 }
                 else if (freq < oldFreq)
                 {
-                    for (double _i = oldFreq - k; _i >= freq; _i -= k)
+                    for (decimal _i = (decimal)oldFreq - (decimal)k; _i >= (decimal)freq; _i -= (decimal)k)
                     {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)_i, out isError);
                         System.Threading.Thread.Sleep(1);

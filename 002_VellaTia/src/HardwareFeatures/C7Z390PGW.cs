@@ -399,7 +399,7 @@ namespace VellaTia.HardwareFeatures {
                     // Moves in 0.1 steps starting one step from the BIOS value, with about 800 ms
                     // per step. For example, 100.0 to 102.0 takes 20 steps, about 16 s. If freq
                     // equals the current value, nothing is tuned.
-                    for (double i = BCLKCurrentFreq + stepunit; i <= freq; i += stepunit) {
+                    for (decimal i = (decimal)BCLKCurrentFreq + (decimal)stepunit; i <= (decimal)freq; i += (decimal)stepunit) {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)i, out leftValue);    // BCLK frequency
                         System.Threading.Thread.Sleep(1);
                         form1.cpu.BCLKOneWay = (int)(i * 1000);
@@ -407,7 +407,7 @@ namespace VellaTia.HardwareFeatures {
                     }
                 }
                 else if (freq < BCLKCurrentFreq) {
-                    for (double i = BCLKCurrentFreq - stepunit; i >= freq; i -= stepunit) {
+                    for (decimal i = (decimal)BCLKCurrentFreq - (decimal)stepunit; i >= (decimal)freq; i -= (decimal)stepunit) {
                         xtu.ocLibrary.TuningLib.Tune(1, (decimal)i, out leftValue);    // BCLK frequency
                         System.Threading.Thread.Sleep(1);
                         form1.cpu.BCLKOneWay = (int)(i * 1000);
@@ -477,7 +477,7 @@ namespace VellaTia.HardwareFeatures {
                         form1.cpu.BCLKOneWay = (relFreq * 1000 / FeaturePreSetting.CPUPLLDiv);
                         System.Threading.Thread.Sleep(800);
 
-                        GEN3outmsb[0] = (byte)((MCP9844CIOTs[0] & 0x78) | src);
+                        GEN3outmsb[0] = (byte)((GEN3outmsb[0] & 0x78) | src);
 
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref GEN3outmsb);
                         System.Threading.Thread.Sleep(1);
@@ -501,7 +501,7 @@ namespace VellaTia.HardwareFeatures {
                         form1.cpu.BCLKOneWay = (relFreq * 1000 / FeaturePreSetting.CPUPLLDiv);
                         System.Threading.Thread.Sleep(800);
 
-                        GEN3outmsb[0] = (byte)((MCP9844CIOTs[0] & 0x78) | src);
+                        GEN3outmsb[0] = (byte)((GEN3outmsb[0] & 0x78) | src);
 
                         pch.SMB.BlockWrite(0x69, 0x09, 0x01, ref GEN3outmsb);
                         System.Threading.Thread.Sleep(1);
