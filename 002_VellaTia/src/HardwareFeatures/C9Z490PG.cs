@@ -979,6 +979,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.CoreExtraVoltage = Convert.ToDecimal(this.chipset.CoreExtraVoltage);
                 }
 
+                j = 0;
                 for (int i = 0; i < this.chipset.CoreExtraVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.CoreExtraVoltageBox.Items.Add(this.chipset.CoreExtraVoltagelist[1, i]);
@@ -1056,6 +1057,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.SaveIndex();
                     MainWindow.features.CoreOverrideVoltage = Convert.ToDecimal(this.chipset.CoreOverrideVoltage);
                 }
+                j = 0;
                 for (int i = 0; i < this.chipset.CoreOverrideVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.Items.Add(this.chipset.CoreOverrideVoltagelist[1, i]);
