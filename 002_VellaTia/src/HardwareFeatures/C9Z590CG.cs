@@ -872,6 +872,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.CoreExtraVoltage = Convert.ToDecimal(chipset.CoreExtraVoltage);
 
                 }
+                idx = 0;
                 for (int j = 0; j < chipset.CoreExtraVoltagelist.GetLength(1); j++)
                 {
                     VoltagePage.voltagepage.CoreExtraVoltageBox.Items.Add(chipset.CoreExtraVoltagelist[1, j]);
@@ -956,6 +957,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.CoreOverrideVoltage = Convert.ToDecimal(chipset.CoreOverrideVoltage);
 
                 }
+                idx = 0;
                 for (int j = 0; j < chipset.CoreOverrideVoltagelist.GetLength(1); j++)
                 {
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.Items.Add(chipset.CoreOverrideVoltagelist[1, j]);
@@ -1077,6 +1079,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.UncoreExtraVoltage = Convert.ToDecimal(chipset.UncoreExtraVoltage);
 
                 }
+                idx = 0;
                 for (int j = 0; j < chipset.UncoreExtraVoltagelist.GetLength(1); j++)
                 {
                     VoltagePage.voltagepage.UncoreExtraVoltageBox.Items.Add(chipset.UncoreExtraVoltagelist[1, j]);
@@ -1156,6 +1159,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.UncoreOverrideVoltage = Convert.ToDecimal(chipset.UncoreOverrideVoltage);
 
                 }
+                idx = 0;
                 for (int j = 0; j < chipset.UncoreOverrideVoltagelist.GetLength(1); j++)
                 {
                     VoltagePage.voltagepage.UncoreOverrideVoltageBox.Items.Add(chipset.UncoreOverrideVoltagelist[1, j]);

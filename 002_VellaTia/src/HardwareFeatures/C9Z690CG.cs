@@ -1071,6 +1071,7 @@ namespace VellaTia.HardwareFeatures
 
                 // Values of 500 and above, including the sentinel, are matched numerically while
                 // the items are added.
+                selectedItemsIndex = 0;
                 for (int i = 0; i < chipset.CoreExtraVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.CoreExtraVoltageBox.Items.Add(chipset.CoreExtraVoltagelist[1, i]);
@@ -1144,6 +1145,7 @@ namespace VellaTia.HardwareFeatures
                     MainWindow.features.CoreOverrideVoltage = Convert.ToDecimal(chipset.CoreOverrideVoltage);
                 }
 
+                selectedItemsIndex = 0;
                 for (int i = 0; i < chipset.CoreOverrideVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.Items.Add(chipset.CoreOverrideVoltagelist[1, i]);
@@ -1264,6 +1266,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.UncoreExtraVoltageBox.SaveIndex();
                     MainWindow.features.UncoreExtraVoltage = Convert.ToDecimal(chipset.UncoreExtraVoltage);
                 }
+                selectedItemsIndex = 0;
                 for (int i = 0; i < chipset.UncoreExtraVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.UncoreExtraVoltageBox.Items.Add(chipset.UncoreExtraVoltagelist[1, i]);
@@ -1334,6 +1337,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.UncoreOverrideVoltageBox.SaveIndex();
                     MainWindow.features.UncoreOverrideVoltage = Convert.ToDecimal(chipset.UncoreOverrideVoltage);
                 }
+                selectedItemsIndex = 0;
                 for (int i = 0; i < chipset.UncoreOverrideVoltagelist.GetLength(1); i++)
                 {
                     VoltagePage.voltagepage.UncoreOverrideVoltageBox.Items.Add(chipset.UncoreOverrideVoltagelist[1, i]);
