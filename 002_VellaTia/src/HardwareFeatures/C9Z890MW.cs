@@ -1020,6 +1020,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.CoreExtraVoltageBox.oldSelectedIndex = j;
                     VoltagePage.voltagepage.CoreExtraVoltageBox.SaveIndex();
                     MainWindow.features.CoreExtraVoltage = Convert.ToDecimal(chipset.CoreExtraVoltage);
+                    j = 0;
                 }
                 for (int i = 0; i < chipset.CoreExtraVoltagelist.GetLength(1); i++)
                 {
@@ -1089,6 +1090,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.oldSelectedIndex = j;
                     VoltagePage.voltagepage.CoreOverrideVoltageBox.SaveIndex();
                     MainWindow.features.CoreOverrideVoltage = Convert.ToDecimal(chipset.CoreOverrideVoltage);
+                    j = 0;
                 }
                 for (int i = 0; i < chipset.CoreOverrideVoltagelist.GetLength(1); i++)
                 {
@@ -1202,6 +1204,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.UncoreExtraVoltageBox.oldSelectedIndex = j;
                     VoltagePage.voltagepage.UncoreExtraVoltageBox.SaveIndex();
                     MainWindow.features.UncoreExtraVoltage = Convert.ToDecimal(chipset.UncoreExtraVoltage);
+                    j = 0;
                 }
                 for (int i = 0; i < chipset.UncoreExtraVoltagelist.GetLength(1); i++)
                 {
@@ -1266,6 +1269,7 @@ namespace VellaTia.HardwareFeatures
                     VoltagePage.voltagepage.UncoreOverrideVoltageBox.oldSelectedIndex = j;
                     VoltagePage.voltagepage.UncoreOverrideVoltageBox.SaveIndex();
                     MainWindow.features.UncoreOverrideVoltage = Convert.ToDecimal(chipset.UncoreOverrideVoltage);
+                    j = 0;
                 }
                 for (int i = 0; i < chipset.UncoreOverrideVoltagelist.GetLength(1); i++)
                 {
