@@ -168,7 +168,7 @@ namespace VellaTia.HardwareFeatures
             TDC.Speed.SetBinding(Arc.ValueProperty, TDC_Arc_BindingProvider);
 
             EDC = new CircleSlideControl();
-            EDC.Title.Text = "TDC(CPU)";
+            EDC.Title.Text = "EDC(CPU)";
             EDC.Title.FontSize = 13;
             EDC.Size = 60;
             EDC.CurrentValue.FontSize = 12;
