@@ -907,6 +907,10 @@ namespace VellaTia.HardwareFeatures
                         {
                             IPMIPage.ipmipage.FANsWarningRPM[i] = IPMIPage.ipmipage.WarningRPM;
                         }
+                        else
+                        {
+                            IPMIPage.ipmipage.FANsWarningRPM[i] = limit / 100 * 100;
+                        }
                     }
                 }
                 catch
