@@ -820,6 +820,10 @@ namespace VellaTia.HardwareFeatures
                         {
                             IPMIPage.ipmipage.FANsWarningRPM[i] = IPMIPage.ipmipage.WarningRPM;
                         }
+                        else
+                        {
+                            IPMIPage.ipmipage.FANsWarningRPM[i] = num;
+                        }
                     }
                 }
                 catch { }
