@@ -63,11 +63,12 @@ namespace VellaTia.IPMI
         /// <summary>
         /// Finds the controller's port in the SMBIOS table stored in the registry. Scanning starts
         /// at offset 8, so the blob's first 8 bytes are never taken as a structure. With no table
-        /// or no type 0x26 entry, SDRbuf stays null and the default ports are kept.
+        /// or no type 0x26 entry, the default ports are kept.
         /// </summary>
         public KCS2()
         {
             byte[] idata;
+            SDRbuf = new MainWindow.SDR01_STRUCT[Features.MAX_SDR_COUNT];
             RegistryKey IBASE = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\mssmbios\Data", false);
             if (IBASE != null)
             {
@@ -108,7 +109,6 @@ namespace VellaTia.IPMI
             // The data port sits one below the command port: 0x0CA3 gives 0x0CA2.
             DATAport = (ushort)(CMDport - 1);
 
-            SDRbuf = new MainWindow.SDR01_STRUCT[Features.MAX_SDR_COUNT];
             GetBMCInfo();
         }
 
@@ -400,7 +400,7 @@ namespace VellaTia.IPMI
                     if (nret > 0)
                     {
                         // On 197 a fresh reservation is forced and the read retried once. A second
-                        // 197 drops the record.
+                        // 197 ends the walk.
                         if (nret == 197)
                         {
                             fDoReserve = 1;
@@ -409,8 +409,8 @@ namespace VellaTia.IPMI
                             if (nret == 197) { sdrdata = null; }
                         }
                     }
-                    if (sdrdata == null) continue;
-                    if (sdrdata.Length < 8) continue;
+                    if (sdrdata == null) break;
+                    if (sdrdata.Length < 8) break;
                 }
                 if (nret == 0)
                 {
@@ -656,7 +656,7 @@ namespace VellaTia.IPMI
 
             //Check buffer overrun!!!
             if (idmetric_len > 32) return;
-            for (i = 0; i < (idmetric_len); i++) idBuf[i] = sdr01[start + i];//ID String
+            for (i = 0; i < (idmetric_len) && start + i < sdr01.Length; i++) idBuf[i] = sdr01[start + i];//ID String
             for (i = idmetric_len; i < 16; i++) { idBuf[i] = 0x20; idmetric_len++; }
             idBuf[idmetric_len] = 0;
 
@@ -836,6 +836,7 @@ namespace VellaTia.IPMI
             byte[] resid = new byte[2];
 
             byte[] cmd = new byte[8] { NetFn_Storage, 0x23, 0x00, 0x00, 0x00, 0x00, 0x00, SZCHUNK };    /* Get SDR command*/
+            if (fdevsdrs != 0) { cmd[0] = NetFn_SensorEvent; cmd[1] = 0x21; }    /* Get Device SDR command*/
             byte[] c;
 
             buf = null;
@@ -1064,8 +1065,8 @@ namespace VellaTia.IPMI
         }
 
         /// <summary>
-        /// Serves the head of ForceUpdateId only. It is removed only after a positive voltage
-        /// reading with nonzero status; otherwise it stays queued, and ThreadWork calls this again.
+        /// Serves the head of ForceUpdateId only. It is removed after a positive voltage
+        /// reading with nonzero status, or otherwise once the scan ends.
         /// </summary>
         private void ForceUpdateFirst()
         {
@@ -1115,6 +1116,10 @@ namespace VellaTia.IPMI
                         }
                     }
                     SDRcount += 1;
+                }
+                lock (ForceUpdateId)
+                {
+                    if (ForceUpdateId.Count > 0) ForceUpdateId.RemoveAt(0);
                 }
             }
             catch (Exception) { ; }
