@@ -65,8 +65,8 @@ namespace VellaTia.IPMI
                     {
                     }
 
-                    val = MainWindow.MainWin.sdr01[i].val;
-                    sensor_type = (byte)MainWindow.MainWin.sdr01[i].sensor_type;
+                    val = this.pointp.val;
+                    sensor_type = (byte)this.pointp.sensor_type;
                     status = this.pointp.status;
                     // Records missing from SDRIndex are not handled, but num still advances for
                     // them.
