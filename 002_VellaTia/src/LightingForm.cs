@@ -793,7 +793,6 @@ namespace VellaTia
                     ft = new Font("Calibri", emSize, style, GraphicsUnit.Point, ((byte)(129)));
 
                 ctrl.Font = ft;
-                if (ft != null) ft.Dispose();
             }
 
             catch
@@ -826,93 +825,83 @@ namespace VellaTia
                 Nchar = 177;
                 // test_str is given 9.75 pt, the help box's size, before it is handed to Add2. It
                 // is set back to 12 pt after the last Add2.
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                 HelpStr.Add2(rm.GetString("Help_KeyInst"), CodePage, ref test_str, Nchar, "  ");
 
-                using (Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0))))
                 {
+                    Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                     MainHelpLeftString.Font = ft;
                     MainHelpRightString.Font = ft;
                 }
                 HelpStr.Add2(rm.GetString("Help_CtrlLeftRight"), CodePage, ref test_str, Nchar, "  ");
                 HelpStr.Add2(rm.GetString("Help_CtrlDown"), CodePage, ref test_str, Nchar, "  ");
-                using (Font ft = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
                 
             }
             else if (multilanguage == "zh-TW")
             {
                 CodePage = 950;
                 Nchar = 177;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
                 HelpStr.Add2(rm.GetString("Help_KeyInst"), CodePage, ref test_str, Nchar, "  ");
 
-                using (Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
                 {
+                    Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
                     MainHelpLeftString.Font = ft;
                     MainHelpRightString.Font = ft;
                 }
                 HelpStr.Add2(rm.GetString("Help_CtrlLeftRight"), CodePage, ref test_str, Nchar, "  ");
                 HelpStr.Add2(rm.GetString("Help_CtrlDown"), CodePage, ref test_str, Nchar, "  ");
-                using (Font ft = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
             }
             else if (multilanguage == "zh-CN")
             {
                 CodePage = 936;
                 Nchar = 177;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
                 HelpStr.Add2(rm.GetString("Help_KeyInst"), CodePage, ref test_str, Nchar, "  ");
 
-                using (Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
                 {
+                    Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
                     MainHelpLeftString.Font = ft;
                     MainHelpRightString.Font = ft;
                 }
                 HelpStr.Add2(rm.GetString("Help_CtrlLeftRight"), CodePage, ref test_str, Nchar, "  ");
                 HelpStr.Add2(rm.GetString("Help_CtrlDown"), CodePage, ref test_str, Nchar, "  ");
-                using (Font ft = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(136)));
             }
             else if (multilanguage == "ja-JP")
             {
                 CodePage = 932;
                 Nchar = 177;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
                 HelpStr.Add2(rm.GetString("Help_KeyInst"), CodePage, ref test_str, Nchar, "  ");
 
                 // Japanese uses 8 pt for the shortcut labels where the other cultures use 9 pt.
-                using (Font ft = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))))
                 {
+                    Font ft = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
                     MainHelpLeftString.Font = ft;
                     MainHelpRightString.Font = ft;
                 }
                 HelpStr.Add2(rm.GetString("Help_CtrlLeftRight"), CodePage, ref test_str, Nchar, "  ");
                 HelpStr.Add2(rm.GetString("Help_CtrlDown"), CodePage, ref test_str, Nchar, "  ");
-                using (Font ft = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128)));
             }
             else if (multilanguage == "ko-KR")
             {
                 CodePage = 949;
                 Nchar = 177;
-                using (Font ft = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129)));
                 HelpStr.Add2(rm.GetString("Help_KeyInst"), CodePage, ref test_str, Nchar, "  ");
 
-                using (Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129))))
                 {
+                    Font ft = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129)));
                     MainHelpLeftString.Font = ft;
                     MainHelpRightString.Font = ft;
                 }
                 HelpStr.Add2(rm.GetString("Help_CtrlLeftRight"), CodePage, ref test_str, Nchar, "  ");
                 HelpStr.Add2(rm.GetString("Help_CtrlDown"), CodePage, ref test_str, Nchar, "  ");
-                using (Font ft = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129))))
-                    test_str.Font = ft;
+                test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(129)));
             }
             
             HelpStr.Show();
@@ -1128,7 +1117,7 @@ namespace VellaTia
 
             e.DrawBackground();
             // Item text is always drawn in white, whatever the theme.
-            if (comboBox.Items.Count > 0)
+            if (e.Index >= 0 && e.Index < comboBox.Items.Count)
                 e.Graphics.DrawString(comboBox.Items[e.Index].ToString(), e.Font, Brushes.White, e.Bounds, StringFormat.GenericDefault);
             e.DrawFocusRectangle();
         }
