@@ -435,17 +435,28 @@ namespace VellaTia
         }
 
         /// <summary>
-        /// RGB entry path: box text to fields, then the arrow, the swatch and HSL. int.Parse throws
-        /// unless all three boxes hold integers at this point.
+        /// RGB entry path: box text to fields, then the arrow, the swatch and HSL. A box that does
+        /// not hold an integer keeps its current channel value.
         /// </summary>
         private void RefreshRGB()
         {
-            this.ColorR = int.Parse(this.RBox.Text);
-            this.ColorG = int.Parse(this.GBox.Text);
-            this.ColorB = int.Parse(this.BBox.Text);
+            this.ColorR = ParseChannel(this.RBox, this.ColorR);
+            this.ColorG = ParseChannel(this.GBox, this.ColorG);
+            this.ColorB = ParseChannel(this.BBox, this.ColorB);
             this.RefreshAngle();
             this.SelectedColor.Fill = new SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)ColorR, (byte)ColorG, (byte)ColorB));
             this.RGB2HSL();
+        }
+
+        private int ParseChannel(TextBox box, int current)
+        {
+            int val;
+            if (!int.TryParse(box.Text, out val))
+            {
+                box.Text = string.Format("{0}", current);
+                return current;
+            }
+            return val;
         }
 
         private void HSLBox_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
