@@ -32,7 +32,7 @@ namespace VellaTia
             if (formattedFrequency.Substring(2, 1) == "0")
             {
                 // Tens digit 0: truncate to the hundred, e.g. 2400.4 -> 2400.
-                tmp = ((int)(tmp / 100)) * 100;
+                tmp = ((int)(Math.Round(tmp, MidpointRounding.AwayFromZero) / 100)) * 100;
             }
             else if (formattedFrequency.Substring(2, 1) == "3")
             {

@@ -383,7 +383,7 @@ namespace VellaTia.HardwareFeatures
             var amp = String.Format("{0:0000}", tmp);
             if(amp.Substring(2, 1) == "0")
             {
-                tmp = (int)(tmp /100 )* 100 ;
+                tmp = (int)(Math.Round(tmp, MidpointRounding.AwayFromZero) /100 )* 100 ;
             }
             else if(amp.Substring(2, 1) == "3")
             {

@@ -371,7 +371,7 @@ namespace VellaTia.HardwareFeatures
             string str = string.Format("{0:0000}", tmp);
             if (str.Substring(2, 1) == "0")
             {
-                tmp = (int)(tmp / 100) * 100;
+                tmp = (int)(Math.Round(tmp, MidpointRounding.AwayFromZero) / 100) * 100;
             }
             else if (str.Substring(2, 1) == "3")
             {

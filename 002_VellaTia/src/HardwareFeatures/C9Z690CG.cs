@@ -572,7 +572,7 @@ namespace VellaTia.HardwareFeatures
         private double patchFrequency(double tmp)
         {
             string tmpstr = string.Format("{0:0000}", tmp);
-            if (tmpstr.Substring(2, 1) == "0") { tmp = ((int)(tmp / 100)) * 100; }
+            if (tmpstr.Substring(2, 1) == "0") { tmp = ((int)(Math.Round(tmp, MidpointRounding.AwayFromZero) / 100)) * 100; }
             else if (tmpstr.Substring(2, 1) == "3") { tmp = (((int)(tmp / 10)) * 10) + 3; }
             else if (tmpstr.Substring(2, 1) == "6") { tmp = (((int)(tmp / 10)) * 10) + 6; }
             else if (tmpstr.Substring(2, 1) == "9") { tmp = (((int)(tmp / 10)) * 10) + 10; }

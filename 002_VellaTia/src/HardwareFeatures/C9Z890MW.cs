@@ -555,7 +555,7 @@ namespace VellaTia.HardwareFeatures
             var str = $"{tmp:0000}";
             if (str.Substring(2, 1) == "0")
             {
-                tmp = (int)(tmp / 100.0) * 100;
+                tmp = (int)(Math.Round(tmp, MidpointRounding.AwayFromZero) / 100.0) * 100;
             }
             else if (str.Substring(2, 1) == "3")
             {
