@@ -913,7 +913,10 @@ namespace VellaTia
                 if (CPUPage.cpupage.OC_LOCK)
                 {
                     MemoryLoadButton.Visibility = MemorySaveButton.Visibility = MemoryRestoreButton.Visibility = MemoryApplyButton.Visibility = System.Windows.Visibility.Hidden;
-                    RealtimeMemoryTimingStr.IsEnabled = RealtimeMemoryTimingBox.IsEnabled = false;
+                    if (RealtimeMemoryTimingStr != null)
+                        RealtimeMemoryTimingStr.IsEnabled = false;
+                    if (RealtimeMemoryTimingBox != null)
+                        RealtimeMemoryTimingBox.IsEnabled = false;
                 }
             }
             else
@@ -1588,7 +1591,7 @@ namespace VellaTia
                 if (tWRBox != null)
                 {
                     tmp = (string)INIFile.ReadValue("Memory Profile", "tWR", dlg.FileName);
-                    if (int.TryParse(tmp, out buf))
+                    if (int.TryParse(tmp, out buf) && buf >= 0 && buf < chipset.tWRlist.GetLength(1))
                         tWRBox.Text = ConverttWRString(chipset.tWRlist[1, buf]);
                     else
                         tWRBox.SelectedIndex = 0;
