@@ -21,23 +21,22 @@ namespace VellaTia.MiscLIB
         /// The defaults 150 to 390 give a 240-degree sweep. The same defaults are used by Arc, so
         /// the arcs match even before any setter runs.
         /// </summary>
-        public static readonly DependencyProperty StartAngleProperty = DependencyProperty.Register("StartAngle", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)150, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty StartAngleProperty = DependencyProperty.Register("StartAngle", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)150, FrameworkPropertyMetadataOptions.AffectsRender, OnArcPropertyChanged));
         public double StartAngle
         {
             get
             {
                 return (double)this.GetValue(StartAngleProperty);
             }
-            // Only this CLR setter pushes the angle to the three arcs. Bindings, styles and XAML
-            // attributes call SetValue on the dependency property directly and never reach this
-            // code.
+            // This CLR setter and the property-changed callback push the angle to the three arcs,
+            // so bindings, styles and XAML attributes that call SetValue directly also reach them.
             set
             {
                 this.SetValue(StartAngleProperty, value);
                 this.BackgroundARC.StartAngle = this.Speed.StartAngle = this.MarkUnitARC.StartAngle = value;
             }
         }
-        public static readonly DependencyProperty EndAngleProperty = DependencyProperty.Register("EndAngle", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)390, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty EndAngleProperty = DependencyProperty.Register("EndAngle", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)390, FrameworkPropertyMetadataOptions.AffectsRender, OnArcPropertyChanged));
         public double EndAngle
         {
             get
@@ -50,7 +49,7 @@ namespace VellaTia.MiscLIB
                 this.BackgroundARC.EndAngle = this.Speed.EndAngle = this.MarkUnitARC.EndAngle = value;
             }
         }
-        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)180, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)180, FrameworkPropertyMetadataOptions.AffectsRender, OnArcPropertyChanged));
         public double Value
         {
             get
@@ -60,10 +59,10 @@ namespace VellaTia.MiscLIB
             set
             {
                 this.SetValue(ValueProperty, value);
-                this.BackgroundARC.Value = this.MarkUnitARC.Value = value;
+                this.Speed.Value = this.MarkUnitARC.Value = value;
             }
         }
-        public static readonly DependencyProperty SizeProperty = DependencyProperty.Register("Size", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)100, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty SizeProperty = DependencyProperty.Register("Size", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)100, FrameworkPropertyMetadataOptions.AffectsRender, OnArcPropertyChanged));
         public double Size
         {
             get
@@ -76,7 +75,7 @@ namespace VellaTia.MiscLIB
                 this.BackgroundARC.Size = this.Speed.Size = this.MarkUnitARC.Size = value;
             }
         }
-        public static readonly DependencyProperty RingWidthProperty = DependencyProperty.Register("RingWidth", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)0, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty RingWidthProperty = DependencyProperty.Register("RingWidth", typeof(double), typeof(CircleSlideControl), new FrameworkPropertyMetadata((double)0, FrameworkPropertyMetadataOptions.AffectsRender, OnArcPropertyChanged));
         public double RingWidth
         {
             get
@@ -88,6 +87,24 @@ namespace VellaTia.MiscLIB
                 this.SetValue(RingWidthProperty, value);
                 this.BackgroundARC.RingWidth = this.Speed.RingWidth = this.MarkUnitARC.RingWidth = value;
             }
+        }
+
+        private static void OnArcPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = (CircleSlideControl)d;
+            if (control.BackgroundARC == null || control.Speed == null || control.MarkUnitARC == null)
+                return;
+            double v = (double)e.NewValue;
+            if (e.Property == StartAngleProperty)
+                control.BackgroundARC.StartAngle = control.Speed.StartAngle = control.MarkUnitARC.StartAngle = v;
+            else if (e.Property == EndAngleProperty)
+                control.BackgroundARC.EndAngle = control.Speed.EndAngle = control.MarkUnitARC.EndAngle = v;
+            else if (e.Property == ValueProperty)
+                control.Speed.Value = control.MarkUnitARC.Value = v;
+            else if (e.Property == SizeProperty)
+                control.BackgroundARC.Size = control.Speed.Size = control.MarkUnitARC.Size = v;
+            else if (e.Property == RingWidthProperty)
+                control.BackgroundARC.RingWidth = control.Speed.RingWidth = control.MarkUnitARC.RingWidth = v;
         }
     }
 }
