@@ -167,14 +167,16 @@ namespace VellaTia.MiscLIB
         private void GroupNumbers_CorearrowLeft_proc(int i)
         {
             CPU.CPU cpu = MainWindow.MainWin.cpu;
+            if (i + 1 >= cpu.rtStruct.Count)
+                return;
             cpu.rtStruct[i] = new CPU.CPU.RatioStruct
             {
                 ratio = cpu.rtStruct[i].ratio,
                 numbers = cpu.rtStruct[i].numbers - 1,
                 cores = cpu.rtStruct[i].cores- 1,
             };
-            // The receiving group is only updated for i below 7.
-            if (i < 7)
+            // The receiving group i+1 exists, as checked above.
+            if (i + 1 < cpu.rtStruct.Count)
             {
                 cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct
                 {
