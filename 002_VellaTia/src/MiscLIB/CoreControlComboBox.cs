@@ -95,13 +95,15 @@ namespace VellaTia.MiscLIB {
         /// </summary>
         private void GroupNumbers_CorearrowLeft_proc(int i) {
             CPU.CPU cpu = MainWindow.MainWin.cpu;
+            // The last group has no group i+1 to take the core, so nothing moves.
+            if (i + 1 >= cpu.rtStruct.Count) { return; }
             cpu.rtStruct[i] = new CPU.CPU.RatioStruct {
                 ratio = cpu.rtStruct[i].ratio,
                 numbers = cpu.rtStruct[i].numbers - 1,
                 cores = cpu.rtStruct[i].cores - 1
             };
-            // At index 7 the core is not passed on.
-            if (i < 7) {
+            // The receiving group i+1 exists, as checked above.
+            if (i + 1 < cpu.rtStruct.Count) {
                 cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct {
                     ratio = cpu.rtStruct[i + 1].ratio,
                     numbers = cpu.rtStruct[i + 1].numbers,
@@ -246,9 +248,10 @@ namespace VellaTia.MiscLIB {
                     if (SelectedIndex + 8 > cpu.rtStruct[i].ratio) {
                         int num = (SelectedIndex + 8) - (int)cpu.rtStruct[i].ratio;
                         for (int j = 0; j < num; j++) {
+                            int count = cpu.rtStruct.Count;
                             GroupRatio_CorearrowRight_proc(i);
-                            // A merge shortens the list; this keeps i inside it.
-                            if (i >= cpu.rtStruct.Count) { i--; }
+                            // A merge moves the group to index i-1; this follows it.
+                            if (cpu.rtStruct.Count < count) { i--; }
                         }
                     } else {
                         int num = (int)cpu.rtStruct[i].ratio - (SelectedIndex + 8);
