@@ -59,8 +59,10 @@ namespace VellaTia.MiscLIB {
             if (ContextMenu == null) { return; }
             // Places the menu relative to this button rather than the arrow that was clicked.
             ContextMenu.PlacementTarget = this;
-            // Toggles from IsContextMenuOpen, not from the menu's own IsOpen.
-            ContextMenu.IsOpen = !IsContextMenuOpen;
+            // Toggles from the menu's own IsOpen and keeps IsContextMenuOpen in step with it.
+            bool open = !ContextMenu.IsOpen;
+            ContextMenu.IsOpen = open;
+            SetCurrentValue(IsContextMenuOpenProperty, open);
         }
 
         private void Dropdown_Click(object sender, RoutedEventArgs e) {
