@@ -54,7 +54,7 @@ namespace VellaTia.MiscLIB {
             // event is marked handled so base does not also act, and focus returns to the box.
             if(e.Key == Key.Return && IsDropDownOpen) {
                 ComboBoxItem item = FocusManager.GetFocusedElement(Window.GetWindow(this)) as ComboBoxItem;
-                this.SelectedItem = item.Content;
+                if(item != null) { this.SelectedItem = item.Content; }
                 this.IsDropDownOpen = false;
                 e.Handled = true;
                 Focus();
@@ -97,6 +97,7 @@ namespace VellaTia.MiscLIB {
         /// list with one item or none closes at once.
         /// </summary>
         protected override void OnDropDownOpened(System.EventArgs e) {
+            base.OnDropDownOpened(e);
             Border dropDownBorderOut = Template.FindName("dropDownBorderOut", this) as Border;
             // Without this template part nothing is sized, and even a one-item list stays open.
             if(dropDownBorderOut is null) { return; }
