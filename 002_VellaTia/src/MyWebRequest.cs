@@ -208,6 +208,16 @@ namespace VellaTia
             }
             catch (Exception)
             {
+                // Abort lets the response and its connection go without draining the rest or
+                // waiting on the server, and does not throw; a failing Close would escape here.
+                if (requestDownload != null) requestDownload.Abort();
+                try
+                {
+                    if (writerDownload != null) writerDownload.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
             return status;
         }
@@ -253,6 +263,16 @@ namespace VellaTia
             }
             catch (Exception)
             {
+                // Abort lets the response and its connection go without draining the rest or
+                // waiting on the server, and does not throw; a failing Close would escape here.
+                if (requestDownload != null) requestDownload.Abort();
+                try
+                {
+                    if (writerDownload != null) writerDownload.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
             return status;
         }
