@@ -554,6 +554,7 @@ namespace VellaTia.PCH
                         {
                             SPD[i, k] = ReadByte((uint)(0x50 + i), k);
                         }
+                        Select_SPD_Page(SPD_Lower_Bank);
                     }
                 }
             }
