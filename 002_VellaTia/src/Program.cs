@@ -9,6 +9,19 @@ using System.Windows.Forms;
 namespace VellaTia {
 	static class Program {
 		public static Mutex appMutex;
+		private static string QuoteArg(string a) {
+			if(a.IndexOf(' ')<0&&a.IndexOf('\t')<0) {return a;}
+			StringBuilder sb=new StringBuilder("\"");
+			int bs=0;
+			foreach(char c in a) {
+				if(c=='\\') {bs++; continue;}
+				if(c=='"') {sb.Append('\\',bs*2+1);} else {sb.Append('\\',bs);}
+				bs=0;
+				sb.Append(c);
+			}
+			sb.Append('\\',bs*2).Append('"');
+			return sb.ToString();
+		}
 		/// <summary>
 		/// The main entry point for the application.
 		/// </summary>
@@ -55,7 +68,7 @@ namespace VellaTia {
 				psstartInfo.Verb="runas";
 				// Only a two-argument command line is passed on; any other count is dropped.
 				if(args.Length==2) {
-					psstartInfo.Arguments=args[0]+" "+args[1];
+					psstartInfo.Arguments=QuoteArg(args[0])+" "+QuoteArg(args[1]);
 				}
 				// If the elevation prompt is declined, the exception is ignored and this copy just
 				// exits.
