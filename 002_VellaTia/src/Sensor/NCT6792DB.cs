@@ -130,10 +130,13 @@ namespace VellaTia.Sensor
 		public override void SetVirtualTemperature(uint temperature)
 		{
 			// The same temperature is written to registers 236, 237 and 238 of bank 0.
-			Select_Bank(0u);
-			SetSIO(236u, temperature);
-			SetSIO(237u, temperature);
-			SetSIO(238u, temperature);
+			lock (mlock)
+			{
+				Select_Bank(0u);
+				SetSIO(236u, temperature);
+				SetSIO(237u, temperature);
+				SetSIO(238u, temperature);
+			}
 		}
 
 		public override void FANSetting(int index)
