@@ -121,7 +121,8 @@ namespace VellaTia
                     ctrl.Font = new System.Drawing.Font("Calibri", emSize, style, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
                 }
 
-                ctrl.Font = ft;
+                if (ft != null)
+                    ctrl.Font = ft;
 
                 if (ft != null)
                     ft.Dispose();
@@ -185,7 +186,7 @@ namespace VellaTia
             //-----------
             if (multiLang == "en-US")
             {
-                using (var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0))
+                var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
                 {
                     MainHelpLeftString.Font = tmpFt;
                     MainHelpRightString.Font = tmpFt;
@@ -193,7 +194,7 @@ namespace VellaTia
             }
             else if (multiLang == "zh-TW")
             {
-                using (var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136))
+                var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
                 {
                     MainHelpLeftString.Font = tmpFt;
                     MainHelpRightString.Font = tmpFt;
@@ -201,7 +202,7 @@ namespace VellaTia
             }
             else if (multiLang == "zh-CN")
             {
-                using (var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136))
+                var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
                 {
                     MainHelpLeftString.Font = tmpFt;
                     MainHelpRightString.Font = tmpFt;
@@ -209,7 +210,7 @@ namespace VellaTia
             }
             else if (multiLang == "ja-JP")
             {
-                using (var tmpFt = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128))
+                var tmpFt = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128);
                 {
                     MainHelpLeftString.Font = tmpFt;
                     MainHelpRightString.Font = tmpFt;
@@ -217,7 +218,7 @@ namespace VellaTia
             }
             else if (multiLang == "ko-KR")
             {
-                using (var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129))
+                var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129);
                 {
                     MainHelpLeftString.Font = tmpFt;
                     MainHelpRightString.Font = tmpFt;
@@ -246,7 +247,7 @@ namespace VellaTia
             if (multiLang == "en-US")
             {
                 MPCF = 28591; strMaxWidth = 250;
-                using (var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 0))
+                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 0);
                 {
                     test_str.Font = tmpFt;
                 }
@@ -255,7 +256,7 @@ namespace VellaTia
             else if (multiLang == "zh-TW")
             {
                 MPCF = 950;
-                using (var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136))
+                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
                 {
                     test_str.Font = tmpFt;
                 }
@@ -263,7 +264,7 @@ namespace VellaTia
             else if (multiLang == "zh-CN")
             {
                 MPCF = 936;
-                using (var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136))
+                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
                 {
                     test_str.Font = tmpFt;
                 }
@@ -272,7 +273,7 @@ namespace VellaTia
             else if (multiLang == "ja-JP")
             {
                 MPCF = 932;
-                using (var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 128))
+                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 128);
                 {
                     test_str.Font = tmpFt;
                 }
@@ -280,7 +281,7 @@ namespace VellaTia
             else if (multiLang == "ko-KR")
             {
                 MPCF = 949; strMaxWidth = 310;
-                using (var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 129))
+                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 129);
                 {
                     test_str.Font = tmpFt;
                 }
@@ -554,11 +555,11 @@ namespace VellaTia
                 Double tmpDouble;
                 if (Double.TryParse(tmpStr, out tmpDouble))
                 {
-                    // A numeric item sends its index and value. "AUTO", in any case, sends -1 and
-                    // 0.0. Any other text sends nothing.
+                    // A numeric item sends its index and value. "AUTO", in any case, or the
+                    // localized Auto text sends -1 and 0.0. Any other text sends nothing.
                     VoltageSetting.VCCSASetting(VCPUSA_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO")
+                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
                 {
                     VoltageSetting.VCCSASetting(-1, 0.0);
                 }
@@ -578,7 +579,7 @@ namespace VellaTia
                 {
                     VoltageSetting.VCPUIOSetting(VCPUIO_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO")
+                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
                 {
                     VoltageSetting.VCPUIOSetting(-1, 0.0);
                 }
@@ -632,7 +633,7 @@ namespace VellaTia
                 {
                     VoltageSetting.VCCINSetting(VCCIN_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO")
+                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
                 {
                     VoltageSetting.VCCINSetting(-1, 0.0);
                 }
@@ -823,6 +824,8 @@ namespace VellaTia
             // The flag makes that nested call return at once, so a revert does not show the dialog
             // a second time. Every return path after it is set must clear it.
             if (NowIn) return;
+
+            if (((MyComboBox)sender).SelectedIndex < 0) return;
 
             NowIn = true;
 
