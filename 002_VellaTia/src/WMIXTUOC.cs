@@ -377,7 +377,7 @@ namespace VellaTia
             BIOSSettingTable = new Hashtable();
 
             uint BIOSSetting_Buffer = BIOSSettingBuffer;
-            for (uint i = 0; i < BIOSSettingCount; i++)
+            for (uint i = 0; BIOSSettingCount != 0xFFFFFFFF && i < BIOSSettingCount; i++)
             {
                 uint Id = WinIO.GetPhysicalAddress(BIOSSetting_Buffer);
                 uint Data = WinIO.GetPhysicalAddress(BIOSSetting_Buffer + 4);
@@ -409,7 +409,7 @@ namespace VellaTia
             uint addr = ControlIDBuffer;
             defaultValue = 0;
 
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -435,7 +435,7 @@ namespace VellaTia
             uint addr = ControlIDBuffer;
             double d = 1;
 
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -493,7 +493,7 @@ namespace VellaTia
             double max;
             uint step;
 
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -506,7 +506,7 @@ namespace VellaTia
 
                     // The range is truncated to a whole number before division. For example, raw
                     // 500 to 1500 with 101 values gives step 1000 / 100 = 10.
-                    step = (uint)(double.Parse(max.ToString()) - double.Parse(min.ToString())) / (y - 1);
+                    step = (uint)(double.Parse(max.ToString()) - double.Parse(min.ToString())) / Math.Max(y - 1, 1u);
                     int index = 0;
                     if (AutoHead)
                     {
@@ -514,9 +514,9 @@ namespace VellaTia
                         index = 1;
                     }
                     alist = new object[2, y];
-                    // The loop yields exactly y entries only when max - min is a multiple of y -
-                    // 1.
-                    for (double j = min; j <= max; j += step)
+                    // The loop stops after y entries; the last one reaches max only when max - min
+                    // is a multiple of y - 1.
+                    for (double j = min; j <= max && index < y; j += step)
                     {
                         alist[0, index] = j;
                         alist[1, index] = j / d;
@@ -563,7 +563,7 @@ namespace VellaTia
 
             uint data = 0;
             uint addr = ControlIDBuffer;
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -592,7 +592,7 @@ namespace VellaTia
             uint data = 0;
             uint addr = ControlIDBuffer;
             double d = 1;
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -623,7 +623,7 @@ namespace VellaTia
             defaultValue = 0;
             if (!Enabled) return data;
 
-            for (uint i = 0; i < ControlIDCount; ++i)
+            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
