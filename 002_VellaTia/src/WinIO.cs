@@ -364,6 +364,7 @@ namespace VellaTia
         /// </summary>
         static public void SetMemoryRegister(uint bus, uint dev, uint func, uint reg, uint high, uint lo, uint val, uint pciexbar)
         {
+            lock (mlock)
             if (WinIOenable)
             {
                 UInt64 addr = pciexbar;
@@ -444,16 +445,22 @@ namespace VellaTia
         static public uint GetCMOS(uint location)
         {
 
-            // select memory location
-            SetIO(CMOSREAD, location | CMOSMASK);
-            return GetIO(ReadOut);
+            lock (mlock)
+            {
+                // select memory location
+                SetIO(CMOSREAD, location | CMOSMASK);
+                return GetIO(ReadOut);
+            }
         }
         static public void SetCMOS(uint location, uint value)
         {
 
-            // select memory location
-            SetIO(CMOSREAD, location | CMOSMASK);
-            SetIO(ReadOut, value);
+            lock (mlock)
+            {
+                // select memory location
+                SetIO(CMOSREAD, location | CMOSMASK);
+                SetIO(ReadOut, value);
+            }
         }
         /// <summary>
         /// 16 bytes hold the four 32-bit register results of CPUID. The buffer stays all zero when
