@@ -209,10 +209,17 @@ namespace VellaTia
                 // Enabled is assigned last.
                 Thread safeThread = new Thread(new ParameterizedThreadStart((obj) =>
                 {
-                    this.ocLibrary = new IntelOverclockingLibrary();
-                    this.ocLibrary.Initialize();
-                    this.tuningLibrary = this.ocLibrary.TuningLib;
-                    this.Enabled = true;
+                    try
+                    {
+                        this.ocLibrary = new IntelOverclockingLibrary();
+                        this.ocLibrary.Initialize();
+                        this.tuningLibrary = this.ocLibrary.TuningLib;
+                        this.Enabled = true;
+                    }
+                    catch
+                    {
+                        this.ocLibrary = null;
+                    }
                 }));
                 safeThread.SetApartmentState(ApartmentState.STA);
                 safeThread.IsBackground = true;
