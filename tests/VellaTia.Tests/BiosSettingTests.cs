@@ -70,5 +70,33 @@ namespace VellaTia.Tests
                 Set("Enabled", false);
             }
         }
+
+        [Fact]
+        public void ASettingWithOneValueGivesAListOfThatValue()
+        {
+            Device.Start();
+            // LoadLineC offers the single raw value 3 (scale 1, one value).
+            Device.stub_set_mem(Controls, WMIXTUOC.LoadLineC_Id);
+            Device.stub_set_mem(Controls + 4, 1);
+            Device.stub_set_mem(Controls + 8, 3);
+            Device.stub_set_mem(Controls + 12, 3);
+            Device.stub_set_mem(Controls + 16, 3);
+            Set("ControlIDBuffer", Controls);
+            Set("ControlIDCount", 1u);
+            Set("BIOSSettingTable", new Hashtable { { WMIXTUOC.LoadLineC_Id, 3u } });
+            Set("Enabled", true);
+            try
+            {
+                object[] args = { WMIXTUOC.LoadLineC_Id, null, null, false };
+                Type o = typeof(object).MakeByRefType();
+                Assert.Equal(3u, Call("GetXTU", new[] { typeof(uint), typeof(object[,]).MakeByRefType(), o, typeof(bool) }, args));
+                Assert.Equal(new object[,] { { 3.0 }, { 3.0 } }, (object[,])args[1]);
+                Assert.Equal(3u, args[2]);
+            }
+            finally
+            {
+                Set("Enabled", false);
+            }
+        }
     }
 }
