@@ -41,6 +41,19 @@ namespace VellaTia.Tests
             Assert.Equal(new[] { "B1", "Samsung" }, new[] { pch.SMB.RawCard[2], pch.SMB.DRAMManufacturerString[2] });
         }
 
+        /// <summary>Two modules in a row: the second one's bytes 0-255 come from its lower page.</summary>
+        [Fact]
+        public void ReadSpdReadsEachSlotFromTheLowerPageFirst()
+        {
+            PCH.PCH pch = StartPch();
+            Device.stub_set_smbus(0x50, 2, 0x0C);
+            Device.stub_set_smbus(0x51, 2, 0x0C);
+
+            pch.SMB.ReadSPD();
+
+            Assert.Equal(new byte[] { 0x0C, 0x0C }, new[] { pch.SMB.SPD[0, 2], pch.SMB.SPD[1, 2] });
+        }
+
         [Fact]
         public void ByteAndBlockTransfersReachTheDevice()
         {
