@@ -19,5 +19,18 @@ namespace VellaTia.Tests
             Assert.Equal(new object[] { 80u, 140u, 36u, 18u }, new[] { chipset.tCL, chipset.tRCD, chipset.tRAS, chipset.tCWL });
             Assert.Equal(0u, chipset.GetRealtimeMemoryTiming(999));
         }
+
+        /// <summary>WRX80: the memory clock reference read through a configuration base above 4 GB.</summary>
+        [Fact]
+        public void MemoryClockComesFromAConfigurationBaseAbove4GB()
+        {
+            Device.Start();
+            Device.stub_set_msr(0xC0010058, 0x1E0000000);
+            Device.stub_set_mem(0x1E0000000 + 100, 24);
+            Chipset.WRX80 chipset = new Chipset.WRX80();
+            chipset.GetInfo();
+
+            Assert.Equal(1333u * 6 / 10, chipset.QCLK_REF);
+        }
     }
 }
