@@ -567,18 +567,18 @@ namespace VellaTia
         /// </summary>
         private void UpdateHSLColor()
         {
-            double tmpVar1;
-            double tmpVar2;
-            // This local shadows the field: this.ColorH is the hue in degrees, and the local is
-            // that hue scaled to 0..1.
-            double ColorH;
+            // HSL's q and p: the top and bottom of the channel range.
+            double upper;
+            double lower;
+            // The hue in degrees (this.ColorH) scaled to 0..1.
+            double hue;
 
             bool changed = false;
-            double[] tmpVar3 = new double[3];
-            double[] tmpVar4 = new double[3];
+            double[] channelHue = new double[3];
+            double[] channel = new double[3];
 
-            this.ColorS.Val = (double)(this.SatSlider.Value / 100);
-            this.ColorL.Val = (double)(this.LuminSlider.Value / 100);
+            this.ColorS.Val = this.SatSlider.Value / 100;
+            this.ColorL.Val = this.LuminSlider.Value / 100;
             this.RefreshColorRing();
 
             if (this.ColorS.Val == 0)
@@ -590,54 +590,54 @@ namespace VellaTia
             {
                 if (this.ColorL.Val < 0.5)
                 {
-                    tmpVar1 = this.ColorL.Val * (1 + this.ColorS.Val);
+                    upper = this.ColorL.Val * (1 + this.ColorS.Val);
                 }
                 else
                 {
-                    tmpVar1 = this.ColorL.Val + this.ColorS.Val - this.ColorL.Val * this.ColorS.Val;
+                    upper = this.ColorL.Val + this.ColorS.Val - this.ColorL.Val * this.ColorS.Val;
                 }
-                tmpVar2 = 2 * this.ColorL.Val - tmpVar1;
-                ColorH = this.ColorH.Val / 360;
+                lower = 2 * this.ColorL.Val - upper;
+                hue = this.ColorH.Val / 360;
                 // Red, green and blue sample the hue at +1/3, 0 and -1/3 of a turn. Example: H 0,
-                // S 1, L 0.5 gives tmpVar1 = 1 and tmpVar2 = 0, so R samples 1/3 → 1, G samples 0
+                // S 1, L 0.5 gives upper = 1 and lower = 0, so R samples 1/3 → 1, G samples 0
                 // → 0, and B samples -1/3, wrapped to 2/3 → 0, which yields (255,0,0).
-                tmpVar3[0] = ColorH + 0.3333333333333333;
-                tmpVar3[1] = ColorH;
-                tmpVar3[2] = ColorH - 0.3333333333333333;
+                channelHue[0] = hue + 0.3333333333333333;
+                channelHue[1] = hue;
+                channelHue[2] = hue - 0.3333333333333333;
 
                 // With the hue in [0,1), each sample lies in [-1/3, 4/3), so one add or subtract
                 // brings it into [0,1].
                 for (int i = 0; i < 3; i++)
                 {
-                    if (tmpVar3[i] < 0)
+                    if (channelHue[i] < 0)
                     {
-                        tmpVar3[i]++;
+                        channelHue[i]++;
                     }
-                    else if (tmpVar3[i] > 1)
+                    else if (channelHue[i] > 1)
                     {
-                        tmpVar3[i]--;
+                        channelHue[i]--;
                     }
 
-                    if (tmpVar3[i] < 0.16666666666666666)
+                    if (channelHue[i] < 0.16666666666666666)
                     {
-                        tmpVar4[i] = tmpVar2 + (tmpVar1 - tmpVar2) * 6 * tmpVar3[i];
+                        channel[i] = lower + (upper - lower) * 6 * channelHue[i];
                     }
-                    else if (tmpVar3[i] < 0.5)
+                    else if (channelHue[i] < 0.5)
                     {
-                        tmpVar4[i] = tmpVar1;
+                        channel[i] = upper;
                     }
-                    else if (tmpVar3[i] < 0.6666666666666666)
+                    else if (channelHue[i] < 0.6666666666666666)
                     {
-                        tmpVar4[i] = tmpVar2 + (tmpVar1 - tmpVar2) * 6 * (0.6666666666666666 - tmpVar3[i]);
+                        channel[i] = lower + (upper - lower) * 6 * (0.6666666666666666 - channelHue[i]);
                     }
                     else
                     {
-                        tmpVar4[i] = tmpVar2;
+                        channel[i] = lower;
                     }
                 }
-                this.ColorR = (int)(tmpVar4[0] * 255.0);
-                this.ColorG = (int)(tmpVar4[1] * 255.0);
-                this.ColorB = (int)(tmpVar4[2] * 255.0);
+                this.ColorR = (int)(channel[0] * 255.0);
+                this.ColorG = (int)(channel[1] * 255.0);
+                this.ColorB = (int)(channel[2] * 255.0);
             }
             // Comparing as text means a result that matches what the boxes already show changes
             // nothing and does not start the timer.
