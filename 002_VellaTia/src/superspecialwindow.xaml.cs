@@ -2500,7 +2500,7 @@ namespace VellaTia
             if (BootOption_Box.SelectedIndex > 0)
             {
                 string takeeffect = this.FindResource("Common_TakeEffectAfter").ToString();
-                if ((int)NewDialog(190, "Boot Option", takeeffect).YesNoCancel == (int)MsgDialog.AnsResult.Yes)
+                if (NewDialog(190, "Boot Option", takeeffect).YesNoCancel == MsgDialog.AnsResult.Yes)
                 {
                     bootorder.SetBootOrder(bootoptionindex[BootOption_Box.SelectedIndex]);
                 }
