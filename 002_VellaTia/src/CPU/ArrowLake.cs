@@ -97,7 +97,7 @@ namespace VellaTia.CPU
                             // and the reply is nonzero. After ten tries, the last reply is kept.
                             for (int Loop = 0; Loop < 10; Loop++)
                             {
-                                mailboxval = GetOCMailbox(0x1C, 0, 0);
+                                mailboxval = GetOCMailbox(OCMailboxAddr.CoreRatioRead, 0, 0);
                                 if (OCMailboxCompletionCode == 0 && mailboxval > 0) break;
                             }
                             smallcoreid++;
@@ -123,7 +123,7 @@ namespace VellaTia.CPU
 
                             for (int Loop = 0; Loop < 10; Loop++)
                             {
-                                mailboxval = GetOCMailbox(0x1C, 0, 0);
+                                mailboxval = GetOCMailbox(OCMailboxAddr.CoreRatioRead, 0, 0);
                                 if (OCMailboxCompletionCode == 0 && mailboxval > 0) break;
                             }
                             // The slot records the logical processor index i. Its value is bits

@@ -345,7 +345,7 @@ namespace VellaTia.CPU
                     // failures the last reply is used, which may give ratio 0.
                     for (retry = 0; retry < 10; retry++)
                     {
-                        val = GetOCMailbox(0x1C, 0, 0);
+                        val = GetOCMailbox(OCMailboxAddr.CoreRatioRead, 0, 0);
                         if (OCMailboxCompletionCode == 0 && val != 0)
                         {
                             break;
@@ -723,12 +723,12 @@ namespace VellaTia.CPU
                 // Other domains are written as 0.
                 if (index == 0 || index == 1)
                 {
-                    val = GetOCMailbox(0x10, (uint)domain, 0) & (0xFF);
-                    SetOCMailbox(0x11, (uint)domain, 0, val);
+                    val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)domain, 0) & (0xFF);
+                    SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)domain, 0, val);
                 }
                 else
                 {
-                    SetOCMailbox(0x11, (uint)domain, 0, 0);
+                    SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)domain, 0, 0);
                 }
 
             }
@@ -738,10 +738,10 @@ namespace VellaTia.CPU
                 // kept. 1200 gives 1229, or 0x4CD00. Inputs of 4000 or more spill past the 12-bit
                 // field read back below.
                 uint tmp = (uint)Math.Round(value * 1.024) << 8;
-                val = ((GetOCMailbox(0x10, (uint)domain, 0)) & (0xFF)) | (tmp) | (1 << 20);
-                SetOCMailbox(0x11, (uint)domain, 0, val);
+                val = ((GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)domain, 0)) & (0xFF)) | (tmp) | (1 << 20);
+                SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)domain, 0, val);
             }
-            val = GetOCMailbox(0x10, (uint)domain, 0);
+            val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)domain, 0);
             return val;
         }
         public override void GetOCMailboxVoltages()
@@ -753,7 +753,7 @@ namespace VellaTia.CPU
                 foreach (OCVoltage idx in Enum.GetValues(typeof(OCVoltage)))
                 {
                     OCDomainID domain = GetOCMailboxDomainID(idx);
-                    val = GetOCMailbox(0x10, (uint)domain, 0);
+                    val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)domain, 0);
                     // Bits 19:8 are converted back to millivolts and rounded to tens: 1229 gives
                     // 1200.2, then 1200.
                     val = (uint)Math.Round(((val >> 8) & 0xFFF) * 1000.0 / 1024);
@@ -771,7 +771,7 @@ namespace VellaTia.CPU
             {
                 uint val = 0;
                 OCDomainID domain = GetOCMailboxDomainID((OCVoltage)index);
-                val = GetOCMailbox(0x10, (uint)domain, 0);
+                val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)domain, 0);
                 val = (uint)Math.Round(((val >> 8) & 0xFFF) * 1000.0 / 1024);
                 val = ((uint)Math.Round(val / 10.0)) * 10;
                 OCMailboxVoltages[(int)index] = val;

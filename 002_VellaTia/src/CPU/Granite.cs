@@ -700,23 +700,23 @@ namespace VellaTia.CPU
             {
                 if (index == 0 || index == 1)
                 {
-                    val = GetOCMailbox(0x10, (uint)_index, 0) & 0xff;
-                    SetOCMailbox(0x11, (uint)_index, 0, val);
+                    val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)_index, 0) & 0xff;
+                    SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)_index, 0, val);
                 }
                 else
                 {
-                    SetOCMailbox(0x11, (uint)_index, 0, 0);
+                    SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)_index, 0, 0);
                 }
             }
             else
             {
 
                 uint val1 = (uint)Math.Round((double)value * 1.024) << 8;
-                val = GetOCMailbox(0x10, (uint)_index, 0) & 0xff;
+                val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)_index, 0) & 0xff;
                 val = val | val1 | (1 << 20);
-                SetOCMailbox(0x11, (uint)_index, 0, val);
+                SetOCMailbox(OCMailboxAddr.RatioLimit2, (uint)_index, 0, val);
             }
-            val = GetOCMailbox(0x10, (uint)_index, 0);
+            val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)_index, 0);
             return val;
         }
         
@@ -728,7 +728,7 @@ namespace VellaTia.CPU
                 foreach (OCVoltage index in Enum.GetValues(typeof(OCVoltage)))
                 {
                     OCDomainID _index = GetOCMailboxDomainID(index);
-                    val = GetOCMailbox(0x10, (uint)_index, 0);
+                    val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)_index, 0);
                     // Inverse of the 1.024 scaling, rounded to 10 using Math.Round's default
                     // to-even rule: a field giving 1205 becomes 1200. A failure leaves later
                     // entries unchanged.
@@ -748,7 +748,7 @@ namespace VellaTia.CPU
             {
                 uint val = 0, voltage;
                 OCDomainID _index = GetOCMailboxDomainID((OCVoltage)index);
-                val = GetOCMailbox(0x10, (uint)_index, 0);
+                val = GetOCMailbox(OCMailboxAddr.RatioLimit, (uint)_index, 0);
                 voltage = (uint)(Math.Round((double)((((val >> 8) & 0xFFF) * 1000) / (double)1024)));
                 voltage = (uint)(Math.Round((double)(voltage / 10.0)) * 10);
                 OCMailboxVoltages[(int)index] = voltage;
@@ -775,7 +775,7 @@ namespace VellaTia.CPU
                     uint addr = ((die << 8 | module << 2) << 5);
                     for (i = 0; i < 2; i++)
                     {
-                        val = GetOCMailbox(0x1c, addr, 0);
+                        val = GetOCMailbox(OCMailboxAddr.CoreRatioRead, addr, 0);
                         if (OCMailboxCompletionCode == 0)
                         {
                             defaultPerCoreRatio[corelist.Count] = (val >> 8) & 0xff;
@@ -970,9 +970,9 @@ namespace VellaTia.CPU
                 addr = ((uint)(addrm << 8 | addrd << 2)) << 5;
                 for (int i = 0; i < 3; i++)
                 {
-                    if (SetOCMailbox(0x1d, addr, 0, val) == 0)
+                    if (SetOCMailbox(OCMailboxAddr.CoreRatioWrite, addr, 0, val) == 0)
                     {
-                        retVal = GetOCMailbox(0x1c, addr, 0);
+                        retVal = GetOCMailbox(OCMailboxAddr.CoreRatioRead, addr, 0);
                         if (OCMailboxCompletionCode == 0 && retVal == val)
                             break;
                     }
@@ -997,7 +997,7 @@ namespace VellaTia.CPU
                     uint addr = ((die << 8 | module << 2) << 5);
                     for (i = 0; i < 2; i++)
                     {
-                        val = GetOCMailbox(0x1c, addr, 0);
+                        val = GetOCMailbox(OCMailboxAddr.CoreRatioRead, addr, 0);
                         if (OCMailboxCompletionCode == 0)
                         {
                             ratio.Add(val & 0xff00);

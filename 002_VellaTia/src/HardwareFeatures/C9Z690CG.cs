@@ -2541,7 +2541,7 @@ namespace VellaTia.HardwareFeatures
                         }
                         if (issetcoreratio)
                         {
-                            eax = cpu.SetOCMailbox(0x1D, 0, 0, CPUPage.cpupage.ECoreClusterRatioChanged[EIndex / 4]);
+                            eax = cpu.SetOCMailbox(OCMailboxAddr.CoreRatioWrite, 0, 0, CPUPage.cpupage.ECoreClusterRatioChanged[EIndex / 4]);
                         }
                         EIndex++;
                     }
@@ -2558,7 +2558,7 @@ namespace VellaTia.HardwareFeatures
                         if (CPUCoreRatioMode != 2 || (cpu.CoreRatio[PIndex] != CPUPage.cpupage.CoreRatioChanged[PIndex]))
                         {
                             WMIXTUOC.SetXTU(WMIXTUOC.Active_Core_Id[PIndex], CPUPage.cpupage.CoreRatioChanged[PIndex]);
-                            cpu.SetOCMailbox(0x1D, 0, 0, CPUPage.cpupage.CoreRatioChanged[PIndex]);
+                            cpu.SetOCMailbox(OCMailboxAddr.CoreRatioWrite, 0, 0, CPUPage.cpupage.CoreRatioChanged[PIndex]);
                             cpu.CoreRatio[PIndex] = CPUPage.cpupage.CoreRatioChanged[PIndex];
                         }
                         PIndex++;

@@ -988,7 +988,7 @@ namespace VellaTia.HardwareFeatures
                 // left as it is and no error is raised.
                 for (j = 0; j < 10; j++)
                 {
-                    mail_status = cpu.GetOCMailbox(0x1C, di, 0);
+                    mail_status = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, di, 0);
 
                     if (cpu.OCMailboxCompletionCode == 0 && mail_status != 0)
                     {
@@ -1016,9 +1016,9 @@ namespace VellaTia.HardwareFeatures
                         mail_status = (mail_status & 0xFFFFFF00) | value;
                         // Counts as done only when the write returns 0 and a reread shows the
                         // target in the low byte.
-                        if (cpu.SetOCMailbox(0x1D, di, 0, mail_status) == 0)
+                        if (cpu.SetOCMailbox(OCMailboxAddr.CoreRatioWrite, di, 0, mail_status) == 0)
                         {
-                            mail_status = cpu.GetOCMailbox(0x1C, di, 0);
+                            mail_status = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, di, 0);
                             if (cpu.OCMailboxCompletionCode == 0 && (mail_status & 0xFF) == value)
                                 break;
                         }
@@ -1101,7 +1101,7 @@ namespace VellaTia.HardwareFeatures
                     uint index = ((di << 8) | (mod << 2)) << 5;
                     for (k = 0; k < 2; k++)
                     {
-                        value = cpu.GetOCMailbox(0x1C, index, 0);
+                        value = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, index, 0);
                         // Only the completion code decides here, so a zero reply is stored as
                         // well.
                         if (cpu.OCMailboxCompletionCode == 0)

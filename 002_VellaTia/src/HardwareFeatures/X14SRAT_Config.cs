@@ -908,7 +908,7 @@ ThermalPage.thermalpage.FixRPMRectangle, ThermalPage.thermalpage.FillRPMRectangl
                 // attempt without writing.
                 for (j = 0; j < 10; j++) /* read perfctl at a time */
                 {
-                    bcr = cpu.GetOCMailbox(0x1C, core_id, 0);
+                    bcr = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, core_id, 0);
 
                     if (cpu.OCMailboxCompletionCode != 0x0 || bcr == 0)
                         continue;
@@ -935,9 +935,9 @@ ThermalPage.thermalpage.FixRPMRectangle, ThermalPage.thermalpage.FillRPMRectangl
 
                     // A write counts only when a fresh read returns completion code 0 and the new
                     // ratio. Otherwise the next attempt starts from another read.
-                    if (cpu.SetOCMailbox(0x1D, core_id, 0, bcr) == 0)
+                    if (cpu.SetOCMailbox(OCMailboxAddr.CoreRatioWrite, core_id, 0, bcr) == 0)
                     {
-                        bcr = cpu.GetOCMailbox(0x1C, core_id, 0);
+                        bcr = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, core_id, 0);
                         if (cpu.OCMailboxCompletionCode == 0 && ((bcr & 0xFF) == ratio))
                             break;
                     }
@@ -1027,7 +1027,7 @@ ThermalPage.thermalpage.FixRPMRectangle, ThermalPage.thermalpage.FillRPMRectangl
                     // number.
                     for (i = 0; i < 2; i++)
                     {
-                        data = cpu.GetOCMailbox(0x1C, core_id, 0);
+                        data = cpu.GetOCMailbox(OCMailboxAddr.CoreRatioRead, core_id, 0);
                         if (cpu.OCMailboxCompletionCode == 0x0)
                         {
                             // n counts only successful reads, so SetCD0, SetCM0 and SetC0 onward
