@@ -712,9 +712,9 @@ namespace VellaTia.IPMI
                     }
                 }
             }
-            // At most 64 entries are kept, and only sensor types 1, 2 and 4 (temperature, voltage,
-            // fan in the callers).
-            if (SDRcount < 64)
+            // At most MAX_SDR_COUNT entries (the size of SDRbuf) are kept, and only sensor types 1,
+            // 2 and 4 (temperature, voltage, fan in the callers).
+            if (SDRcount < Features.MAX_SDR_COUNT)
             {
                 if (sdr01[12] == 1 || sdr01[12] == 2 || sdr01[12] == 4)
                 {
