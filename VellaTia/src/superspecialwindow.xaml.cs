@@ -524,16 +524,14 @@ namespace VellaTia
                     try
                     {
                         // Index/data pair at 0xC4 and 0xC8. A register is selected through 0xC4
-                        // and written or read through 0xC8. The while loop spins until the last
+                        // and written or read through 0xC8. WaitForSMUReply waits until the last
                         // selected register reads nonzero, or throws after a million polls.
                         WinIO.SetPCI(0x20, 0, 0, 0xc4, 0x03B10980);
                         WinIO.SetPCI(0x20, 0, 0, 0xc8, 0x00);
                         WinIO.SetPCI(0x20, 0, 0, 0xc4, 0x03B10534);
                         WinIO.SetPCI(0x20, 0, 0, 0xc8, 0x07);
                         WinIO.SetPCI(0x20, 0, 0, 0xc4, 0x03B10980);
-                        int spins = 0;
-                        while (WinIO.GetPCI(0x20, 0, 0, 0xc8) == 0)
-                            if (++spins > 1000000) throw new TimeoutException();
+                        CPU.CPU.WaitForSMUReply(0x20);
                         WinIO.SetPCI(0x20, 0, 0, 0xc4, 0x03B109E0);
                         // This reply is divided by 1000 to give watts.
                         dataFromVirtual = WinIO.GetPCI(0x20, 0, 0, 0xc8) / 1000;
@@ -603,9 +601,7 @@ namespace VellaTia
                         WinIO.SetPCI(addr, 0, 0, 0xc4, 0x03B10530);
                         WinIO.SetPCI(addr, 0, 0, 0xc8, 0x23);
                         WinIO.SetPCI(addr, 0, 0, 0xc4, 0x03B1057C);
-                        int spins = 0;
-                        while (WinIO.GetPCI(addr, 0, 0, 0xc8) == 0)
-                            if (++spins > 1000000) throw new TimeoutException();
+                        CPU.CPU.WaitForSMUReply(addr);
 
                         for (uint i = 0; i < data.Length; i++)
                         {
@@ -679,9 +675,7 @@ namespace VellaTia
                         WinIO.SetPCI(addr, 0, 0, 0xc4, 0x03B10530);
                         WinIO.SetPCI(addr, 0, 0, 0xc8, 0x23);
                         WinIO.SetPCI(addr, 0, 0, 0xc4, 0x03B1057C);
-                        int spins = 0;
-                        while (WinIO.GetPCI(addr, 0, 0, 0xc8) == 0)
-                            if (++spins > 1000000) throw new TimeoutException();
+                        CPU.CPU.WaitForSMUReply(addr);
 
                         for (uint i = 0; i < data.Length; i++)
                         {

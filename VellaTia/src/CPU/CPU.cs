@@ -565,6 +565,17 @@ namespace VellaTia.CPU
         }
 
         /// <summary>
+        /// Polls the SMU reply register (0xC8 of the node) until it reads nonzero, and throws after
+        /// a million polls so that a reply that never comes ends in the caller's catch.
+        /// </summary>
+        internal static void WaitForSMUReply(uint node)
+        {
+            int spins = 0;
+            while (WinIO.GetPCI(node, 0, 0, 0xC8) == 0)
+                if (++spins > 1000000) throw new TimeoutException();
+        }
+
+        /// <summary>
         /// All ones in both the result and val mark that no mailbox exists.
         /// </summary>
         internal virtual uint GetBIOSMailbox(uint cmd, uint subcmd, uint addr, ref uint val)

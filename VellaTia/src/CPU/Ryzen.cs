@@ -176,12 +176,7 @@ namespace VellaTia.CPU
                 WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B10534);
                 WinIO.SetPCI(node, 0, 0, 0xc8, 7);
                 WinIO.SetPCI(node, 0, 0, 0xc4, command);
-                int spins = 0;
-                do
-                {
-                    if (++spins > 1000000)
-                        throw new TimeoutException();
-                } while (WinIO.GetPCI(node, 0, 0, 0xc8) == 0);
+                WaitForSMUReply(node);
                 WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B109E0);
                 realTDP2 = (int)WinIO.GetPCI(node, 0, 0, 0xc8);
             }

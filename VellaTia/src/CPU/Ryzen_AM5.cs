@@ -321,12 +321,7 @@ namespace VellaTia.CPU
                 WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B10530);
                 WinIO.SetPCI(node, 0, 0, 0xc8, 35);
                 WinIO.SetPCI(node, 0, 0, 0xc4, command);
-                int spins = 0;
-                do
-                {
-                    if (++spins > 1000000)
-                        throw new TimeoutException();
-                } while (WinIO.GetPCI(node, 0, 0, 0xc8) == 0);
+                WaitForSMUReply(node);
                 for (uint i = 0; i < TDPbuff.Length; i++)
                 {
                     WinIO.SetPCI(node, 0, 0, 0xc4, 0x3B109C4 + i * 4);

@@ -216,12 +216,7 @@ namespace VellaTia.CPU
 
                 WinIO.SetPCI(addr, 0, 0, 0xC4, 0x3B1057C);
 
-                int spins = 0;
-                while (WinIO.GetPCI(addr, 0, 0, 0xC8) == (0))
-                {
-                    if (++spins > 1000000)
-                        throw new System.TimeoutException();
-                } /* wait for non-zero status */
+                WaitForSMUReply(addr); /* wait for non-zero status */
 
                 for (uint thm_core_temp_reg = 0; thm_core_temp_reg < CoreTemp.Length; thm_core_temp_reg++)
                 {
