@@ -34,6 +34,10 @@ namespace VellaTia
         internal static uint ControlIDBuffer = 0xFFFFFFFF;
         internal static uint BIOSSettingCount = 0xFFFFFFFF;
         internal static uint BIOSSettingBuffer = 0xFFFFFFFF;
+        /// <summary>
+        /// The control records to walk: ControlIDCount, or none while it holds 0xFFFFFFFF.
+        /// </summary>
+        static uint ControlIDsRead { get { return ControlIDCount == 0xFFFFFFFF ? 0 : ControlIDCount; } }
         static int iCount = 0;
         static int oCount = 0;
         internal static string[] iParamsString = null;
@@ -409,7 +413,7 @@ namespace VellaTia
             uint addr = ControlIDBuffer;
             defaultValue = 0;
 
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -435,7 +439,7 @@ namespace VellaTia
             uint addr = ControlIDBuffer;
             double d = 1;
 
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -493,7 +497,7 @@ namespace VellaTia
             double max;
             uint step;
 
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -563,7 +567,7 @@ namespace VellaTia
 
             uint data = 0;
             uint addr = ControlIDBuffer;
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -592,7 +596,7 @@ namespace VellaTia
             uint data = 0;
             uint addr = ControlIDBuffer;
             double d = 1;
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
@@ -623,7 +627,7 @@ namespace VellaTia
             defaultValue = 0;
             if (!Enabled) return data;
 
-            for (uint i = 0; ControlIDCount != 0xFFFFFFFF && i < ControlIDCount; ++i)
+            for (uint i = 0; i < ControlIDsRead; ++i)
             {
                 if (id == WinIO.GetPhysicalAddress(addr))
                 {
