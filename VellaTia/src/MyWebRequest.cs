@@ -208,16 +208,7 @@ namespace VellaTia
             }
             catch (Exception)
             {
-                // Abort lets the response and its connection go without draining the rest or
-                // waiting on the server, and does not throw; a failing Close would escape here.
-                if (requestDownload != null) requestDownload.Abort();
-                try
-                {
-                    if (writerDownload != null) writerDownload.Close();
-                }
-                catch (Exception)
-                {
-                }
+                AbortDownload(requestDownload, writerDownload);
             }
             return status;
         }
@@ -263,18 +254,25 @@ namespace VellaTia
             }
             catch (Exception)
             {
-                // Abort lets the response and its connection go without draining the rest or
-                // waiting on the server, and does not throw; a failing Close would escape here.
-                if (requestDownload != null) requestDownload.Abort();
-                try
-                {
-                    if (writerDownload != null) writerDownload.Close();
-                }
-                catch (Exception)
-                {
-                }
+                AbortDownload(requestDownload, writerDownload);
             }
             return status;
+        }
+        /// <summary>
+        /// Lets a failed transfer go. Abort drops the response and its connection without draining
+        /// the rest or waiting on the server, and does not throw; the file's Close is guarded, as a
+        /// failing Close would escape the caller's catch.
+        /// </summary>
+        private static void AbortDownload(WebRequest request, FileStream writer)
+        {
+            if (request != null) request.Abort();
+            try
+            {
+                if (writer != null) writer.Close();
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
