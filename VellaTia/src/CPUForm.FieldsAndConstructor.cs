@@ -652,10 +652,6 @@ namespace VellaTia
 					font = new System.Drawing.Font("Calibri", emSize, style, System.Drawing.GraphicsUnit.Point, 129);
 				}
 				ctrl.Font = font;
-				if (font != null && ctrl.Font != font)
-				{
-					font.Dispose();
-				}
 			}
 			catch
 			{

@@ -121,8 +121,7 @@ namespace VellaTia
 				// test_str is passed to Add2, so it gets the 9.75 pt font before help lines are
 				// added and the 12 pt font afterwards. The last Font argument is the GDI character
 				// set.
-				Font font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
-				test_str.Font = font;
+				test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -149,15 +148,13 @@ namespace VellaTia
 				Font font2 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
 				MainHelpLeftString.Font = font2;
 				MainHelpRightString.Font = font2;
-				Font font3 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
-				test_str.Font = font3;
+				test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
 			}
 			else if (CurrentLanguage == "zh-TW")
 			{
 				num2 = 950;
 				num3 = 177;
-				Font font4 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
-				test_str.Font = font4;
+				test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -181,15 +178,13 @@ namespace VellaTia
 				Font font5 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
 				MainHelpLeftString.Font = font5;
 				MainHelpRightString.Font = font5;
-				Font font6 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
-				test_str.Font = font6;
+				test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
 			}
 			else if (CurrentLanguage == "zh-CN")
 			{
 				num2 = 936;
 				num3 = 177;
-				Font font7 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
-				test_str.Font = font7;
+				test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 136);
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -213,15 +208,13 @@ namespace VellaTia
 				Font font8 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
 				MainHelpLeftString.Font = font8;
 				MainHelpRightString.Font = font8;
-				Font font9 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
-				test_str.Font = font9;
+				test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 136);
 			}
 			else if (CurrentLanguage == "ja-JP")
 			{
 				num2 = 932;
 				num3 = 177;
-				Font font10 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
-				test_str.Font = font10;
+				test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 128);
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -248,8 +241,7 @@ namespace VellaTia
 				Font font11 = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128);
 				MainHelpLeftString.Font = font11;
 				MainHelpRightString.Font = font11;
-				Font font12 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 128);
-				test_str.Font = font12;
+				test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 128);
 			}
 			else if (CurrentLanguage == "ko-KR")
 			{
@@ -257,8 +249,7 @@ namespace VellaTia
 				num3 = 177;
 				// Korean is the only language that widens the popup messages, from 250 to 310.
 				num4 = 310;
-				Font font13 = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 129);
-				test_str.Font = font13;
+				test_str.Font = new Font("Calibri", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 129);
 				if (FeaturePreSetting.FastBootSupport)
 				{
 					HelpStr.Add2(rm.GetString("CPU_FastBootHelp"), num2, ref test_str, num3, "  ");
@@ -282,8 +273,7 @@ namespace VellaTia
 				Font font14 = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129);
 				MainHelpLeftString.Font = font14;
 				MainHelpRightString.Font = font14;
-				Font font15 = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 129);
-				test_str.Font = font15;
+				test_str.Font = new Font("Calibri", 12f, FontStyle.Regular, GraphicsUnit.Point, 129);
 			}
 			HelpStr.Show();
 			// Cleared because the lines below append; without this, each reload would repeat the

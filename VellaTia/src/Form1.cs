@@ -386,51 +386,41 @@ namespace VellaTia
 			if (text == "en-US")
 			{
 				Font font5 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 0);
+				foreach (Label label5 in this.FormPageLabel)
 				{
-					foreach (Label label5 in this.FormPageLabel)
-					{
-						label5.Font = font5;
-					}
+					label5.Font = font5;
 				}
 			}
 			else if (text == "zh-TW")
 			{
 				Font font4 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136);
+				foreach (Label label4 in this.FormPageLabel)
 				{
-					foreach (Label label4 in this.FormPageLabel)
-					{
-						label4.Font = font4;
-					}
+					label4.Font = font4;
 				}
 			}
 			else if (text == "zh-CN")
 			{
 				Font font3 = new Font("Calibri", 24f, FontStyle.Bold, GraphicsUnit.Point, 136);
+				foreach (Label label3 in this.FormPageLabel)
 				{
-					foreach (Label label3 in this.FormPageLabel)
-					{
-						label3.Font = font3;
-					}
+					label3.Font = font3;
 				}
 			}
 			else if (text == "ja-JP")
 			{
 				Font font2 = new Font("Calibri", 18f, FontStyle.Bold, GraphicsUnit.Point, 128);
+				foreach (Label label2 in this.FormPageLabel)
 				{
-					foreach (Label label2 in this.FormPageLabel)
-					{
-						label2.Font = font2;
-					}
+					label2.Font = font2;
 				}
 			}
 			else if (text == "ko-KR")
 			{
 				Font font = new Font("Calibri", 21f, FontStyle.Bold, GraphicsUnit.Point, 129);
+				foreach (Label label in this.FormPageLabel)
 				{
-					foreach (Label label in this.FormPageLabel)
-					{
-						label.Font = font;
-					}
+					label.Font = font;
 				}
 			}
 			ResourceManager resourceManager = new ResourceManager("VellaTia.Language", Assembly.GetExecutingAssembly());

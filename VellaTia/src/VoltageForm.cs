@@ -187,42 +187,32 @@ namespace VellaTia
             if (multiLang == "en-US")
             {
                 var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-                {
-                    MainHelpLeftString.Font = tmpFt;
-                    MainHelpRightString.Font = tmpFt;
-                }
+                MainHelpLeftString.Font = tmpFt;
+                MainHelpRightString.Font = tmpFt;
             }
             else if (multiLang == "zh-TW")
             {
                 var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
-                {
-                    MainHelpLeftString.Font = tmpFt;
-                    MainHelpRightString.Font = tmpFt;
-                }
+                MainHelpLeftString.Font = tmpFt;
+                MainHelpRightString.Font = tmpFt;
             }
             else if (multiLang == "zh-CN")
             {
                 var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 136);
-                {
-                    MainHelpLeftString.Font = tmpFt;
-                    MainHelpRightString.Font = tmpFt;
-                }
+                MainHelpLeftString.Font = tmpFt;
+                MainHelpRightString.Font = tmpFt;
             }
             else if (multiLang == "ja-JP")
             {
                 var tmpFt = new Font("Calibri", 8f, FontStyle.Regular, GraphicsUnit.Point, 128);
-                {
-                    MainHelpLeftString.Font = tmpFt;
-                    MainHelpRightString.Font = tmpFt;
-                }
+                MainHelpLeftString.Font = tmpFt;
+                MainHelpRightString.Font = tmpFt;
             }
             else if (multiLang == "ko-KR")
             {
                 var tmpFt = new Font("Calibri", 9f, FontStyle.Regular, GraphicsUnit.Point, 129);
-                {
-                    MainHelpLeftString.Font = tmpFt;
-                    MainHelpRightString.Font = tmpFt;
-                }
+                MainHelpLeftString.Font = tmpFt;
+                MainHelpRightString.Font = tmpFt;
             }
             //---
             MainHelpLeftString.Text = "";
@@ -247,44 +237,29 @@ namespace VellaTia
             if (multiLang == "en-US")
             {
                 MPCF = 28591; strMaxWidth = 250;
-                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 0);
-                {
-                    test_str.Font = tmpFt;
-                }
+                test_str.Font = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 0);
                 
             }
             else if (multiLang == "zh-TW")
             {
                 MPCF = 950;
-                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
-                {
-                    test_str.Font = tmpFt;
-                }
+                test_str.Font = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
             }
             else if (multiLang == "zh-CN")
             {
                 MPCF = 936;
-                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
-                {
-                    test_str.Font = tmpFt;
-                }
+                test_str.Font = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 136);
                 
             }
             else if (multiLang == "ja-JP")
             {
                 MPCF = 932;
-                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 128);
-                {
-                    test_str.Font = tmpFt;
-                }
+                test_str.Font = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 128);
             }
             else if (multiLang == "ko-KR")
             {
                 MPCF = 949; strMaxWidth = 310;
-                var tmpFt = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 129);
-                {
-                    test_str.Font = tmpFt;
-                }
+                test_str.Font = new Font("Calibri", 12, FontStyle.Regular, GraphicsUnit.Point, 129);
             }
             //-----
             
