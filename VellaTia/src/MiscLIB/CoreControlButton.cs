@@ -175,16 +175,12 @@ namespace VellaTia.MiscLIB
                 numbers = cpu.rtStruct[i].numbers - 1,
                 cores = cpu.rtStruct[i].cores- 1,
             };
-            // The receiving group i+1 exists, as checked above.
-            if (i + 1 < cpu.rtStruct.Count)
+            cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct
             {
-                cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct
-                {
-                    ratio = cpu.rtStruct[i + 1].ratio,
-                    numbers = cpu.rtStruct[i + 1].numbers,
-                    cores = cpu.rtStruct[i + 1].cores + 1,
-                };
-            }
+                ratio = cpu.rtStruct[i + 1].ratio,
+                numbers = cpu.rtStruct[i + 1].numbers,
+                cores = cpu.rtStruct[i + 1].cores + 1,
+            };
             // A group left with no cores is removed, and the buttons are rebuilt for the shorter
             // list.
             if (cpu.rtStruct[i].cores == 0)

@@ -102,14 +102,11 @@ namespace VellaTia.MiscLIB {
                 numbers = cpu.rtStruct[i].numbers - 1,
                 cores = cpu.rtStruct[i].cores - 1
             };
-            // The receiving group i+1 exists, as checked above.
-            if (i + 1 < cpu.rtStruct.Count) {
-                cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct {
-                    ratio = cpu.rtStruct[i + 1].ratio,
-                    numbers = cpu.rtStruct[i + 1].numbers,
-                    cores = cpu.rtStruct[i + 1].cores + 1
-                };
-            }
+            cpu.rtStruct[i + 1] = new CPU.CPU.RatioStruct {
+                ratio = cpu.rtStruct[i + 1].ratio,
+                numbers = cpu.rtStruct[i + 1].numbers,
+                cores = cpu.rtStruct[i + 1].cores + 1
+            };
             // A group left with no cores is removed, and later groups shift down by one.
             if (cpu.rtStruct[i].cores == 0) {
                 cpu.rtStruct.RemoveAt(i);
