@@ -519,6 +519,14 @@ namespace VellaTia
             catch { }
         }
 
+        /// <summary>
+        /// "AUTO" in any case, or the localized Auto text that Reload_MultiLanguage puts in item 0.
+        /// </summary>
+        private bool IsAutoItem(string text)
+        {
+            return text.ToUpper() == "AUTO" || (rm != null && text == rm.GetString("Common_Auto"));
+        }
+
         private void VCPUSA_Box_Changed()
         {
             // A negative index means nothing is selected, so nothing is sent.
@@ -534,7 +542,7 @@ namespace VellaTia
                     // localized Auto text sends -1 and 0.0. Any other text sends nothing.
                     VoltageSetting.VCCSASetting(VCPUSA_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
+                else if (IsAutoItem(tmpStr))
                 {
                     VoltageSetting.VCCSASetting(-1, 0.0);
                 }
@@ -554,7 +562,7 @@ namespace VellaTia
                 {
                     VoltageSetting.VCPUIOSetting(VCPUIO_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
+                else if (IsAutoItem(tmpStr))
                 {
                     VoltageSetting.VCPUIOSetting(-1, 0.0);
                 }
@@ -608,7 +616,7 @@ namespace VellaTia
                 {
                     VoltageSetting.VCCINSetting(VCCIN_Box.SelectedIndex, tmpDouble);
                 }
-                else if (tmpStr.ToUpper() == "AUTO" || (rm != null && tmpStr == rm.GetString("Common_Auto")))
+                else if (IsAutoItem(tmpStr))
                 {
                     VoltageSetting.VCCINSetting(-1, 0.0);
                 }
