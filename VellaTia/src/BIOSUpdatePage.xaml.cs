@@ -256,7 +256,7 @@ namespace VellaTia
                 {
                     bool ReadWebOK = false;
 
-                    string purl = "http://www.vendor.example/support/resources/bios_ipmi.php?";
+                    string purl = "https://www.vendor.example/support/resources/bios_ipmi.php?";
                     if (HardwareFeatures.Features.IsAMD)
                     {
                         purl += "vendor=2";

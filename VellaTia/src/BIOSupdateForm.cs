@@ -351,7 +351,7 @@ public class BIOSupdateForm : Form
                 bool webparse = false;
                 long filesize = 0;
 
-                webparse = req.ExtractWebPageInfo("http://www.eldeto.example/support/bios", 20000, form1.MB_str.Text);
+                webparse = req.ExtractWebPageInfo("https://www.eldeto.example/support/bios", 20000, form1.MB_str.Text);
 
                 if (webparse)
                 {
