@@ -174,6 +174,9 @@ namespace VellaTia.PCH
                 // Replaces the 8 x 512 array with one of DIMMcount rows of 1024 bytes. DIMM_POP
                 // and the other per-slot arrays stay at 8, so DIMMcount above 8 throws.
                 SPD = new byte[DIMMcount, 512 * 2];
+                // Win32_PhysicalMemory lists the installed modules in slot order, so a populated
+                // slot takes the record after those of the populated slots before it.
+                int populated = 0;
                 for (int i = 0; i < DIMMcount; i++)
                 {
                     uint wmi_addr = (uint)(0x50 + i);
@@ -220,8 +223,11 @@ namespace VellaTia.PCH
                         ManagementScope ms = new ManagementScope();
                         var query = new ObjectQuery("SELECT * FROM Win32_PhysicalMemory");
                         ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(ms, query);
+                        int record = 0;
                         foreach (ManagementObject mo in moSearcher.Get())
                         {
+                            if (record++ != populated)
+                                continue;
                             try
                             {
                                 ManufacturerString[i] = Convert.ToString(mo["Manufacturer"]);
@@ -294,6 +300,7 @@ namespace VellaTia.PCH
                             // 0x80 and 0xCE give 0x80CE.
                             DRAMManufacturerString[i] = GetManufacturerString(DRAMManufacturerID[i, 0] * 256 + DRAMManufacturerID[i, 1]);
                         }
+                        populated++;
                     }
                 }
             }
