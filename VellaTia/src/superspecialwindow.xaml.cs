@@ -1370,23 +1370,24 @@ namespace VellaTia
                 List_run.Add((Double)List_old0E8[i] / List_old0E7[i]);
                 List_freq.Add(P0CCLK * List_run[i]);
                 
-                // Rounds the measured frequency up to the next 25 MHz step. For example, 3712.4
-                // gives base 3700 and ffreq 3725. A value exactly on a step moves to the following
-                // one: 3725.0 gives 3750.
-                double base_ = (uint)(List_freq[i] / 100) * 100;
+                // Rounds the measured frequency to the nearest 25 MHz step: the chain below takes
+                // the next step above halfStepBelow, 12.5 MHz under the measurement. For example,
+                // 3712.4 gives ffreq 3700 and 3712.6 gives 3725.
+                double halfStepBelow = List_freq[i] - 12.5;
+                double base_ = (uint)(halfStepBelow / 100) * 100;
                 double ffreq = base_;
 
-                if (List_freq[i] >= base_ && List_freq[i] < (base_ + 25))
+                if (halfStepBelow >= base_ && halfStepBelow < (base_ + 25))
                     ffreq = base_ + 25;
-                else if ((List_freq[i] >= (base_ + 25)) && List_freq[i] < (base_ + 50))
+                else if ((halfStepBelow >= (base_ + 25)) && halfStepBelow < (base_ + 50))
                     ffreq = base_ + 50;
-                else if ((List_freq[i] >= (base_ + 50)) && List_freq[i] < (base_ + 75))
+                else if ((halfStepBelow >= (base_ + 50)) && halfStepBelow < (base_ + 75))
                     ffreq = base_ + 75;
-                else if ((List_freq[i] >= (base_ + 75)) && List_freq[i] < (base_ + 100))
+                else if ((halfStepBelow >= (base_ + 75)) && halfStepBelow < (base_ + 100))
                     ffreq = base_ + 100;
 
                 // The clock is kept in kHz: frequency times 1000 divided by ffreq/100. For
-                // example, 3712.4 * 1000 / 37.25 ≈ 99662, which is 99.66 MHz.
+                // example, 3712.4 * 1000 / 37.00 ≈ 100335, which is 100.34 MHz.
                 List_bclk.Add((List_freq[i] * 1000) / ((double)ffreq / 100));
                 List_ffreq.Add(ffreq);
             }
@@ -1536,16 +1537,17 @@ namespace VellaTia
                 List_run.Add((Double)List_old0E8[i] / List_old0E7[i]);
                 List_freq.Add(P0CCLK * List_run[i]);
 
-                double base_ = (uint)(List_freq[i] / 100) * 100;
+                double halfStepBelow = List_freq[i] - 12.5;
+                double base_ = (uint)(halfStepBelow / 100) * 100;
                 double ffreq = base_;
 
-                if (List_freq[i] >= base_ && List_freq[i] < (base_ + 25))
+                if (halfStepBelow >= base_ && halfStepBelow < (base_ + 25))
                     ffreq = base_ + 25;
-                else if ((List_freq[i] >= (base_ + 25)) && List_freq[i] < (base_ + 50))
+                else if ((halfStepBelow >= (base_ + 25)) && halfStepBelow < (base_ + 50))
                     ffreq = base_ + 50;
-                else if ((List_freq[i] >= (base_ + 50)) && List_freq[i] < (base_ + 75))
+                else if ((halfStepBelow >= (base_ + 50)) && halfStepBelow < (base_ + 75))
                     ffreq = base_ + 75;
-                else if ((List_freq[i] >= (base_ + 75)) && List_freq[i] < (base_ + 100))
+                else if ((halfStepBelow >= (base_ + 75)) && halfStepBelow < (base_ + 100))
                     ffreq = base_ + 100;
 
                 List_bclk.Add((List_freq[i] * 1000) / ((double)ffreq / 100));

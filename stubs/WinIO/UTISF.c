@@ -8,10 +8,13 @@
  *     address, data 0/1 and block data at base+0..7): byte, byte-data, word-data and block
  *     transactions, block bytes handed over through bit 7 of the status; SPD pages selected by
  *     writes to 0x36/0x37. A device is present once a test gives it a register.
- *   - MSRs, physical memory dwords and CPUID leaves: sparse tables, 0 where unset.
+ *   - MSRs, physical memory dwords and CPUID leaves: sparse tables, 0 where unset. An MSR that
+ *     a test makes count, as APERF and MPERF do, reads as the value last written plus its rate
+ *     for each microsecond since that write.
  */
 #include <stdint.h>
 #include <string.h>
+#include <time.h>
 
 #define SLOTS 65536
 
@@ -49,6 +52,25 @@ static uint64_t get(slot_t *table, uint64_t key)
 static void put(slot_t *table, uint64_t key, uint64_t value)
 {
     find(table, key, 1)->value = value;
+}
+
+/* Counting MSRs */
+static struct { uint32_t index; double rate, since; } counters[8];
+static int ncounters;
+
+static double now_us(void)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return t.tv_sec * 1e6 + t.tv_nsec / 1e3;
+}
+
+static int counter_of(uint32_t index)
+{
+    for (int i = 0; i < ncounters; i++)
+        if (counters[i].index == index)
+            return i;
+    return -1;
 }
 
 /* SMBus host controller */
@@ -226,6 +248,9 @@ int DLLFUN06(uint16_t port, uint32_t value, uint16_t size) { port_write(port, va
 int DLLFUN11(uint32_t index, uint32_t *eax, uint32_t *edx)
 {
     uint64_t v = get(msr, index);
+    int c = counter_of(index);
+    if (c >= 0)
+        v += (uint64_t)(counters[c].rate * (now_us() - counters[c].since));
     *eax = (uint32_t)v;
     *edx = (uint32_t)(v >> 32);
     return 1;
@@ -238,7 +263,14 @@ int DLLFUN12(uint8_t *buf, uint32_t leaf)
     }
     return 1;
 }
-int DLLFUN13(uint32_t index, uint32_t eax, uint32_t edx) { put(msr, index, ((uint64_t)edx << 32) | eax); return 1; }
+int DLLFUN13(uint32_t index, uint32_t eax, uint32_t edx)
+{
+    int c = counter_of(index);
+    if (c >= 0)
+        counters[c].since = now_us();
+    put(msr, index, ((uint64_t)edx << 32) | eax);
+    return 1;
+}
 
 /* What tests use to set the values a device would hold and read back what the program wrote. */
 void stub_reset(void)
@@ -248,6 +280,7 @@ void stub_reset(void)
     memset(msr, 0, sizeof msr);
     memset(mem, 0, sizeof mem);
     memset(cpuid, 0, sizeof cpuid);
+    ncounters = 0;
     pci_address = 0;
     memset(smb_regs, 0, sizeof smb_regs);
     nblocks_in = nblocks_out = transfer_dir = 0;
@@ -263,6 +296,16 @@ void stub_set_pci(uint32_t bus, uint32_t dev, uint32_t func, uint32_t reg, uint3
     put(pci, 0x80000000u | bus << 16 | dev << 11 | func << 8 | (reg & 0xFC), value);
 }
 void stub_set_msr(uint32_t index, uint64_t value) { put(msr, index, value); }
+/* From now on MSR index counts up by rate for each microsecond. */
+void stub_set_msr_rate(uint32_t index, double rate)
+{
+    int c = counter_of(index);
+    if (c < 0)
+        c = ncounters++;
+    counters[c].index = index;
+    counters[c].rate = rate;
+    counters[c].since = now_us();
+}
 uint32_t stub_mem(uint64_t addr) { return (uint32_t)get(mem, addr); }
 void stub_set_mem(uint64_t addr, uint32_t value) { put(mem, addr, value); }
 void stub_set_cpuid(uint32_t leaf, uint32_t eax, uint32_t ebx, uint32_t ecx, uint32_t edx)

@@ -3,7 +3,8 @@ using Xunit;
 
 namespace VellaTia.Tests
 {
-    /// <summary>CPU: what the CPU class reads from its MSRs when the program creates it.</summary>
+    /// <summary>CPU: what the CPU class reads from its MSRs when the program creates it, and the
+    /// clock it measures.</summary>
     [Collection("device")]
     public class CpuTests
     {
@@ -25,6 +26,22 @@ namespace VellaTia.Tests
             {
                 Features.OCSupport = oc;
             }
+        }
+
+        [Fact]
+        public void TheClockIsMeasuredAgainstTheNearestQuarterRatio()
+        {
+            // P0 is 0x94 x 25 = 3700 MHz, and the core runs just above it, at 3702 MHz.
+            Device.Start();
+            Device.stub_set_msr(0xC0010064, 0x894);
+            Device.stub_set_msr_rate(0xE7, 3700);
+            Device.stub_set_msr_rate(0xE8, 3702);
+            CPU.Ryzen_AM5 cpu = new CPU.Ryzen_AM5();
+
+            uint bclk = cpu.GetBCLK();
+
+            Assert.Equal(37.0, cpu.realRatio);
+            Assert.InRange(bclk, 100020u, 100090u);
         }
     }
 }

@@ -16,6 +16,7 @@ namespace VellaTia.Tests
         [DllImport(Lib)] public static extern uint stub_pci(uint bus, uint dev, uint func, uint reg);
         [DllImport(Lib)] public static extern void stub_set_pci(uint bus, uint dev, uint func, uint reg, uint value);
         [DllImport(Lib)] public static extern void stub_set_msr(uint index, ulong value);
+        [DllImport(Lib)] public static extern void stub_set_msr_rate(uint index, double rate);
         [DllImport(Lib)] public static extern uint stub_mem(ulong addr);
         [DllImport(Lib)] public static extern void stub_set_mem(ulong addr, uint value);
         [DllImport(Lib)] public static extern void stub_set_cpuid(uint leaf, uint eax, uint ebx, uint ecx, uint edx);

@@ -202,21 +202,22 @@ namespace VellaTia.CPU
 
                 List_freq.Add(P0CCLK * List_run[i]);
 
-                // Truncates to a multiple of 100 MHz, then picks the next 25 MHz step above.
-                // Example: 4537.2 gives 4500, which moves to 4550. A value exactly on a step also
-                // moves up, so 4500.0 becomes 4525.
-                double roundedFreq = (uint)List_freq[i] / 100 * 100;
+                // Rounds to the nearest 25 MHz step: truncates halfStepBelow, 12.5 MHz under the
+                // measurement, to a multiple of 100 MHz, then picks the next 25 MHz step above it.
+                // Example: 4537.2 gives 4500, which moves to 4525, and 4500.3 gives 4500.
+                double halfStepBelow = List_freq[i] - 12.5;
+                double roundedFreq = (uint)halfStepBelow / 100 * 100;
                 double freq2 = roundedFreq;
-                if (List_freq[i] >= roundedFreq && List_freq[i] < roundedFreq + 25)
+                if (halfStepBelow >= roundedFreq && halfStepBelow < roundedFreq + 25)
                     freq2 = roundedFreq + 25;
-                else if (List_freq[i] >= roundedFreq + 25 && List_freq[i] < roundedFreq + 50)
+                else if (halfStepBelow >= roundedFreq + 25 && halfStepBelow < roundedFreq + 50)
                     freq2 = roundedFreq + 50;
-                else if (List_freq[i] >= roundedFreq + 50 && List_freq[i] < roundedFreq + 75)
+                else if (halfStepBelow >= roundedFreq + 50 && halfStepBelow < roundedFreq + 75)
                     freq2 = roundedFreq + 75;
-                else if (List_freq[i] >= roundedFreq + 75 && List_freq[i] < roundedFreq + 100)
+                else if (halfStepBelow >= roundedFreq + 75 && halfStepBelow < roundedFreq + 100)
                     freq2 = roundedFreq + 100;
-                // freq2/100 is a ratio in quarter steps. Example: 4537.2 x 1000 / 45.5 is about
-                // 99716 kHz.
+                // freq2/100 is a ratio in quarter steps. Example: 4537.2 x 1000 / 45.25 is about
+                // 100270 kHz.
                 List_bclk.Add(List_freq[i] * 1000 / (freq2 / 100));
 
                 List_ffreq.Add(freq2);
